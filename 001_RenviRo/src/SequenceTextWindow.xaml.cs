@@ -1,0 +1,236 @@
+using System;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace RenviRo
+{
+    /// <summary>
+    /// SequenceTextWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class SequenceTextWindow
+    {
+        /// <summary>
+        /// 当前窗口事件，向下传递
+        /// </summary>
+        /// <param name="sequenceTextModel"></param>
+        public delegate void TransfDelegate(TorveRex.SequenceTextModel sequenceTextModel);
+        /// <summary>
+        /// 声明委托传值
+        /// </summary>
+        public event TransfDelegate TransfEvent;
+
+        TorveRex.SequenceTextModel sequenceTextModel = null;
+
+        public SequenceTextWindow()
+        {
+            InitializeComponent();
+        }
+
+        public SequenceTextWindow(TorveRex.SequenceTextModel _sequenceTextModel) : this()
+        {
+            sequenceTextModel = _sequenceTextModel;
+            SetFillBack();
+        }
+
+
+
+        /// <summary>
+        /// 回填窗口数据
+        /// </summary>
+        private void SetFillBack()
+        {
+            if (sequenceTextModel != null)
+            {
+                if (sequenceTextModel.IsSet)
+                {
+                    tab_point.Visibility = Visibility.Collapsed;
+                    //序列文本
+                    string temp = sequenceTextModel.SourceText;
+                    string goalTemp = "";
+                    int tag = 0;
+
+                    for (int i = temp.Length - 1; i >= 0; i--)
+                    {
+                        if ((temp[i] >= 'A' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
+                        {
+                            goalTemp = temp[i].ToString();
+                            tag = i;
+                            break;
+                        }
+                    }
+
+                    //单选按钮样式
+                    Style myStyle = (Style)this.FindResource("BoxRadioButton");
+
+                    for (int i = 0; i < temp.Length; i++)
+                    {
+                        double magin_left = i * 25;
+                        RadioButton rb = new RadioButton()
+                        {
+                            Width = 22,
+                            HorizontalAlignment = System.Windows.HorizontalAlignment.Left,
+                            VerticalAlignment = System.Windows.VerticalAlignment.Top,
+                            Style = myStyle,
+                            Content = sequenceTextModel.SourceText[i].ToString(),
+                            Margin = new Thickness(magin_left, 0, 0, 0),
+                            Tag = i.ToString(),
+
+                            //灰色
+                            IsEnabled = false
+                        };
+
+                        if ((temp[i] >= 'A' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
+                        {
+                            //可编辑
+                            rb.IsEnabled = true;
+                            rb.Checked += RadioButton_Checked;
+                        }
+
+
+                        if (tag == i)
+                        {
+                            rb.IsChecked = true;
+                            tb_goal.Text = goalTemp;
+                        }
+                        grid_goal.Children.Add(rb);
+                    }
+
+                    //确保默认不为0
+                    num_SelfGrowth.Value = sequenceTextModel.SelfGrowth <= 0 ? 1 : sequenceTextModel.SelfGrowth;
+                    num_SelfGrowthCount.Value = sequenceTextModel.SelfGrowthCount <= 0 ? 1 : sequenceTextModel.SelfGrowthCount;
+                }
+                else
+                {
+                    DPI _dpiModel = new DPI();
+                    wz_height.Value = _dpiModel.GetPxToMm(sequenceTextModel.Elength);
+                    wz_width.Value = _dpiModel.GetPxToMm(sequenceTextModel.Wlength);
+                    wz_horizontal.Value = _dpiModel.GetPxToMm(sequenceTextModel.Hlength);
+                    wz_Vertical.Value = _dpiModel.GetPxToMm(sequenceTextModel.Vlength);
+
+                    int _rotate = (int)sequenceTextModel.Rotate;
+
+                    if (_rotate == 0)
+                        rb_0.IsChecked = true;
+                    else if (_rotate == 90)
+                        rb_90.IsChecked = true;
+                    else if (_rotate == 180)
+                        rb_180.IsChecked = true;
+                    else if (_rotate == 270)
+                        rb_270.IsChecked = true;
+                }
+            }
+        }
+
+        private void RadioButton_Checked(object sender, RoutedEventArgs e)
+        {
+            RadioButton rb = sender as RadioButton;
+            if (rb != null)
+            {
+                string value = rb.Content.ToString();
+                tb_goal.Text = value;
+                sequenceTextModel.GoalText = value;
+                sequenceTextModel.GoalTextLocation = Convert.ToInt32(rb.Tag.ToString());
+            }
+        }
+
+        //去掉标题栏图标
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            IconHelper.RemoveIcon(this);
+        }
+
+        private void btn_submit_Click(object sender, RoutedEventArgs e)
+        {
+            if (sequenceTextModel == null)
+            {
+                sequenceTextModel = new TorveRex.SequenceTextModel();
+            }
+
+            //用户填写
+            sequenceTextModel.SelfGrowth = num_SelfGrowth.Value.Value;
+            sequenceTextModel.SelfGrowthCount = num_SelfGrowthCount.Value.Value;
+
+            if (sequenceTextModel.IsSet)
+            {
+                //获取变量数据
+                sequenceTextModel.DtSource = GetVariableData();
+            }
+            TransfEvent.Invoke(sequenceTextModel);
+            this.Close();
+        }
+
+        private DataTable GetVariableData()
+        {
+            DataTable dt_source = new DataTable();
+
+            dt_source.Columns.Add("L");
+            dt_source.Columns.Add(sequenceTextModel.ControlName);
+            //有菜单定位时
+            string soureText = sequenceTextModel.SourceText;
+
+            string beginText = soureText.Substring(0, sequenceTextModel.GoalTextLocation);
+            string goalText = sequenceTextModel.GoalText;
+            string endText = soureText.Substring(sequenceTextModel.GoalTextLocation + 1, soureText.Length - 1 - sequenceTextModel.GoalTextLocation);
+
+            int qty = num_SelfGrowthCount.Value.Value;
+            int add = num_SelfGrowth.Value.Value;
+            string add_str = "";
+
+            //获取目标字符串列表
+            char[] goalTemp = goalText.ToCharArray();
+
+            dt_source.Rows.Add(new object[] { "L" + 1, beginText + goalText + endText });
+
+            if (goalTemp[0] >= 'A' && goalTemp[0] <= 'z')
+            {
+                char value = goalTemp[0];
+
+                for (int i = 0; i <= qty - 2; i++)
+                {
+                    char loopValue = Convert.ToChar(value + add);
+                    value = loopValue;
+                    add_str = loopValue.ToString();
+                    dt_source.Rows.Add(new object[] { "L" + (i + 2), beginText + add_str + endText });
+                }
+            }
+            else if (goalTemp[0] >= '0' && goalTemp[0] <= '9')
+            {
+                int value = Convert.ToInt32(goalText);
+
+                for (int i = 0; i <= qty - 2; i++)
+                {
+                    int loopValue = value + add;
+                    value = loopValue;
+                    add_str = loopValue.ToString();
+                    dt_source.Rows.Add(new object[] { "L" + (i + 2), beginText + add_str + endText });
+                }
+            }
+
+            return dt_source;
+        }
+
+        private void btn_cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            if (this != null)
+                this.Close();
+        }
+
+        private void DoubleUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Xceed.Wpf.Toolkit.DoubleUpDown doubleUpDown = sender as Xceed.Wpf.Toolkit.DoubleUpDown;
+            if (doubleUpDown != null)
+            {
+                if (!doubleUpDown.Value.HasValue)
+                {
+                    doubleUpDown.Value = (double)e.OldValue;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,215 @@
+using TorveRex;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Windows;
+
+namespace RenviRo.Tools
+{
+    public class P3000Helper
+    {
+        public SerialPort serialPort;
+
+        /// <summary>
+        /// 打印小标
+        /// </summary>
+        /// <param name="framework">小标控件</param>
+        /// <param name="comNumber">端口号</param>
+        /// <param name="lableWidth">标签宽度</param>
+        /// <param name="isHorizontal">是否横打</param>
+        /// <param name="printerModel">打印模型</param>
+        /// <param name="MatrixTransform">缩放倍数</param>
+        public void ComPrinter(FrameworkElement framework, string comNumber, string lableWidth, bool isHorizontal, PrinterModel printerModel = null, double MatrixTransform = 1, int printRows = 0)
+        {
+            PaperMarginsHelper paperMarginsHelper = new PaperMarginsHelper();
+            int bitmapLength = paperMarginsHelper.GetByteLength(lableWidth);
+
+            if (isHorizontal)
+            {
+                MatrixTransform = bitmapLength / framework.ActualHeight;
+            }
+            else
+            {
+                MatrixTransform = bitmapLength / framework.ActualWidth;
+            }
+            System.Drawing.Bitmap t_bitmap = Tools.ControlToImageConverter.CreateNotRanderElementScreenshot(framework, true, MatrixTransform);
+            if (printerModel.isMirrir)
+            {
+                ImageHelper.BitmapMirror(t_bitmap, t_bitmap.Width, t_bitmap.Height, 1);
+            }
+            if (isHorizontal)
+            {
+                t_bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+            }
+
+            int pageMargins = Convert.ToInt32(printerModel.PageMargins * bitmapLength / (bitmapLength / Global.dpiPara));
+            System.Drawing.Bitmap decopyBitmap = DeepCopyBitmap2(t_bitmap, t_bitmap.Width, t_bitmap.Height + pageMargins * 2, pageMargins);
+            //设置打印内容大小
+            byte[] setPrintConfig = HexStringToByteArray("1D763000");
+            //图片数据编码
+            byte[] imageByte = ImageHelper.transferToNvH(decopyBitmap);
+
+            List<byte> sendByte = new List<byte>();
+            Stopwatch sw = new Stopwatch();
+            sw.Start();
+            sendByte.AddRange(setPrintConfig);
+            sendByte.AddRange(imageByte);
+            byte[] data = sendByte.ToArray();
+            sw.Stop();
+
+            byte[] setClear = new byte[] { 0x1B, 0x40 };//设置清除
+            byte[] changeLine = new byte[] { 0x1B, 0x64, 0xB9 };//打印换页号
+
+            serialPort = new SerialPort(comNumber, 115200, Parity.None, 8, StopBits.One);
+            serialPort.ReceivedBytesThreshold = 1;
+            serialPort.RtsEnable = true;
+            serialPort.Open();
+
+            byte[] changeAutoCutHexCode = null;
+            //设置自动切纸命令
+            if (printerModel.isAutoCut)
+            {
+                changeAutoCutHexCode = HexStringToByteArray("1F113000");
+            }
+            else
+            {
+                changeAutoCutHexCode = HexStringToByteArray("1F113001");
+            }
+            serialPort.Write(changeAutoCutHexCode, 0, changeAutoCutHexCode.Length);
+
+            if (Global.printerInfoModel.PrintDensity != 0)
+            {
+                
+                string newChangeHexCode = "0" + Convert.ToString(Global.printerInfoModel.PrintDensity, 16);
+                byte[] changeHexCode = HexStringToByteArray("1F1102" + newChangeHexCode);
+                serialPort.Write(changeHexCode, 0, changeHexCode.Length);
+            }
+
+            //设置间隙
+
+            byte[] setSpacingByte = null;
+            if (Global.printerInfoModel.PaperSpacing == 0)
+            {
+                 setSpacingByte = HexStringToByteArray("1F110B"); //最小间距
+            }
+            else if (Global.printerInfoModel.PaperSpacing == 1)
+            {
+                setSpacingByte = HexStringToByteArray("1F110A"); //一般间距
+            }
+            else if (Global.printerInfoModel.PaperSpacing == 2)
+            {
+                setSpacingByte = HexStringToByteArray("1F1126"); //最大间距
+            }
+            if (setSpacingByte != null)
+            {
+                serialPort.Write(setSpacingByte, 0, setSpacingByte.Length);
+            }
+            if (printerModel != null && !printerModel.AutoPage)
+            {
+                for (int i = 0; i < printerModel.CopyNumber; i++)
+                {
+                    serialPort.Write(setClear, 0, setClear.Length);
+                    serialPort.Write(data, 0, data.Length);
+                }
+
+            }
+            else
+            {
+                for (int i = 0; i < printerModel.CopyNumber; i++)
+                {
+                    serialPort.Write(setClear, 0, setClear.Length);
+                    serialPort.Write(data, 0, data.Length);
+                }
+            }
+            ////换页命令
+            if (printerModel.PrinterRange.Equals("current"))
+            {
+                serialPort.Write(changeLine, 0, changeLine.Length);
+            }
+            else
+            {
+                if (printerModel.PrinterEndRow - 1 <= printRows)
+                {
+                    serialPort.Write(changeLine, 0, changeLine.Length);
+                }
+            }
+
+
+            serialPort.Close();
+        }
+
+        /// <summary>
+        /// 复制图片并在上下添加白色边距
+        /// </summary>
+        /// <param name="bitmap"></param>
+        /// <param name="bW"></param>
+        /// <param name="bH"></param>
+        /// <param name="yP"></param>
+        /// <returns></returns>
+        private System.Drawing.Bitmap DeepCopyBitmap2(System.Drawing.Bitmap bitmap, int bW, int bH, int yP)
+        {
+            try
+            {
+                System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(bW, bH, bitmap.PixelFormat);
+                IntPtr newPtr = newBitmap.GetHbitmap(System.Drawing.Color.White);
+                System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(newBitmap);
+                graph.FillRectangle(System.Drawing.Brushes.White, 0, 0, bW, bH);
+                graph.DrawImage(bitmap, 0, yP);
+                graph.Dispose();
+                bitmap.Dispose();
+                return newBitmap;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+            finally
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// 16进制字节转数组
+        /// </summary>
+        /// <param name="s"></param>
+        /// <returns></returns>
+        public byte[] HexStringToByteArray(String s)
+        {
+            s = s.Replace("\u00A0\u00A0\u00A0", "\u00A0");
+
+            byte[] buffer = new byte[s.Length / 2];
+
+            for (int i = 0; i < s.Length; i += 2)
+
+                buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+
+            return buffer;
+
+        }
+
+        /// <summary>
+        /// 测试方法查看打印命令
+        /// </summary>
+        /// <param name="resArr"></param>
+        private void StreamWriterFile(byte[] resArr)
+        {
+            string filePath = AppDomain.CurrentDomain.BaseDirectory + @"temp\test3.txt";
+            FileInfo myFile = new FileInfo(filePath);
+            StreamWriter sw = myFile.CreateText();
+            foreach (var item in resArr)
+            {
+                string hex = item.ToString("X");
+                if (hex.Length < 2)
+                {
+                    hex = "0" + hex;
+                }
+                sw.Write(hex + " ");
+            }
+            sw.Close();//释放资源       
+        }
+
+    }
+}

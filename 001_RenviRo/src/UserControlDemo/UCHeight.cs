@@ -1,0 +1,7 @@
+namespace RenviRo.UserControlDemo
+{
+    public class UCHeight
+    {
+        public static double Height { get; set; }
+    }
+}

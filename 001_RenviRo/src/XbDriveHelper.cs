@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using USB;
+using TorveRex.LandevikNet;
+using TorveRex;
+using RenviRo.Tools;
+
+namespace RenviRo
+{
+    public class XbDriveHelper
+    {
+        public List<ProductModel> GetXbDriveInfo(List<ProductModel> localList)
+        {
+            List<ProductModel> list2 = new List<ProductModel>();
+            LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
+            if (NetConnectionsHelper.IsConnectedInternet() && (LandevikPro == null || LandevikPro.data == null))
+            {
+                ObmetiaBackstageSelectHelper obmetiaHelper = new ObmetiaBackstageSelectHelper();
+                //获取零时的Landevik产品列表
+                LandevikPro = obmetiaHelper.GetProductListByLandeVikNet();
+            }
+            if (LandevikPro != null && LandevikPro.data != null)
+            {
+                USB.IPrinterDeviceInfo usb = new USB.IPrinterDeviceInfo();
+                List<PrinterDeviceInfo> printlist = usb.GetConnectedPrinters();
+                //遍历已连接小标盘的产品信息
+                foreach (PrinterDeviceInfo item in printlist)
+                {
+                    string adDress = item.HardwareID[1];
+                    //查询是否为已支持的硬件产品
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    if (labelDataItem != null)
+                    {
+                        Global.bDrive = true;
+                        //过滤后台老的产品
+                        ProductModel productModel = localList.Find(o => o.productName == labelDataItem.productName.ToUpper());
+                        if (productModel == null)
+                        {
+                            ProductModel pro = new ProductModel();
+                            pro.productName = labelDataItem.productName.ToUpper();
+                            pro.productIconUrl = labelDataItem.productIconUrl;
+                            pro.supportHeatSensitive = true;
+                            //兼容就得腕带
+                            if (Global.landevikDic.ContainsKey(pro.productName))
+                            {
+                                pro.productSn = Global.landevikDic[pro.productName];
+                            }
+                            else
+                            {
+                                pro.productSn = "Q000";
+                            }
+                            list2.Add(pro);
+                        }
+                    }
+                }
+                localList.AddRange(list2);
+            }
+            return localList;
+        }
+
+
+        public Boolean GetXbDriveInfo2(List<ProductModel> localList)
+        {
+            bool bisOk = false;
+            List<ProductModel> list2 = new List<ProductModel>();
+            LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
+            if (NetConnectionsHelper.IsConnectedInternet())
+            {
+                if (LandevikPro == null || (LandevikPro != null && LandevikPro.data == null))
+                {
+                    ObmetiaBackstageSelectHelper obmetiaHelper = new ObmetiaBackstageSelectHelper();
+                    //获取零时的Landevik产品列表
+                    LandevikPro = obmetiaHelper.GetProductListByLandeVikNet();
+                }
+            }
+            if (LandevikPro != null && LandevikPro.data != null)
+            {
+                USB.IPrinterDeviceInfo usb = new USB.IPrinterDeviceInfo();
+                List<PrinterDeviceInfo> printlist = usb.GetConnectedPrinters();
+                //遍历已连接小标盘的产品信息
+                foreach (PrinterDeviceInfo item in printlist)
+                {
+                    string adDress = item.HardwareID[1];
+                    //查询是否为已支持的硬件产品
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    if (labelDataItem != null)
+                    {
+                        Global.bDrive = true;
+                        //过滤后台老的产品
+                        ProductModel productModel = localList.Find(o => o.productName == labelDataItem.productName.ToUpper());
+                        if (productModel == null)
+                        {
+                            ProductModel pro = new ProductModel();
+                            pro.productName = labelDataItem.productName.ToUpper();
+                            pro.productIconUrl = labelDataItem.productIconUrl;
+                            pro.supportHeatSensitive = true;
+                            //兼容就得腕带
+                            if (Global.landevikDic.ContainsKey(pro.productName))
+                            {
+                                pro.productSn = Global.landevikDic[pro.productName];
+                            }
+                            else
+                            {
+                                pro.productSn = "Q000";
+                            }
+                            list2.Add(pro);
+                            bisOk = true;
+                        }
+                        else
+                        {
+                            bisOk = true;
+                        }
+                    }
+                }
+                localList.AddRange(list2);
+            }
+            return bisOk;
+        }
+
+        /// <summary>
+        /// 校验线是否支持指定打印机的设备
+        /// </summary>
+        /// <returns></returns>
+        internal bool CheckDrive(string printerName)
+        {
+            bool result = false;
+            LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
+            if (LandevikPro != null && LandevikPro.data != null)
+            {
+                USB.IPrinterDeviceInfo usb = new USB.IPrinterDeviceInfo();
+                List<PrinterDeviceInfo> printlist = usb.GetConnectedPrinters();
+                //遍历已连接小标盘的产品信息
+                foreach (PrinterDeviceInfo item in printlist)
+                {
+                    string adDress = item.HardwareID[1];
+                    //查询是否为已支持的硬件产品
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    if (labelDataItem != null && labelDataItem.productName.ToUpper().Equals(printerName))
+                    {
+                        result = true;
+                        break;
+                    }
+                }
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TorveRex
+{
+    public class PrinterM110
+    {
+        public int maxWidth = 384;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TorveRex.WelmeTixRelevant
+{
+    [Serializable]
+    public class contents
+    {
+        public WdPage WdPage { get; set; }
+    }
+}
