@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.IO;
 
-using SLCommonClass;
 using System.Drawing;
 using ZXing;
 using ZXing.Common;

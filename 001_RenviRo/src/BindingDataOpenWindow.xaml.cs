@@ -315,7 +315,7 @@ namespace RenviRo
                                         Grid gridCC = cc.Content as Grid;
                                         if (gridCC != null)
                                         {
-                                            QuinText quinText = gridCC.Children[0] as QuinText;
+                                            QuinTextBox quinText = gridCC.Children[0] as QuinTextBox;
                                             if (quinText != null)
                                             {
                                                 TextBox tb = quinText.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
@@ -493,7 +493,7 @@ namespace RenviRo
             cc.Content = grid1;
             cc.RegisterName(grid1.Name, grid1);
 
-            QuinText quinText = new QuinText()
+            QuinTextBox quinText = new QuinTextBox()
             {
                 Margin = new Thickness(5),
                 HorizontalAlignment = HorizontalAlignment.Stretch,
@@ -847,7 +847,7 @@ namespace RenviRo
                         Grid gridCC = cc.Content as Grid;
                         if (gridCC != null)
                         {
-                            QuinText quinText = gridCC.Children[0] as QuinText;
+                            QuinTextBox quinText = gridCC.Children[0] as QuinTextBox;
                             if (quinText != null)
                             {
                                 TextBox tb = quinText.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;

@@ -40,7 +40,7 @@ namespace RenviRo
             tab_point.Visibility = Visibility.Hidden;
             comb_Type.SelectionChanged += comb_Type_SelectionChanged;
 
-            ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+            QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
             iconClassList = obmetiaBackstageSelectHelper.GetIconClass(Global.printerInfoModel.checkPrinterNum);
             SetIconClassA();
 
@@ -76,7 +76,7 @@ namespace RenviRo
             else if (Rotate == 270)
                 rb_270.IsChecked = true;
 
-            ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+            QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
             iconClassList = obmetiaBackstageSelectHelper.GetIconClass(Global.printerInfoModel.checkPrinterNum);
             SetIconClassA();
 
@@ -322,7 +322,7 @@ namespace RenviRo
             {
                 String id = comb_2.SelectedValue.ToString();
                 IconClassModel icm = comb_2.SelectedItem as IconClassModel;
-                ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
                 list = obmetiaBackstageSelectHelper.GetIcon(icm.MaterialGroupId, Global.printerInfoModel.checkPrinterNum);
                 if (list != null)
                 {
@@ -459,7 +459,7 @@ namespace RenviRo
                     {
                         this.grid_xiaobiao.Visibility = Visibility.Visible;
                         this.grid_D30.Visibility = Visibility.Collapsed;
-                        ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                        QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
                         iconClassList = obmetiaBackstageSelectHelper.GetIconClass(Global.printerInfoModel.checkPrinterNum);
                         SetIconClassA();
                     }
@@ -467,7 +467,7 @@ namespace RenviRo
                     {
                         this.grid_xiaobiao.Visibility = Visibility.Collapsed;
                         this.grid_D30.Visibility = Visibility.Visible;
-                        ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                        QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
                         var list = obmetiaBackstageSelectHelper.GetD30IconClass();
                         comb_3.ItemsSource = list;
                         comb_3.SelectedIndex = 0;
@@ -476,7 +476,7 @@ namespace RenviRo
                     {
                         this.grid_xiaobiao.Visibility = Visibility.Collapsed;
                         this.grid_D30.Visibility = Visibility.Visible;
-                        ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                        QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
                         var list = obmetiaBackstageSelectHelper.GetProxyIconClass();
                         if (list != null && list.Count > 0)
                         {
@@ -497,7 +497,7 @@ namespace RenviRo
             {
                 String id = comb_3.SelectedValue.ToString();
                 D30IconClassDataModel icm = comb_3.SelectedItem as D30IconClassDataModel;
-                ObmetiaBackstageSelectHelper obmetiaBackstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
                 var selectedValue = comb_Type.SelectedValue as ComboBoxItem;
                 if (selectedValue != null)
                 {

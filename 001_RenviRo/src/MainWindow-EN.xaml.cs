@@ -15,7 +15,7 @@ namespace RenviRo
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+    public partial class MainWindow : Window
     {
         #region  Rotated
         /// <summary>

@@ -9,18 +9,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using TorveRex.DrawClass;
 using TabControlWithClose;
-using RenviRo.Model;
-using RenviRo.login;
 using RenviRo.UserControlDemo;
 using RenviRo.Tools;
-using RenviRo.UserControl;
-using RenviRo.Halcon;
-using RenviRo.UserControlDemo.UC_Printer;
-using RenviRo.Shapes;
-using RenviRo.LASetting;
-using Cyveza.Printer.define;
 using System.Timers;
 using Cyveza.Printer;
 using Xceed.Wpf.Toolkit;
@@ -29,10 +20,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
 using System.Net.NetworkInformation;
-using Cyveza.USB.BO;
-using RenviRo.ControlThirdParty;
-using TorveRex.APIInfo;
-using RenviRo.Language;
 
 namespace RenviRo
 {

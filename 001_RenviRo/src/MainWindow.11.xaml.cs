@@ -1,5 +1,3 @@
-using Cyveza.UsbPrinter;
-using RenviRo.Tools.MVVM;
 using RenviRo.UserControlDemo;
 using TorveRex;
 using System;
@@ -19,16 +17,6 @@ namespace RenviRo
     /// </summary>
     public partial class MainWindow : Window
     {
-        #region 是否水平
-        private bool isHorizontal = false;//是否横向
-        #endregion
-
-        #region 打印余量
-        private double dBlankPX = 0;
-        private double PaperMargin = 0;
-        #endregion
-
-        private bool isDragDropInEffect = false;//拖放行为如果正在进行，此属性 为 True（貌似没用）。
 
         #region 编辑
         private void cm_Property_Click(object sender, RoutedEventArgs e)

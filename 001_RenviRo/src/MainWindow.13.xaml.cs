@@ -19,7 +19,6 @@ using ZXing.Common;
 using ZXing.Rendering;
 using Thickness = System.Windows.Thickness;
 using Application = System.Windows.Application;
-using Cyveza.USB;
 using Cyveza.Printer;
 using System.Windows.Shapes;
 

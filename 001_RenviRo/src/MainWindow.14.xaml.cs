@@ -1,4 +1,3 @@
-using Cyveza.USB;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -6,7 +5,6 @@ using RenviRo.Tools;
 using RenviRo.UserControlDemo;
 using TorveRex;
 using TorveRex;
-using TorveRex.PrintModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -28,7 +26,6 @@ using System.Windows.Documents;
 using System.Printing;
 using System.Web.WebSockets;
 using System.Windows.Input;
-using RenviRo.Model;
 namespace RenviRo
 {
     /// <summary>

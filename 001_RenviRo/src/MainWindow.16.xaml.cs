@@ -88,7 +88,7 @@ namespace RenviRo
                             else if (cc.Name.Contains(ControlNameEnum.photo.ToString()) || cc.Name.Contains(ControlNameEnum.frame.ToString()))
                             {
                                 //图片或者相框
-                                ObmetiaBackstageSelectHelper backstageSelectHelper = new ObmetiaBackstageSelectHelper();
+                                QuinBackstageSelectHelper backstageSelectHelper = new QuinBackstageSelectHelper();
                                 imgSrc = backstageSelectHelper.UploadImage(imageByte, DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".png");//上传图片到服务器
                                 double lightness = 0;
                                 double contrast = 0;
@@ -246,7 +246,7 @@ namespace RenviRo
                             else if (cc.Name.Contains(ControlNameEnum.text.ToString()))
                             {
                                 TextPropertyModel textPropertyModel = cc.Tag as TextPropertyModel;
-                                ObmetiaTextBox obmetiaTextBox = g.Children[0] as ObmetiaTextBox;
+                                QuinTextBox obmetiaTextBox = g.Children[0] as QuinTextBox;
                                 if (obmetiaTextBox != null)
                                 {
                                     //这样取字体属性需要在Text元素单独设置
@@ -436,9 +436,9 @@ namespace RenviRo
                                         {
                                             foreach (var item2 in grid.Children)
                                             {
-                                                if (item2 is ObmetiaTextBox)
+                                                if (item2 is QuinTextBox)
                                                 {
-                                                    ObmetiaTextBox obmetiaTextBox = item2 as ObmetiaTextBox;
+                                                    QuinTextBox obmetiaTextBox = item2 as QuinTextBox;
                                                     string isBold = "false";
                                                     string isItalic = "false";
                                                     string isUnderLine = "false";
@@ -606,9 +606,9 @@ namespace RenviRo
                                     {
                                         image = item as Image;
                                     }
-                                    else if (item is ObmetiaTextBox)
+                                    else if (item is QuinTextBox)
                                     {
-                                        ObmetiaTextBox obmetiaTextBox = item as ObmetiaTextBox;
+                                        QuinTextBox obmetiaTextBox = item as QuinTextBox;
                                         if (obmetiaTextBox != null)
                                         {
                                             TextBox textBox = obmetiaTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;

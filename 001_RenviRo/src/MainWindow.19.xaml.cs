@@ -1,4 +1,3 @@
-using RenviRo.Pages;
 using RenviRo.Tools;
 using RenviRo.UserControlDemo;
 using TorveRex;

@@ -9,11 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
-using RenviRo.Printer;
 using RenviRo.UserControlDemo;
 using TorveRex;
 using USB;
-using Cyveza.Usb;
 using Cyveza.Printer;
 using System.Data;
 
@@ -89,7 +87,7 @@ namespace RenviRo
                                             setModel.GoalTextLocation = tPModel.GoalTextLocation;
                                         }
                                     }
-                                    AutoTextWindow autoWindow = new AutoTextWindow(setModel);
+                                    SequenceTextWindow autoWindow = new SequenceTextWindow(setModel);
                                     autoWindow.Owner = this;
                                     autoWindow.ShowInTaskbar = false;
                                     autoWindow.TransfEvent += AutoTextWindow_TransfEvent;
@@ -117,7 +115,7 @@ namespace RenviRo
                             if (mc.Count > 0)
                             {
                                 SequenceTextModel setModel = new SequenceTextModel { ControlName = checkControlName, SourceText = tag.Content, IsSet = true, SelfGrowth = tag.SelfGrowth == 0 ? 1 : tag.SelfGrowth, SelfGrowthCount = tag.SelfGrowthCount == 0 ? 1 : tag.SelfGrowthCount, GoalText = tag.GoalText };
-                                AutoTextWindow autoWindow = new AutoTextWindow(setModel);
+                                SequenceTextWindow autoWindow = new SequenceTextWindow(setModel);
                                 autoWindow.Owner = this;
                                 autoWindow.ShowInTaskbar = false;
                                 autoWindow.TransfEvent += AutoTextWindow_TransfEvent;
@@ -190,7 +188,7 @@ namespace RenviRo
                                                 setModel.GoalTextLocation = tPModel.GoalTextLocation;
                                             }
                                         }
-                                        AutoTextWindow autoWindow = new AutoTextWindow(setModel);
+                                        SequenceTextWindow autoWindow = new SequenceTextWindow(setModel);
                                         autoWindow.Owner = this;
                                         autoWindow.ShowInTaskbar = false;
                                         autoWindow.TransfEvent += AutoTextWindow_TransfEvent;

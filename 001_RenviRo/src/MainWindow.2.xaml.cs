@@ -1,9 +1,5 @@
-using BarcodeLib;
-using RenviRo.Bean;
-using RenviRo.BLL;
 using RenviRo.Tools;
 using RenviRo.UserControlDemo;
-using RenviRo.View;
 using TorveRex;
 using System;
 using System.Collections.Generic;
@@ -22,7 +18,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using TabControlWithClose;
-using RenviRo.Templates;
 using System.Xml.Linq;
 
 
@@ -31,7 +26,7 @@ namespace RenviRo
     /// <summary>
     /// MainWindow.xaml 的交互逻辑
     /// </summary>
-    public partial class MainWindow : Window, System.Windows.Markup.IComponentConnector
+    public partial class MainWindow : Window
     {
         
 

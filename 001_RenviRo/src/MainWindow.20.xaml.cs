@@ -11,12 +11,10 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using SplicingEditor.ZxcCode;
 using RenviRo.Tools;
 using System.Windows.Interop;
 using RenviRo.UserControlDemo;
 using TorveRex;
-using RenviRo.SystemSetWindows;
 using System.Windows.Shapes;
 using System.Linq;
 using System.Management;
@@ -25,7 +23,6 @@ using USB;
 using TabControlWithClose;
 using System.Xml;
 using System.Xml.Serialization;
-using Cyveza.Common.Printer;
 
 namespace RenviRo
 {
@@ -83,10 +80,10 @@ namespace RenviRo
                     templateModel.labelName = System.IO.Path.GetFileNameWithoutExtension(sfd.FileName);
 
                     XB2WelmeTix xb2Life = new XB2WelmeTix();
-                    WelmeTixRelevant.LPAPI obj = xb2Life.GetWelmeTixData(templateModel);
+                    TorveRex.WelmeTixRelevant.LPAPI obj = xb2Life.GetWelmeTixData(templateModel);
                     
 
-                    Save<WelmeTixRelevant.LPAPI>(sfd.FileName, obj);
+                    Save<TorveRex.WelmeTixRelevant.LPAPI>(sfd.FileName, obj);
                     Global.isEdit = false;
 
                     tabItem.Header = templateModel.labelName;

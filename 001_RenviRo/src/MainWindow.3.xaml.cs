@@ -2,7 +2,6 @@ using Cyveza.Printer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using RenviRo.Properties;
 using RenviRo.Tools;
 using TorveRex;
 using System;

@@ -16,16 +16,12 @@ using System.Windows.Threading;
 using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
-using BarcodeLib;
 using TorveRex;
 using Newtonsoft.Json;
 using ImageMagick;
 using System.Windows.Xps.Packaging;
 using System.Printing;
 using System.Windows.Xps;
-using static RenviRo.CustomControl.Printable;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 using NPOI.SS.Util;
 using System.Windows.Xps.Serialization;
 
@@ -201,19 +197,19 @@ namespace RenviRo
                                     tb.FontFamily = new System.Windows.Media.FontFamily(jtm.FontName);
                                     if ("left".Equals(jtm.FontAlign.ToLower()))
                                     {
-                                        tb.TextAlignment = TextAlignment.Left;
+                                        tb.TextAlignment = System.Windows.TextAlignment.Left;
                                     }
                                     else if ("right".Equals(jtm.FontAlign.ToLower()))
                                     {
-                                        tb.TextAlignment = TextAlignment.Right;
+                                        tb.TextAlignment = System.Windows.TextAlignment.Right;
                                     }
                                     else if ("center".Equals(jtm.FontAlign.ToLower()))
                                     {
-                                        tb.TextAlignment = TextAlignment.Center;
+                                        tb.TextAlignment = System.Windows.TextAlignment.Center;
                                     }
                                     else if ("justify".Equals(jtm.FontAlign.ToLower()))
                                     {
-                                        tb.TextAlignment = TextAlignment.Justify;
+                                        tb.TextAlignment = System.Windows.TextAlignment.Justify;
                                     }
 
                                     if (jtm.IsBold == "true")

@@ -1,13 +1,4 @@
-using Cyveza.Utility.Common;
-using Cyveza.Utility.Common.NativePrinter;
-using Cyveza.Utility.Common.USB;
-using DothanQUIN.MemoryConfiguration;
-using DothanQUIN.Utility;
-using DothanQUIN.Utility.CustomWindows;
-using DothanQUIN.Utility.ExportPdf;
-using DothanQUIN.Utility.ExportPrint;
 using Newtonsoft.Json;
-using QUINLanguageManager;
 using TorveRex;
 using System;
 using System.Collections.Generic;
@@ -59,7 +50,7 @@ namespace RenviRo
             contentControl_w.Style = DesignerItemStyle;
             contentControl_w.PreviewMouseLeftButtonDown += ContentControl_PreviewMouseLeftButtonDown;
             contentControl_w.PreviewMouseRightButtonDown += ContentControl_PreviewMouseLeftButtonDown;
-            var lineWidth = (int)(shapeInfoModel.lineWidth / Cyveza.Printer.Global.dpiPara * 10);
+            var lineWidth = (int)(shapeInfoModel.lineWidth / Global.dpiPara * 10);
             var sLineWidth = lineWidth * 0.1f;
             ShapeModel shapeModel = new ShapeModel
             {
@@ -202,7 +193,7 @@ namespace RenviRo
             }
             else if (locationModel.rotateAngle == 180)
             {
-                if (Cyveza.Printer.Global.printerInfoModel.supportHeatSensitive)
+                if (Global.printerInfoModel.supportHeatSensitive)
                 {
                     cw = locationModel.x - dBlankPX;
                 }
@@ -217,7 +208,7 @@ namespace RenviRo
             {
                 
                 cw = locationModel.x - dBlankPX - 5;
-                if (Cyveza.Printer.Global.printerInfoModel.supportHeatSensitive)
+                if (Global.printerInfoModel.supportHeatSensitive)
                 {
                     ch = locationModel.y - PaperMargin;
                 }
@@ -280,10 +271,10 @@ namespace RenviRo
                 FontSizeModel fsm = fsList.Find(o => o.fontSizeZH == textInfoModel.fontSize);
                 if (fsm != null)
                 {
-                    textPropertyModel.FontSize = Convert.ToInt32(fsm.fontSize * Cyveza.Printer.Global.dpiPara).ToString();
+                    textPropertyModel.FontSize = Convert.ToInt32(fsm.fontSize * Global.dpiPara).ToString();
                     textPropertyModel.FontSizeZH = textInfoModel.fontSize;
-                    item.FontSize = Convert.ToInt32(fsm.fontSize * Cyveza.Printer.Global.dpiPara);
-                    item.LineHeight = Convert.ToInt32(fsm.fontSize * Cyveza.Printer.Global.dpiPara);
+                    item.FontSize = Convert.ToInt32(fsm.fontSize * Global.dpiPara);
+                    item.LineHeight = Convert.ToInt32(fsm.fontSize * Global.dpiPara);
                 }
             }
            
@@ -339,7 +330,7 @@ namespace RenviRo
             {
 
                 contentControl_w.Width = locationModel.width;
-                if (!Cyveza.Printer.Global.printerInfoModel.supportHeatSensitive)
+                if (!Global.printerInfoModel.supportHeatSensitive)
                 {
                     contentControl_w.Width = locationModel.width + 10;
                 }
@@ -348,7 +339,7 @@ namespace RenviRo
                 GetClearSelect(printGrid);
                 //textblock大小处理
 
-                if (Cyveza.Printer.Global.printerInfoModel.supportHeatSensitive)
+                if (Global.printerInfoModel.supportHeatSensitive)
                 {
                     if (locationModel.rotateAngle == 0 || locationModel.rotateAngle == 180)
                     {

@@ -1,7 +1,4 @@
-using RenviRo.Properties;
 using RenviRo.UserControlDemo;
-using RenviRo.UserControls;
-using RenviRo.Utils;
 using TorveRex;
 using System;
 using System.Collections.Generic;

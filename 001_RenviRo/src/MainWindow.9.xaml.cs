@@ -11,16 +11,11 @@ using System.Windows.Media.TextFormatting;
 using Cyveza.Printer;
 using System.Windows.Input;
 using Cyveza.Common;
-using RenviRo.PropertyWindow;
 using System.Windows.Controls;
-using QUIN.Common.Define;
-using DothanTech.LPAPI;
-using DothanTech.LPAPI.Enumerations;
 using System.Printing;
 using System.Windows.Documents;
 using RenviRo.UserControlDemo;
 using System.Net.NetworkInformation;
-using Security;
 
 namespace RenviRo
 {

@@ -1,4 +1,3 @@
-using RenviRo.Codes;
 using RenviRo.UserControlDemo;
 using TorveRex;
 using System;

@@ -27,7 +27,6 @@ namespace RenviRo {
     using Selector = System.Windows.Controls.Primitives.Selector;
     using System.Configuration;
     using System.Net.Http;
-    using Aspose.Cells;
     using TorveRex;
     using System.Drawing.Imaging;
     public partial class MainWindow : Window {

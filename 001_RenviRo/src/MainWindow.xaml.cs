@@ -1,14 +1,9 @@
 using Cyveza.Common;
 using Cyveza.Printer;
-using Cyveza.USB.Utility;
-using BarcodeLib;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
-using MessageBox.Win;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using NumericUpDownLib;
-using PrintCombine;
 using RenviRo.Tools;
 using TorveRex;
 using System;

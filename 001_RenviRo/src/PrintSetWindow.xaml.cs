@@ -1,5 +1,3 @@
-using Cyveza.USB;
-using Cyveza.USB.Model;
 using RenviRo.Tools;
 using TorveRex;
 using System;

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Xceed.Wpf.Toolkit;
-using TorveRex.Class;
 using System.Diagnostics;
 
 namespace RenviRo

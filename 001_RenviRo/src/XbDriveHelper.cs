@@ -16,7 +16,7 @@ namespace RenviRo
             LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
             if (NetConnectionsHelper.IsConnectedInternet() && (LandevikPro == null || LandevikPro.data == null))
             {
-                ObmetiaBackstageSelectHelper obmetiaHelper = new ObmetiaBackstageSelectHelper();
+                QuinBackstageSelectHelper obmetiaHelper = new QuinBackstageSelectHelper();
                 //获取零时的Landevik产品列表
                 LandevikPro = obmetiaHelper.GetProductListByLandeVikNet();
             }
@@ -69,7 +69,7 @@ namespace RenviRo
             {
                 if (LandevikPro == null || (LandevikPro != null && LandevikPro.data == null))
                 {
-                    ObmetiaBackstageSelectHelper obmetiaHelper = new ObmetiaBackstageSelectHelper();
+                    QuinBackstageSelectHelper obmetiaHelper = new QuinBackstageSelectHelper();
                     //获取零时的Landevik产品列表
                     LandevikPro = obmetiaHelper.GetProductListByLandeVikNet();
                 }

@@ -51,7 +51,7 @@ namespace RenviRo.ChildWindow
 
         private void SetDemoType()
         {
-            ObmetiaBackstageSelectHelper qbsHelper = new ObmetiaBackstageSelectHelper();
+            QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
             var rb_xiaobiaoValue = false;
             if (rb_labelMaster != null)
             {
@@ -70,7 +70,7 @@ namespace RenviRo.ChildWindow
 
         private void SetProductType()
         {
-            ObmetiaBackstageSelectHelper qbsHelper = new ObmetiaBackstageSelectHelper();
+            QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
             List<ProductModel> list = qbsHelper.GetProductList();
             if (list != null && list.Count > 0)
             {
@@ -239,7 +239,7 @@ namespace RenviRo.ChildWindow
                 this.btn_submit.IsEnabled = true;
                 return;
             }
-            ObmetiaBackstageSelectHelper qbsHelper = new ObmetiaBackstageSelectHelper();
+            QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
 
             if (templateModel != null)
             {
@@ -349,9 +349,9 @@ namespace RenviRo.ChildWindow
             cb_Language.SelectedValuePath = "Key";
             cb_Language.DisplayMemberPath = "Value";
 
-            if (!string.IsNullOrEmpty(Global.ObmetiaLanguage))
+            if (!string.IsNullOrEmpty(Global.QuinLanguage))
             {
-                cb_Language.SelectedValue = Global.ObmetiaLanguage;
+                cb_Language.SelectedValue = Global.QuinLanguage;
             }
             else
             {

@@ -151,7 +151,7 @@ namespace RenviRo.ChildWindow
                             }
                         }
                     }
-                    ObmetiaBackstageSelectHelper qbsHelper = new ObmetiaBackstageSelectHelper();
+                    QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
                     List<VideoInfoModel> videoInfoList = qbsHelper.GetVideoInfo(Global.printerInfoModel.checkPrinterNum);
                     SetTreeViewItem(videoInfoList);
                 }

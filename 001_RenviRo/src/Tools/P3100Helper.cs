@@ -1,4 +1,3 @@
-using RenviRo.Model;
 using TorveRex;
 using System;
 using System.Collections.Generic;

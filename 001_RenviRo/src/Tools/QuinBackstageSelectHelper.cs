@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RenviRo.LabelLib.Global;
 using TorveRex;
 using TorveRex.LandevikNet;
 using System;
@@ -81,7 +80,7 @@ namespace RenviRo.Tools
                         if (datastr != "")
                         {
                             JArray jsonarry = JArray.Parse(datastr);
-                            foreach (var jsondata in jsonarry)
+                            foreach (JObject jsondata in jsonarry)
                             {
                                 LableTemplateModel _model = new LableTemplateModel();
                                 _model.LableSpec = "web";
@@ -143,7 +142,7 @@ namespace RenviRo.Tools
                     if (datastr != "")
                     {
                         JArray jsonarry = JArray.Parse(datastr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             LableTemplateModel _model = new LableTemplateModel();
                             _model.LableSpec = "web";
@@ -200,7 +199,7 @@ namespace RenviRo.Tools
                         if (datastr != "")
                         {
                             JArray jsonarry = JArray.Parse(datastr);
-                            foreach (var jsondata in jsonarry)
+                            foreach (JObject jsondata in jsonarry)
                             {
                                 WebLableTemplateModel _model = new WebLableTemplateModel();
                                 foreach (JProperty jp in jsondata.Properties())
@@ -277,7 +276,7 @@ namespace RenviRo.Tools
                     if (datastr != "")
                     {
                         JArray jsonarry = JArray.Parse(datastr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             string subStr = "";
                             IconClassModel _model = new IconClassModel();
@@ -299,7 +298,7 @@ namespace RenviRo.Tools
                                     case "facialGroupList":
                                         subStr = jp.Value.ToString().Trim(new char[] { '\"' });
                                         JArray subjsonarry = JArray.Parse(subStr);
-                                        foreach (var subjsondata in subjsonarry)
+                                        foreach (JObject subjsondata in subjsonarry)
                                         {
                                             IconClassModel _submodel = new IconClassModel();
                                             foreach (JProperty subjp in subjsondata.Properties())
@@ -361,7 +360,7 @@ namespace RenviRo.Tools
                     }
 
                     JArray jsonarry = JArray.Parse(datastr);
-                    foreach (var jsondata in jsonarry)
+                    foreach (JObject jsondata in jsonarry)
                     {
                         IconClassModel _model = new IconClassModel();
                         foreach (JProperty jp in jsondata.Properties())
@@ -549,7 +548,7 @@ namespace RenviRo.Tools
                     {
                         string subDataStr = "[" + datastr + "]";
                         JArray jsonarry = JArray.Parse(subDataStr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             appInfoModel = new AppInfoModel();
                             foreach (JProperty jp in jsondata.Properties())
@@ -646,7 +645,7 @@ namespace RenviRo.Tools
                     {
                         string subDataStr = "[" + datastr + "]";
                         JArray jsonarry = JArray.Parse(subDataStr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             firmwareVersionModel = new FirmwareVersionModel();
                             foreach (JProperty jp in jsondata.Properties())
@@ -730,7 +729,7 @@ namespace RenviRo.Tools
                         if (datastr != "")
                         {
                             JArray jsonarry = JArray.Parse(datastr);
-                            foreach (var jsondata in jsonarry)
+                            foreach (JObject jsondata in jsonarry)
                             {
                                 VideoInfoModel _model = new VideoInfoModel();
                                 foreach (JProperty jp in jsondata.Properties())
@@ -792,7 +791,7 @@ namespace RenviRo.Tools
             if (json != "")
             {
                 JArray jsonarry = JArray.Parse(json);
-                foreach (var jsondata in jsonarry)
+                foreach (JObject jsondata in jsonarry)
                 {
                     VideoInfoModel _model = new VideoInfoModel();
                     foreach (JProperty jp in jsondata.Properties())
@@ -872,7 +871,7 @@ namespace RenviRo.Tools
                     if (datastr != "")
                     {
                         JArray jsonarry = JArray.Parse(datastr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             WebLableTemplateModel _model = new WebLableTemplateModel();
                             foreach (JProperty jp in jsondata.Properties())
@@ -1125,7 +1124,7 @@ namespace RenviRo.Tools
                     if (datastr != "")
                     {
                         JArray jsonarry = JArray.Parse(datastr);
-                        foreach (var jsondata in jsonarry)
+                        foreach (JObject jsondata in jsonarry)
                         {
                             LableTemplateModel _model = new LableTemplateModel();
                             _model.LableSpec = "web";

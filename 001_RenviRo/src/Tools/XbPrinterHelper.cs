@@ -2,7 +2,7 @@ using Cyveza.Common;
 using Cyveza.Common.Extention;
 using Cyveza.Printer.Enum;
 using Cyveza.Printer.TicketHelper;
-using Cyveza.USB;
+using USB;
 using RenviRo.Views;
 using TorveRex;
 using System;
@@ -213,20 +213,20 @@ namespace RenviRo.Tools
                 double MatrixTransform = mmWidth / visual.ActualWidth;
 
 
-                PaperType paperType = PaperType.Continuous;
+                PaperType paperType = PaperType.ContinueLabel;
 
                 // Global.printerInfoModel.PaperSpacing 0 定位纸 1连续纸
                 if (Global.printerInfoModel.PaperSpacing == 0)
                 {
-                    paperType = PaperType.Gaps;
+                    paperType = PaperType.DieCutLabel;
                 }
                 else if (Global.printerInfoModel.PaperSpacing == 1)
                 {
-                    paperType = PaperType.Continuous;
+                    paperType = PaperType.ContinueLabel;
                 }
                 else if (Global.printerInfoModel.PaperSpacing == 2)
                 {
-                    paperType = PaperType.Labels;
+                    paperType = PaperType.BlackMarkLabel;
                 }
                 printDialog.PrintTicket = new CyvezaTicket(printerName, pageOrientation, Global.printerInfoModel.PrintSpeed, Global.printerInfoModel.PrintDensity, paperType).Ticket;
 

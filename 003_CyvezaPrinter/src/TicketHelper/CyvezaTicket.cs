@@ -5,7 +5,7 @@ using System.Printing;
 using System.Xml;
 using Cyveza.Printer.Enum;
 using Cyveza.Printer.XpsDocumentHelper;
-using Cyveza.USB;
+using USB;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;

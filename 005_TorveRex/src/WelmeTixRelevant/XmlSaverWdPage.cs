@@ -1,4 +1,3 @@
-using TorveRex.WelmeTixRelevant.BarcodeRelated;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,11 @@
+using System;
+
+namespace USB.DeviceNotify
+{
+    /// <summary>
+    /// 设备改变通知参数
+    /// </summary>
+    public class DeviceNotifyEventArgs : EventArgs
+    {
+    }
+}
