@@ -187,7 +187,9 @@ namespace RenviRo
             var bitmap = ImageSourceToBitmap(this.img_source.Source);
             if (bitmap != null)
             {
-                this.originalMagickImage = new MagickImage(bitmap);
+                var png = new System.IO.MemoryStream();
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                this.originalMagickImage = new MagickImage(png.ToArray());
             }
         }
 
