@@ -20,7 +20,7 @@ namespace RenviRo.Tools
         /// </summary>
         /// <param name="text">要编码的文本内容</param>
         /// <returns></returns>
-        private System.Drawing.Bitmap CreateQRCode(string text,string version,string checkCode)
+        internal System.Drawing.Bitmap CreateQRCode(string text,string version,string checkCode)
         {
             try
             {
