@@ -81,13 +81,13 @@ namespace RenviRo.UserControlDemo
         /// <summary>
         /// 页面不假死
         /// </summary>
-        public void DoEvents()
+        public static void DoEvents()
         {
             DispatcherFrame frame = new DispatcherFrame();
             Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new DispatcherOperationCallback(ExitFrames), frame);
             Dispatcher.PushFrame(frame);
         }
-        public object ExitFrames(object f)
+        public static object ExitFrames(object f)
         {
             ((DispatcherFrame)f).Continue = false;
             return null;
