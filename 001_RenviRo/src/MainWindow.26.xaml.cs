@@ -397,6 +397,7 @@ namespace RenviRo
             }
             PasteNum++;
             SetControlInfos(templateModel.controlInfos, null, true);
+            SetAlignIsEnabled();
             Global.isEdit = true;
         }
 

@@ -60,7 +60,7 @@ namespace RenviRo {
         private USB.USBDevice _usbDevice = null;
         private bool isClose = false;
         private string checkControlName;
-        private string checkRichTextBoxName;
+        private string checkRichTextBoxName = "";
         private Dictionary<string, int> lableDic = null;
         private Dictionary<int, double> sliderDic = null;
         public OwnerValue ownerValue = null;
