@@ -4,7 +4,6 @@ using System.Linq;
 using System.Printing;
 using System.Xml;
 using Cyveza.Printer.Enum;
-using Cyveza.Printer.XpsDocumentHelper;
 using USB;
 using System.Windows;
 using System.Windows.Controls;
