@@ -3,7 +3,6 @@ using Cyveza.Common.Extention;
 using Cyveza.Printer.Enum;
 using Cyveza.Printer.TicketHelper;
 using USB;
-using RenviRo.Views;
 using TorveRex;
 using System;
 using System.Collections.Generic;
