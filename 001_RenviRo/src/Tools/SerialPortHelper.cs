@@ -433,23 +433,7 @@ namespace RenviRo.Tools
                                 byte[] receive = new byte[serialPort.BytesToRead];
                                 serialPort.Read(receive, 0, receive.Length);
                                 var rece = System.Text.Encoding.Default.GetString(receive);
-                                if (receive.Length == 22)
-                                {
-                                    if (receive[0] == 0x1a && receive[1] == 0x31)
-                                    {
-                                        rfidModel = new RFIDModel();
-                                        rfidModel.PrinterType = Convert.ToInt32(receive[3].ToString("X2"), 16);
-                                        rfidModel.ProduceWidth = Convert.ToInt32(receive[5].ToString("X2"), 16);
-                                        rfidModel.ProduceColor = Convert.ToInt32(receive[6].ToString("X2"), 16);
-                                        rfidModel.FontColor = Convert.ToInt32(receive[7].ToString("X2"), 16);
-                                        rfidModel.ProduceType = Convert.ToInt32(receive[9].ToString("X2"), 16);
-                                        rfidModel.BlackLabelType = Convert.ToInt32(receive[10].ToString("X2"), 16);
-                                        rfidModel.BlackLabelSize = Convert.ToInt32(receive[11].ToString("X2"), 16);
-                                        rfidModel.TestMark = Convert.ToInt32(receive[17].ToString("X2"), 16);
-                                        rfidModel.Allowance = Convert.ToInt32(receive[18].ToString("X2") + receive[19].ToString("X2"), 16);
-                                        rfidModel.Total = Convert.ToInt32(receive[20].ToString("X2") + receive[21].ToString("X2"), 16);
-                                    }
-                                }
+                                rfidModel = ParseRFID(receive);
                             }
                         }
                         serialPort.Close();
@@ -458,6 +442,31 @@ namespace RenviRo.Tools
                     {
                         break;
                     }
+                }
+            }
+            return rfidModel;
+        }
+        /// <summary>
+        /// 解析读取标签碳带信息的应答（1A 31，22字节）
+        /// </summary>
+        public static RFIDModel ParseRFID(byte[] receive)
+        {
+            RFIDModel rfidModel = null;
+            if (receive.Length == 22)
+            {
+                if (receive[0] == 0x1a && receive[1] == 0x31)
+                {
+                    rfidModel = new RFIDModel();
+                    rfidModel.PrinterType = Convert.ToInt32(receive[3].ToString("X2"), 16);
+                    rfidModel.ProduceWidth = Convert.ToInt32(receive[5].ToString("X2"), 16);
+                    rfidModel.ProduceColor = Convert.ToInt32(receive[6].ToString("X2"), 16);
+                    rfidModel.FontColor = Convert.ToInt32(receive[7].ToString("X2"), 16);
+                    rfidModel.ProduceType = Convert.ToInt32(receive[9].ToString("X2"), 16);
+                    rfidModel.BlackLabelType = Convert.ToInt32(receive[10].ToString("X2"), 16);
+                    rfidModel.BlackLabelSize = Convert.ToInt32(receive[11].ToString("X2"), 16);
+                    rfidModel.TestMark = Convert.ToInt32(receive[17].ToString("X2"), 16);
+                    rfidModel.Allowance = Convert.ToInt32(receive[18].ToString("X2") + receive[19].ToString("X2"), 16);
+                    rfidModel.Total = Convert.ToInt32(receive[20].ToString("X2") + receive[21].ToString("X2"), 16);
                 }
             }
             return rfidModel;
