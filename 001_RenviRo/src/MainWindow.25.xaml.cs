@@ -212,41 +212,35 @@ namespace RenviRo
         }
 
         /// <summary>
-        /// 解析模板：新版（TemplateModel）交给 SetNewForV1，旧版（content 列表）逐个还原控件
+        /// 解析模板：新版（TemplateModel）交给 SetNewForV1，旧版（JsonDemoModel 列表）在新标签页上逐个还原控件
         /// </summary>
         private void SetJsonToControl(string json, string filePath, string s3)
         {
             JObject jo = JObject.Parse(json);
-            if (jo["content"] == null)
+            if (jo["newVersion"] != null || jo["controlInfos"] != null)
             {
                 SetNewForV1(jo.ToObject<TemplateModel>(), filePath);
+                return;
+            }
+            ControlToJsonModel ctjModel = ControlToJsonHelper.SetJsonToControl(json);
+            if (ctjModel == null)
+            {
                 return;
             }
             SetNewForV1(new TemplateModel
             {
                 labelName = Path.GetFileNameWithoutExtension(filePath),
-                dpi = 200,
                 thermalPrinter = Global.printerInfoModel.supportHeatSensitive,
                 labelDirection = true,
                 labelWidth = Global.printerInfoModel.supportHeatSensitive ? Global.printerInfoModel.PaperWidth : double.Parse(cb_lableWidth.SelectedValue.ToString().Split('m')[0]),
-                labelHeight = Global.printerInfoModel.supportHeatSensitive ? Global.printerInfoModel.PaperHeight : (LableLenth.Value ?? 30),
-                pageMargins = new int[] { 0, Convert.ToInt32(PaperMargin) }
+                labelHeight = Global.printerInfoModel.supportHeatSensitive ? Global.printerInfoModel.PaperHeight : (LableLenth.Value ?? 0),
+                pageMargins = new int[] { Convert.ToInt32((num_Blank.Value ?? 0) * Global.dpiPara), Convert.ToInt32(PaperMargin) }
             }, filePath);
-            JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { Error = (o, args) => args.ErrorContext.Handled = true });
-            foreach (JObject content in jo["content"])
+            string demoVersion = string.IsNullOrEmpty(s3) && ctjModel.jsonPageModel != null ? ctjModel.jsonPageModel.version : s3;
+            foreach (JsonDemoModel model in ctjModel.jdmList ?? new List<JsonDemoModel>())
             {
-                //location、metaData、textInfo、style 合并为一层，x/y 即 Left/Top
-                JObject flat = new JObject();
-                flat.Merge(content["location"]);
-                flat.Merge(content["metaData"]);
-                flat.Merge(content["metaData"]?["textInfo"]);
-                flat.Merge(content["metaData"]?["style"]);
-                flat["Left"] = flat["x"];
-                flat["Top"] = flat["y"];
-                flat["Index"] = content["index"];
-                JsonDemoModel model = flat.ToObject<JsonDemoModel>(serializer);
                 ControlNameEnum type;
-                if (model.Type == null || !Enum.TryParse(model.Type, out type))
+                if (!Enum.TryParse(model.Type, out type))
                 {
                     continue;
                 }
@@ -271,15 +265,7 @@ namespace RenviRo
                         SetShape(model);
                         break;
                     case ControlNameEnum.table:
-                        List<JsonTableModel> jtList = new List<JsonTableModel>();
-                        foreach (JObject cell in flat["table"])
-                        {
-                            JObject flatCell = new JObject();
-                            flatCell.Merge(cell);
-                            flatCell.Merge(cell["textInfo"]);
-                            jtList.Add(flatCell.ToObject<JsonTableModel>(serializer));
-                        }
-                        SetTableByJson(model, jtList, false, 0, s3);
+                        SetTableByJson(model, ctjModel.jtList.FindAll(o => o.TableId == model.TableId), false, 0, demoVersion ?? "");
                         break;
                 }
             }
