@@ -162,52 +162,7 @@ namespace RenviRo
 
         private DataTable GetVariableData()
         {
-            DataTable dt_source = new DataTable();
-
-            dt_source.Columns.Add("L");
-            dt_source.Columns.Add(sequenceTextModel.ControlName);
-            //有菜单定位时
-            string soureText = sequenceTextModel.SourceText;
-
-            string beginText = soureText.Substring(0, sequenceTextModel.GoalTextLocation);
-            string goalText = sequenceTextModel.GoalText;
-            string endText = soureText.Substring(sequenceTextModel.GoalTextLocation + 1, soureText.Length - 1 - sequenceTextModel.GoalTextLocation);
-
-            int qty = num_SelfGrowthCount.Value.Value;
-            int add = num_SelfGrowth.Value.Value;
-            string add_str = "";
-
-            //获取目标字符串列表
-            char[] goalTemp = goalText.ToCharArray();
-
-            dt_source.Rows.Add(new object[] { "L" + 1, beginText + goalText + endText });
-
-            if (goalTemp[0] >= 'A' && goalTemp[0] <= 'z')
-            {
-                char value = goalTemp[0];
-
-                for (int i = 0; i <= qty - 2; i++)
-                {
-                    char loopValue = Convert.ToChar(value + add);
-                    value = loopValue;
-                    add_str = loopValue.ToString();
-                    dt_source.Rows.Add(new object[] { "L" + (i + 2), beginText + add_str + endText });
-                }
-            }
-            else if (goalTemp[0] >= '0' && goalTemp[0] <= '9')
-            {
-                int value = Convert.ToInt32(goalText);
-
-                for (int i = 0; i <= qty - 2; i++)
-                {
-                    int loopValue = value + add;
-                    value = loopValue;
-                    add_str = loopValue.ToString();
-                    dt_source.Rows.Add(new object[] { "L" + (i + 2), beginText + add_str + endText });
-                }
-            }
-
-            return dt_source;
+            return new AotuAddTextHelper().GetVariableData(sequenceTextModel, sequenceTextModel.GoalTextLocation);
         }
 
         private void btn_cancel_Click(object sender, RoutedEventArgs e)

@@ -1,0 +1,6 @@
+namespace RenviRo
+{
+    public class OwnerValue
+    {
+    }
+}
