@@ -6,7 +6,7 @@ using Microsoft.Win32;
 namespace RenviRo
 {
     /// <summary>
-    /// 文件关联：双击标签文件（.json）时用本程序打开
+    /// 文件关联：双击标签文件（.lbl）时用本程序打开
     /// </summary>
     public class Association
     {
@@ -22,8 +22,8 @@ namespace RenviRo
         public void SelfCreateAssociation()
         {
             string exePath = Process.GetCurrentProcess().MainModule.FileName;
-            string progId = Global.AppName + ".json";
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Classes\.json"))
+            string progId = Global.AppName + ".lbl";
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Classes\.lbl"))
             {
                 key.SetValue("", progId);
             }
