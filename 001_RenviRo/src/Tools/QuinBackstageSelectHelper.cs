@@ -1068,14 +1068,14 @@ namespace RenviRo.Tools
             request.ContentType = "multipart/form-data; boundary=" + multi.Boundary;
             request.Method = "POST";
 
+            try
+            {
             Stream requestStream = request.GetRequestStream();
             foreach (byte bData in multi.GetFormData())
             {
                 requestStream.WriteByte(bData);
             }
             requestStream.Close();
-            try
-            {
                 string getMessage = "";
                 //一个响应！
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -1194,14 +1194,14 @@ namespace RenviRo.Tools
             request.ContentType = "multipart/form-data; boundary=" + multi.Boundary;
             request.Method = "POST";
 
+            try
+            {
             Stream requestStream = request.GetRequestStream();
             foreach (byte bData in multi.GetFormData())
             {
                 requestStream.WriteByte(bData);
             }
             requestStream.Close();
-            try
-            {
                 string getMessage = "";
                 //一个响应！
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
