@@ -1083,6 +1083,7 @@ namespace RenviRo.Tools
                 Stream stream = response.GetResponseStream();//创建一个Stream对象
                 StreamReader sr = new StreamReader(stream, Encoding.UTF8);//这里使用了流读取方法
                 string getValue = sr.ReadToEnd();
+                response.Close();
                 System.Threading.Thread.Sleep(500);
 
                 if (!string.IsNullOrEmpty(getValue))
@@ -1209,6 +1210,7 @@ namespace RenviRo.Tools
                 Stream stream = response.GetResponseStream();//创建一个Stream对象
                 StreamReader sr = new StreamReader(stream, Encoding.UTF8);//这里使用了流读取方法
                 string getValue = sr.ReadToEnd();
+                response.Close();
                 System.Threading.Thread.Sleep(500);
 
                 if (!string.IsNullOrEmpty(getValue))
