@@ -1068,14 +1068,14 @@ namespace RenviRo.Tools
             request.ContentType = "multipart/form-data; boundary=" + multi.Boundary;
             request.Method = "POST";
 
+            try
+            {
             Stream requestStream = request.GetRequestStream();
             foreach (byte bData in multi.GetFormData())
             {
                 requestStream.WriteByte(bData);
             }
             requestStream.Close();
-            try
-            {
                 string getMessage = "";
                 //一个响应！
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -1083,6 +1083,7 @@ namespace RenviRo.Tools
                 Stream stream = response.GetResponseStream();//创建一个Stream对象
                 StreamReader sr = new StreamReader(stream, Encoding.UTF8);//这里使用了流读取方法
                 string getValue = sr.ReadToEnd();
+                response.Close();
                 System.Threading.Thread.Sleep(500);
 
                 if (!string.IsNullOrEmpty(getValue))
@@ -1194,14 +1195,14 @@ namespace RenviRo.Tools
             request.ContentType = "multipart/form-data; boundary=" + multi.Boundary;
             request.Method = "POST";
 
+            try
+            {
             Stream requestStream = request.GetRequestStream();
             foreach (byte bData in multi.GetFormData())
             {
                 requestStream.WriteByte(bData);
             }
             requestStream.Close();
-            try
-            {
                 string getMessage = "";
                 //一个响应！
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -1209,6 +1210,7 @@ namespace RenviRo.Tools
                 Stream stream = response.GetResponseStream();//创建一个Stream对象
                 StreamReader sr = new StreamReader(stream, Encoding.UTF8);//这里使用了流读取方法
                 string getValue = sr.ReadToEnd();
+                response.Close();
                 System.Threading.Thread.Sleep(500);
 
                 if (!string.IsNullOrEmpty(getValue))
