@@ -848,7 +848,7 @@ namespace RenviRo
                         }
                         fe1.ReleaseMouseCapture();
                     }
-                    if (xx != 0 && yy != 0)
+                    if (xx != 0 || yy != 0)
                     {
                          CommandStack.AddUndo(null, CommandTypes.ControlAlign, listRedoCIM);
                     }
