@@ -63,8 +63,9 @@ namespace RenviRo
             }
             cb_FontSize.IsEditable = true;
             cb_FontSize.ItemsSource = fsList;
-            cb_FontSize.DisplayMemberPath = "fontSizeZH";
+            cb_FontSize.DisplayMemberPath = "fontSizePx";
             cb_FontSize.SelectedValuePath = "fontSizePx";
+            cb_FontSize.Text = "18";
         }
 
         /// <summary>

@@ -441,7 +441,7 @@ namespace RenviRo
             {
                 if (!string.IsNullOrWhiteSpace(checkRichTextBoxName))
                 {
-                    var richTextbox = printGrid.FindName(checkRichTextBoxName) as RichTextBox;
+                    var richTextbox = printGrid.FindName(checkRichTextBoxName) as UserControl;
                     if (richTextbox != null)
                     {
                         double oldAngle = 0.0;
@@ -467,7 +467,7 @@ namespace RenviRo
                         }
                         RotateTransform newRotateTransform = new RotateTransform(0.0);
                         richTextbox.LayoutTransform = newRotateTransform;
-                        CommandStack.AddUndo(richTextbox, CommandTypes.Rotate, new object[] { oldAngle, 0 });
+                        CommandStack.AddUndo(richTextbox, CommandTypes.Rotate, new List<RedoCommandInfoModel> { new RedoCommandInfoModel { ControlName = ((richTextbox.Parent as Grid)?.Parent as ContentControl)?.Name, OldRotate = oldAngle, NewRotate = 0 } });
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace RenviRo
             {
                 if (!string.IsNullOrWhiteSpace(checkRichTextBoxName))
                 {
-                    var richTextbox = printGrid.FindName(checkRichTextBoxName) as RichTextBox;
+                    var richTextbox = printGrid.FindName(checkRichTextBoxName) as UserControl;
                     if (richTextbox != null)
                     {
                         double oldAngle = 0.0;
@@ -511,7 +511,7 @@ namespace RenviRo
                         }
                         RotateTransform newRotateTransform = new RotateTransform(90);
                         richTextbox.LayoutTransform = newRotateTransform;
-                        CommandStack.AddUndo(richTextbox, CommandTypes.Rotate, new object[] { oldAngle, 90 });
+                        CommandStack.AddUndo(richTextbox, CommandTypes.Rotate, new List<RedoCommandInfoModel> { new RedoCommandInfoModel { ControlName = ((richTextbox.Parent as Grid)?.Parent as ContentControl)?.Name, OldRotate = oldAngle, NewRotate = 90 } });
                     }
                 }
             }
