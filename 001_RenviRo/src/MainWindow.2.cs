@@ -421,12 +421,12 @@ namespace RenviRo
                 string columnName = "";
                 if (importDic != null)
                 {
-                    if (importDic.ContainsKey(checkControl.Name))
+                    if (importDic.ContainsKey(sequenceTextModel.ControlName))
                     {
-                        columnName = importDic[checkControl.Name];
+                        columnName = importDic[sequenceTextModel.ControlName];
                     }
                 }
-                CommandStack.AddSerializeUndo(checkControl, CommandTypes.AddSerialize, dt_Old, dtSource, checkControl.Name, columnName);
+                CommandStack.AddSerializeUndo(checkControl, CommandTypes.AddSerialize, dt_Old, dtSource, sequenceTextModel.ControlName, columnName);
                 #endregion
             }
         }
