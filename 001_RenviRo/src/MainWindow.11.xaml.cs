@@ -467,7 +467,7 @@ namespace RenviRo
                             ControlImageName = item2.Name,
                             ImagePath = item2.Tag.ToString(),
                             Light = light,
-                            ImageBase = photoModel.ImageBase,
+                            ImageBase = photoModel?.ImageBase,
                             ImageSource = source,
                             Contrast = Contrast,
                             Hlength = point.X,
@@ -481,7 +481,7 @@ namespace RenviRo
                             paperMargin = PaperMargin,
                             isHorizontal = isHorizontal,
                             Scale = Scale,
-                            base64Bt = photoModel.base64Bt
+                            base64Bt = photoModel?.base64Bt
                         };
                         InsertImageWindow insertImageWindow = new InsertImageWindow(infoEntity);
                         insertImageWindow.Owner = this;

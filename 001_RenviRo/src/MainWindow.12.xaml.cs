@@ -658,6 +658,16 @@ namespace RenviRo
             double oldRotate = double.Parse(commandInfo.Object[2].ToString());
             double newRotate = double.Parse(commandInfo.Object[3].ToString());
             bool isTextChanged = (bool)commandInfo.Object[4];
+            ContentControl contentControl = frameworkElement as ContentControl;
+            if (contentControl != null)
+            {
+                //文本、时间戳：移动外框，旋转其中的文字
+                contentControl.Margin = new Thickness(contentControl.Margin.Left - translationX, contentControl.Margin.Top - translationY, contentControl.Margin.Right, contentControl.Margin.Bottom);
+                ((contentControl.Content as Grid).Children[0] as FrameworkElement).LayoutTransform = new RotateTransform(oldRotate);
+                RestoreTextSize(contentControl, oldRotate);
+                CommandStack.AddRedo(frameworkElement, CommandTypes.EditRtbProperty, new object[] { translationX, translationY, newRotate, oldRotate, isTextChanged });
+                return;
+            }
             RichTextBox richTextBox = frameworkElement as RichTextBox;
             if (richTextBox == null)
             {

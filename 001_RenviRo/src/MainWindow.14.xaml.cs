@@ -644,6 +644,15 @@ namespace RenviRo
                     CommandStack.AddUndo(frameworkElement, CommandTypes.EditRtbProperty, translationX, translationY, oldAngle, angle, isText);
                 }
             }
+            else if (frameworkElement is ContentControl)
+            {
+                //文本、时间戳：移动外框，旋转其中的文字
+                ContentControl contentControl = frameworkElement as ContentControl;
+                contentControl.Margin = new Thickness(contentControl.Margin.Left + translationX, contentControl.Margin.Top + translationY, contentControl.Margin.Right, contentControl.Margin.Bottom);
+                ((contentControl.Content as Grid).Children[0] as FrameworkElement).LayoutTransform = new RotateTransform(angle);
+                RestoreTextSize(contentControl, angle);
+                CommandStack.AddUndo(frameworkElement, CommandTypes.EditRtbProperty, translationX, translationY, oldAngle, angle, isText);
+            }
         }
 
         /// <summary>

@@ -535,7 +535,7 @@ namespace RenviRo
         /// <param name="isRow">true 行，false 列</param>
         private void SetInsertTableRowCol(RoutedEventArgs e, bool isRow)
         {
-            var cm = ((e.Source as MenuItem).Parent as MenuItem).Parent as ContextMenu;
+            var cm = (e.Source as MenuItem).Parent as ContextMenu;
             QuinTextBox rtb = cm.PlacementTarget as QuinTextBox;
             Grid tabMainGrid = rtb?.Parent as Grid;
             Grid gridBorder = tabMainGrid?.Parent as Grid;
@@ -990,7 +990,8 @@ namespace RenviRo
                 {
                     text = timeStampModel.StrPreview,
                     fontName = this.cb_FontFamily.SelectedValue.ToString(),
-                    fontIntSize = Convert.ToInt32(cb_FontSize.Text)
+                    fontSize = cb_FontSize.Text,
+                    fontIntSize = Convert.ToInt32(cb_FontSize.SelectedValue)
                 };
                 SetDateTimeForV1(locationModel, timeStampInfoModel, textInfoModel);
                 ContentControl cc = printGrid.Children[printGrid.Children.Count - 1] as ContentControl;

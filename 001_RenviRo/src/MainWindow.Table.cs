@@ -202,7 +202,7 @@ namespace RenviRo
                             i--;
                         }
                     }
-                    if (tabMainGrid.Children[i] is UserControlDemo.QuinTextBox)
+                    else if (tabMainGrid.Children[i] is UserControlDemo.QuinTextBox)
                     {
                         UserControlDemo.QuinTextBox curRtb = tabMainGrid.Children[i] as UserControlDemo.QuinTextBox;
                         string[] rtbNameSplit = curRtb.Name.Split('_');
