@@ -990,8 +990,7 @@ namespace RenviRo
                 {
                     text = timeStampModel.StrPreview,
                     fontName = this.cb_FontFamily.SelectedValue.ToString(),
-                    fontSize = cb_FontSize.Text,
-                    fontIntSize = Convert.ToInt32(cb_FontSize.SelectedValue)
+                    fontIntSize = Convert.ToInt32(cb_FontSize.Text)
                 };
                 SetDateTimeForV1(locationModel, timeStampInfoModel, textInfoModel);
                 ContentControl cc = printGrid.Children[printGrid.Children.Count - 1] as ContentControl;
