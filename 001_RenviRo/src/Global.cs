@@ -33,6 +33,11 @@ namespace RenviRo
         public static string tobaccoNetAddress = ConfigurationManager.AppSettings["tobaccoNetAddress"];
 
         /// <summary>
+        /// LandeVik 产品列表地址，App.config 的 landeVikNetAddress
+        /// </summary>
+        public static string landeVikNetAddress = ConfigurationManager.AppSettings["landeVikNetAddress"];
+
+        /// <summary>
         /// 1mm 对应的像素：200dpi 为 8，180dpi 为 7
         /// </summary>
         public static double dpiPara = 8;

@@ -169,6 +169,9 @@ namespace CloudServer
                     return new JArray(Load("videos.json")["videoTags"].Where(t => (string)t["productNum"] == q("productNum")));
                 case "/api/config/device/all":
                     return Devices(q("lastUpdateTime"));
+                case "/api-v1.0/landevik/tagManagement/products":
+                    extra = new JObject { ["code"] = 200, ["path"] = path };
+                    return Load("landevik.json")["data"];
             }
             throw new ApiException(404, "接口不存在：" + path);
         }

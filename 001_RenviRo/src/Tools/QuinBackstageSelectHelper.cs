@@ -1483,7 +1483,7 @@ namespace RenviRo.Tools
         /// <returns></returns>
         public LandeVikNetRoot GetProductListByLandeVikNet()
         {
-            string result = HttpPostRequestHelper.LandeVikExecuteGet(string.Format("https://www.aimocloud.com/api-v1.0/landevik/tagManagement/products"));
+            string result = HttpPostRequestHelper.LandeVikExecuteGet(string.Format("{0}/api-v1.0/landevik/tagManagement/products", Global.landeVikNetAddress));
             LandeVikNetRoot root = new LandeVikNetRoot();
             if (result != null)
             {
