@@ -158,7 +158,7 @@ namespace RenviRo
             {
                 System.Console.WriteLine(device.DeviceID + " 接入");
 
-                if (grid_newLabel.Visibility == Visibility.Visible)
+                if (Dispatcher.Invoke(() => grid_newLabel.Visibility) == Visibility.Visible)
                 {
                     Dispatcher.Invoke(new Action(() =>
                     {

@@ -175,7 +175,7 @@ namespace RenviRo
                 return;
             }
             Dictionary<string, string> controlDic = new Dictionary<string, string>();//key：控件名称 value：相应类型的识别字符串
-            string json = "{\"content\":[";
+            string json = "{\"data\":{\"Width\":" + grid.ActualWidth + ",\"Height\":" + grid.ActualHeight + "},\"content\":[";
             foreach (UIElement element in grid.Children)
             {
                 ContentControl cc = element as ContentControl;
