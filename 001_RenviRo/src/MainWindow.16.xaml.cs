@@ -70,6 +70,7 @@ namespace RenviRo
                                 infoModel.text = qrCodeModel.Content;
                                 infoModel.QRCodeType = qrCodeModel.BarType;
                                 infoModel.errorCorrectionLevel = qrCodeModel.CheckType;
+                                sb.AppendFormat("\"type\":\"{0}\",\"imgCoding\":\"{1}\",\"qrcodeInfo\":\"{2}\",\"controlName\":\"{3}\"", ControlNameEnum.QRCode.ToString(), "data:image/png;base64," + base64, infoModel.text, cc.Name);
                             }
                             else if (cc.Name.Contains(ControlNameEnum.facial.ToString()))
                             {
@@ -300,7 +301,7 @@ namespace RenviRo
                                             propertyKey = tobaccoModel.FieldName;
                                         }
                                     }
-                                    sb.AppendFormat("\"type\":\"{0}\",", ControlNameEnum.text.ToString());
+                                    sb.AppendFormat("\"type\":\"{0}\",\"controlName\":\"{1}\",", ControlNameEnum.text.ToString(), cc.Name);
                                     sb.Append("\"textInfo\":{");
 
                                     sb.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"deleteLine\":{12},\"textControl\":\"{13}\",\"fontSizeMm\" : \"{14}\",\"isWhiteOnBlack\": {15},\"fontSizeZH\" : \"{16}\",\"propertyKey\":\"{17}\""
