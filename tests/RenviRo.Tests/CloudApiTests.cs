@@ -58,11 +58,15 @@ namespace RenviRo.Tests
                 {"list": [{"series": "P", "type": "P3000", "sn": "Q007", "pcIsEnabled": true, "updateTime": "2023-01-10 08:00:00"},
                           {"series": "D", "type": "D30", "sn": "MIHP", "pcIsEnabled": true, "updateTime": "2023-10-12 08:00:00"}]}
                 """);
+            File.WriteAllText(Path.Combine(data, "landevik.json"), """
+                {"data": [{"productId": "1", "productName": "E6000", "driverNameWin": "E6000", "hardwareId": "USBPRINT\\E6000", "hardwareIds": "USBPRINT\\E6000"}]}
+                """);
             server = new ApiServer(data, Path.Combine(Root, "Uploads"));
             string address = "http://localhost:" + FreePort();
             server.Start(address + "/");
             Global.QuinNetAddress = address;
             Global.tobaccoNetAddress = address;
+            Global.landeVikNetAddress = address;
         }
 
         public static int FreePort()
@@ -198,6 +202,15 @@ namespace RenviRo.Tests
             PrinterDataModel since = helper.GetAllDeviceList("2023-05-01 00:00:00");
             Assert.Equal(new[] { "MIHP" }, since.list.Select(d => d.sn));
             Assert.True(since.updated);
+        }
+
+        [Fact]
+        public void LandeVikProducts_ForTheDriverPrinterCheck()
+        {
+            TorveRex.LandevikNet.LandeVikNetRoot root = helper.GetProductListByLandeVikNet();
+            Assert.Equal(200, root.code);
+            Assert.Equal(new[] { "E6000" }, root.data.Select(p => p.productName));
+            Assert.Equal(@"USBPRINT\E6000", root.data[0].hardwareId);
         }
 
         [Fact]
