@@ -94,5 +94,16 @@ namespace RenviRo.Tests
             Assert.Equal("30", (string)root.Element("labelWidth"));
             Assert.Equal("40", (string)root.Element("labelHeight"));
         }
+
+        [Fact]
+        public void ExportsAnEmptyTableAndAnEmptyLabel()
+        {
+            TemplateModel model = Template();
+            model.controlInfos = new[] { new ControlInfosModel { type = "table", location = new LocationModel { width = 80, height = 40 },
+                tableInfo = new TableInfoModel { rowHeight = new double[] { 20, 20 }, columnWidth = new double[] { 80 } } } };
+            Assert.Equal("Table", Export(model).Element("contents").Element("WdPage").Element("contents").Elements().Single().Name.LocalName);
+            model.controlInfos = null;
+            Assert.Empty(Export(model).Element("contents").Element("WdPage").Element("contents").Elements());
+        }
     }
 }

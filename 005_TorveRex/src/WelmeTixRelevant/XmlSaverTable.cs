@@ -32,7 +32,7 @@ namespace TorveRex.WelmeTixRelevant
 			}
 
 			info = new List<XmlSaverTableCellsText>();
-			foreach (TextInfosModel textInfosModel in controlInfosModel.tableInfo.textInfos)
+			foreach (TextInfosModel textInfosModel in controlInfosModel.tableInfo.textInfos ?? new TextInfosModel[0])
 			{
 				XmlSaverTableCellsText xmlSaverTableCellsText = new XmlSaverTableCellsText(controlInfosModel.tableInfo, textInfosModel, controlInfosModel.location, dpi, tableLineWidth);
 				info.Add(xmlSaverTableCellsText);

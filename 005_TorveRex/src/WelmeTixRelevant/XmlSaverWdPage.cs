@@ -37,7 +37,7 @@ namespace TorveRex.WelmeTixRelevant
 			{
 				dpi = 8;
 			}
-			foreach (ControlInfosModel item in templateModel.controlInfos)
+			foreach (ControlInfosModel item in templateModel.controlInfos ?? new ControlInfosModel[0])
 			{
 				if (item.type == "text")
 				{//如果是文本元素
