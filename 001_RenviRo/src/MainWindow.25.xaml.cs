@@ -195,7 +195,6 @@ namespace RenviRo
                 Global.printerInfoModel.PaperHeight = templateModel.labelWidth;
             }
             SetNewForV1(templateModel, null);
-            LableLenth.Value = newLableModel.LableHeigth;
         }
 
         /// <summary>

@@ -198,7 +198,8 @@ namespace RenviRo
                 Grid.SetColumn(g_Right, 2);
             }
             #endregion
-
+            //标签长度：页面建好前设置（新建、打开都经过这里），LableLenth_ValueChanged 不改动页面
+            LableLenth.Value = templateModel.labelDirection ? templateModel.labelWidth : templateModel.labelHeight;
 
             DPI dPI = new DPI();
             double uiMaxH = dPI.GetMmToPx(10000);
