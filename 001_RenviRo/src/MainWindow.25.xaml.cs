@@ -227,13 +227,16 @@ namespace RenviRo
             {
                 return;
             }
+            //旧版页面尺寸为像素：大于 0 时按文件的页面（横向标签的长度为页面宽）
+            double pageWidth = (ctjModel.jsonPageModel?.Width ?? 0) / Global.dpiPara;
+            double pageHeight = (ctjModel.jsonPageModel?.Height ?? 0) / Global.dpiPara;
             SetNewForV1(new TemplateModel
             {
                 labelName = Path.GetFileNameWithoutExtension(filePath),
                 thermalPrinter = Global.printerInfoModel.supportHeatSensitive,
                 labelDirection = true,
-                labelWidth = Global.printerInfoModel.supportHeatSensitive ? Global.printerInfoModel.PaperWidth : double.Parse(cb_lableWidth.SelectedValue.ToString().Split('m')[0]),
-                labelHeight = Global.printerInfoModel.supportHeatSensitive ? Global.printerInfoModel.PaperHeight : (LableLenth.Value ?? 0),
+                labelWidth = Global.printerInfoModel.supportHeatSensitive ? (pageWidth > 0 ? pageWidth : Global.printerInfoModel.PaperWidth) : double.Parse(cb_lableWidth.SelectedValue.ToString().Split('m')[0]),
+                labelHeight = Global.printerInfoModel.supportHeatSensitive ? (pageHeight > 0 ? pageHeight : Global.printerInfoModel.PaperHeight) : (pageWidth > 0 ? pageWidth : (LableLenth.Value ?? 0)),
                 pageMargins = new int[] { Convert.ToInt32((num_Blank.Value ?? 0) * Global.dpiPara), Convert.ToInt32(PaperMargin) }
             }, filePath);
             string demoVersion = string.IsNullOrEmpty(s3) && ctjModel.jsonPageModel != null ? ctjModel.jsonPageModel.version : s3;
