@@ -110,6 +110,11 @@ namespace RenviRo
                         Text = item.productName,
                         Tag = item.productSn,
                     });
+                    //打开的标签已定打印机（SetNewForV1 按适配设备设置）时选中它
+                    if (item.productName == Global.printerInfoModel.checkPrinterName)
+                    {
+                        Global.printerInfoModel.checkPrinterIndex = cb_LocalPrint.Items.Count - 1;
+                    }
                 }
             }
             if (!string.IsNullOrEmpty(Global.printerInfoModel.checkPrinterName))
