@@ -375,6 +375,7 @@ namespace RenviRo
             scaleTransform.ScaleY = ScreenZoom;
             SetPanelZoom(scaleTransform);
             //模板缩放
+            slider.Value = 3; //每个新建、打开的标签都从默认级别（100%）放大一级，同启动时
             btn_plus_Click(null, null);
 
             #region 初始化Excel数据
