@@ -369,6 +369,11 @@ namespace RenviRo
                 if (result == MessageBoxResult.Yes)
                 {
                     btn_Save_Click(null, null);
+                    //没有保存（另存为已取消）时不关闭
+                    if (Global.isEdit)
+                    {
+                        return;
+                    }
                 }
             }
             tabControl_1.Items.Remove(item);
