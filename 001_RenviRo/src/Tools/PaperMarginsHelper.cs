@@ -12,6 +12,11 @@ namespace RenviRo.Tools
         /// </summary>
         public int GetByteLength(string labelWidth)
         {
+            //热敏打印机：取标签宽度的点数
+            if (Global.printerInfoModel.supportHeatSensitive)
+            {
+                return (int)(Global.printerInfoModel.PaperWidth * Global.dpiPara);
+            }
             if (Global.printerInfoModel.checkPrinterName.Equals(PrinterConst.QY_P1000))
             {
                 return (int)new PrinterP3100().dic[labelWidth].PrintWidth;
