@@ -93,6 +93,7 @@ namespace RenviRo
             {
                 num_CopyNum.IsEnabled = false;
                 cb_AutoPage.IsEnabled = false;
+                num_CopyNum.Value = printerModel.printNumber;
             }
             else
             {
