@@ -23,6 +23,8 @@ namespace RenviRo
             //服务器的设备列表
             QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
             Global.printerDataModel = await Task.Run(() => qbsHelper.GetAllDeviceList());
+            //LandeVik 产品列表（带 Windows 驱动的标签打印机）
+            Global.landeVikNetRoot = await Task.Run(() => qbsHelper.GetProductListByLandeVikNet());
 
             //上次选择的打印机型号序号
             int printerCheck = Convert.ToInt32(ConfigurationManager.AppSettings["PrinterCheck"]);
