@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using RenviRo.Tools;
 using TorveRex;
+using USB;
 
 namespace RenviRo
 {
@@ -16,12 +17,14 @@ namespace RenviRo
         #region 串口打印
 
         /// <summary>
-        /// 串口打印：P1000用P3100Helper，其余用P3000Helper
+        /// 串口打印：P1000用P3100Helper，其余用P3000Helper；USB打印机的同样数据经USBDevice发送
         /// </summary>
         /// <returns>是否发送成功</returns>
         private bool ComPrinter(FrameworkElement grid, string comNumber, string lableWidth, bool isHorizontal, PrinterModel printerModel,
             double MatrixTransform, int printRows)
         {
+            SerialPort port = null;
+            USBDevice usbDevice = null;
             try
             {
                 //释放状态查询占用的串口
@@ -29,15 +32,33 @@ namespace RenviRo
                 {
                     serialPort.Close();
                 }
+                //打印数据的写入端口：USB打印机经USBDevice，其余经串口
+                Action<byte[]> write;
+                if (Global.printerInfoModel.bUSB)
+                {
+                    //释放状态查询占用的USB设备
+                    CloseUSB();
+                    usbDevice = new USBDevice(vid, pid, Global.printerInfoModel.usbPath);
+                    usbDevice.Open();
+                    write = usbDevice.Write;
+                }
+                else
+                {
+                    port = new SerialPort(comNumber, 115200, Parity.None, 8, StopBits.One);
+                    port.ReceivedBytesThreshold = 1;
+                    port.RtsEnable = true;
+                    port.Open();
+                    write = data => port.Write(data, 0, data.Length);
+                }
                 if (Global.printerInfoModel.checkPrinterName.Equals("P1000"))
                 {
                     P3100Helper p3100Helper = new P3100Helper();
-                    p3100Helper.ComPrinter(grid, comNumber, lableWidth, isHorizontal, printerModel, MatrixTransform, printRows);
+                    p3100Helper.ComPrinter(grid, write, lableWidth, isHorizontal, printerModel, MatrixTransform, printRows);
                 }
                 else
                 {
                     P3000Helper p3000Helper = new P3000Helper();
-                    p3000Helper.ComPrinter(grid, comNumber, lableWidth, isHorizontal, printerModel, MatrixTransform, printRows);
+                    p3000Helper.ComPrinter(grid, write, lableWidth, isHorizontal, printerModel, MatrixTransform, printRows);
                 }
                 return true;
             }
@@ -49,6 +70,14 @@ namespace RenviRo
             }
             finally
             {
+                if (port != null)
+                {
+                    port.Close();
+                }
+                if (usbDevice != null)
+                {
+                    usbDevice.Close();
+                }
                 isPrintComplete = true;
             }
         }

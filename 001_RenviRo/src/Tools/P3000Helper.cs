@@ -16,12 +16,12 @@ namespace RenviRo.Tools
         /// 打印小标
         /// </summary>
         /// <param name="framework">小标控件</param>
-        /// <param name="comNumber">端口号</param>
+        /// <param name="write">写入打印机端口（串口或USB）</param>
         /// <param name="lableWidth">标签宽度</param>
         /// <param name="isHorizontal">是否横打</param>
         /// <param name="printerModel">打印模型</param>
         /// <param name="MatrixTransform">缩放倍数</param>
-        public void ComPrinter(FrameworkElement framework, string comNumber, string lableWidth, bool isHorizontal, PrinterModel printerModel = null, double MatrixTransform = 1, int printRows = 0)
+        public void ComPrinter(FrameworkElement framework, Action<byte[]> write, string lableWidth, bool isHorizontal, PrinterModel printerModel = null, double MatrixTransform = 1, int printRows = 0)
         {
             PaperMarginsHelper paperMarginsHelper = new PaperMarginsHelper();
             int bitmapLength = paperMarginsHelper.GetByteLength(lableWidth);
@@ -62,11 +62,6 @@ namespace RenviRo.Tools
             byte[] setClear = new byte[] { 0x1B, 0x40 };//设置清除
             byte[] changeLine = new byte[] { 0x1B, 0x64, 0xB9 };//打印换页号
 
-            serialPort = new SerialPort(comNumber, 115200, Parity.None, 8, StopBits.One);
-            serialPort.ReceivedBytesThreshold = 1;
-            serialPort.RtsEnable = true;
-            serialPort.Open();
-
             byte[] changeAutoCutHexCode = null;
             //设置自动切纸命令
             if (printerModel.isAutoCut)
@@ -77,14 +72,14 @@ namespace RenviRo.Tools
             {
                 changeAutoCutHexCode = HexStringToByteArray("1F113001");
             }
-            serialPort.Write(changeAutoCutHexCode, 0, changeAutoCutHexCode.Length);
+            write(changeAutoCutHexCode);
 
             if (Global.printerInfoModel.PrintDensity != 0)
             {
                 
                 string newChangeHexCode = "0" + Convert.ToString(Global.printerInfoModel.PrintDensity, 16);
                 byte[] changeHexCode = HexStringToByteArray("1F1102" + newChangeHexCode);
-                serialPort.Write(changeHexCode, 0, changeHexCode.Length);
+                write(changeHexCode);
             }
 
             //设置间隙
@@ -104,14 +99,14 @@ namespace RenviRo.Tools
             }
             if (setSpacingByte != null)
             {
-                serialPort.Write(setSpacingByte, 0, setSpacingByte.Length);
+                write(setSpacingByte);
             }
             if (printerModel != null && !printerModel.AutoPage)
             {
                 for (int i = 0; i < printerModel.CopyNumber; i++)
                 {
-                    serialPort.Write(setClear, 0, setClear.Length);
-                    serialPort.Write(data, 0, data.Length);
+                    write(setClear);
+                    write(data);
                 }
 
             }
@@ -119,25 +114,23 @@ namespace RenviRo.Tools
             {
                 for (int i = 0; i < printerModel.CopyNumber; i++)
                 {
-                    serialPort.Write(setClear, 0, setClear.Length);
-                    serialPort.Write(data, 0, data.Length);
+                    write(setClear);
+                    write(data);
                 }
             }
             ////换页命令
             if (printerModel.PrinterRange.Equals("current"))
             {
-                serialPort.Write(changeLine, 0, changeLine.Length);
+                write(changeLine);
             }
             else
             {
                 if (printerModel.PrinterEndRow - 1 <= printRows)
                 {
-                    serialPort.Write(changeLine, 0, changeLine.Length);
+                    write(changeLine);
                 }
             }
 
-
-            serialPort.Close();
         }
 
         /// <summary>

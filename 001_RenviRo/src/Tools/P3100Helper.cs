@@ -16,12 +16,12 @@ namespace RenviRo.Tools
         /// 打印小标
         /// </summary>
         /// <param name="framework">小标控件</param>
-        /// <param name="comNumber">端口号</param>
+        /// <param name="write">写入打印机端口（串口或USB）</param>
         /// <param name="lableWidth">标签宽度</param>
         /// <param name="isHorizontal">是否横打</param>
         /// <param name="printerModel">打印模型</param>
         /// <param name="MatrixTransform">缩放倍数</param>
-        public void ComPrinter(FrameworkElement framework, string comNumber, string lableWidth, bool isHorizontal, PrinterModel printerModel = null, double MatrixTransform = 1, int printRows = 0)
+        public void ComPrinter(FrameworkElement framework, Action<byte[]> write, string lableWidth, bool isHorizontal, PrinterModel printerModel = null, double MatrixTransform = 1, int printRows = 0)
         {
             DPI dpi = new DPI();
             double wMMValue = dpi.GetPxToMm(framework.ActualWidth);
@@ -65,20 +65,15 @@ namespace RenviRo.Tools
             byte[] setClear = new byte[] { 0x1B, 0x40 };//设置清除
             byte[] changeLine = new byte[] { 0x1B, 0x64, 0xA4 };//打印换页号
 
-            serialPort = new SerialPort(comNumber, 115200, Parity.None, 8, StopBits.One);
-            serialPort.ReceivedBytesThreshold = 1;
-            serialPort.RtsEnable = true;
-
-            serialPort.Open();
             if (printerModel != null && !printerModel.AutoPage)
             {
-                serialPort.Write(setClear, 0, setClear.Length);
-                serialPort.Write(data, 0, data.Length);
+                write(setClear);
+                write(data);
                 if (printerModel.CopyNumber > 1)
                 {
                     string newChangeHexCode = (printerModel.CopyNumber - 1).ToString("X2");
                     byte[] changeHexCode = HexStringToByteArray("1F1121" + newChangeHexCode);
-                    serialPort.Write(changeHexCode, 0, changeHexCode.Length);
+                    write(changeHexCode);
 
                 }
                 //长时间打印可能需要休眠
@@ -89,8 +84,8 @@ namespace RenviRo.Tools
 
                 for (int i = 0; i < printerModel.CopyNumber; i++)
                 {
-                    serialPort.Write(setClear, 0, setClear.Length);
-                    serialPort.Write(data, 0, data.Length);
+                    write(setClear);
+                    write(data);
 
                     //长时间打印可能需要休眠
                     System.Threading.Thread.Sleep(6 * decopyBitmap.Height);
@@ -99,18 +94,16 @@ namespace RenviRo.Tools
             ////换页命令
             if (printerModel.PrinterRange.Equals("current"))
             {
-                serialPort.Write(changeLine, 0, changeLine.Length);
+                write(changeLine);
             }
             else
             {
                 if (printerModel.PrinterEndRow - 1 <= printRows)
                 {
-                    serialPort.Write(changeLine, 0, changeLine.Length);
+                    write(changeLine);
                 }
             }
 
-
-            serialPort.Close();
         }
 
         /// <summary>
