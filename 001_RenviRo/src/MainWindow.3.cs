@@ -110,8 +110,8 @@ namespace RenviRo
 
                         InsertTableModel model = new InsertTableModel
                         {
-                            Rows = (newRow + 1) / 2,
-                            Col = (newCol + 1) / 2,
+                            Rows = (parentGrid.RowDefinitions.Count + 1) / 2,
+                            Col = (parentGrid.ColumnDefinitions.Count + 1) / 2,
                             LineStyle = Convert.ToInt32(controlCC.Tag),
                             Hlength = point1.X,
                             Vlength = point1.Y,
@@ -122,8 +122,8 @@ namespace RenviRo
                             isAgin = true,
                             ContentControlName = controlCC.Name,
                             tabControlName = parentGrid.Name,
-                            OldRows = newRow,
-                            OldCol = newCol,
+                            OldRows = parentGrid.RowDefinitions.Count,
+                            OldCol = parentGrid.ColumnDefinitions.Count,
                             RichTextBoxName = "",
                             dBlank = dBlankPX,
                             paperMargin = PaperMargin,

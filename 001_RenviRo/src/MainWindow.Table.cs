@@ -56,7 +56,7 @@ namespace RenviRo
                                 tabMainGrid.ColumnDefinitions.RemoveAt(col);
                             }
                         }
-                        newCol -= 2;
+                        newCol = tabMainGrid.ColumnDefinitions.Count;
                         for (int i = 0; i < tabMainGrid.Children.Count; i++)
                         {
                             int childrenCol = Grid.GetColumn((UIElement)tabMainGrid.Children[i]);
