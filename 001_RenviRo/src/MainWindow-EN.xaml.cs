@@ -626,7 +626,7 @@ namespace RenviRo
                         ContentControl globjContr = g1.Parent as ContentControl;
                         if (globjContr != null)
                         {
-                            GetCopy(globjContr, false);
+                            GetCopy(globjContr, false, true);
                         }
                     }
                 }
@@ -639,7 +639,7 @@ namespace RenviRo
                     ContentControl globjContr = elementGrid.Parent as ContentControl;
                     if (globjContr != null)
                     {
-                        GetCopy(globjContr, false);
+                        GetCopy(globjContr, false, true);
                     }
                 }
             }

@@ -287,9 +287,10 @@ namespace RenviRo
         /// </summary>
         /// <param name="ctrl">当前控件</param>
         /// <param name="isCut">是否剪切</param>
-        private void GetCopy(FrameworkElement ctrl, bool isCut)
+        /// <param name="isControl">表格菜单：复制整个控件，不管获得焦点的单元格</param>
+        private void GetCopy(FrameworkElement ctrl, bool isCut, bool isControl = false)
         {
-            TextBox textBox = GetFocusTextBox(ctrl);
+            TextBox textBox = isControl ? null : GetFocusTextBox(ctrl);
             if (textBox != null)
             {
                 if (isCut)
