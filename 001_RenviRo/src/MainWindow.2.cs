@@ -269,7 +269,7 @@ namespace RenviRo
                     {
                         if (grdCheckControl.Name.Contains(ControlNameEnum.text.ToString()))
                         {
-                            QuinTextBox qtextbox = grdCheckControl.Children[0] as QuinTextBox;
+                            UserControl qtextbox = grdCheckControl.Children[0] as UserControl;//QuinTextBox 或 CyvezaLabel
                             if (qtextbox != null)
                             {
                                 ContextMenu contenMenu = (ContextMenu)FindResource("ContextMenu2");
@@ -284,7 +284,7 @@ namespace RenviRo
                                     tm.GoalTextLocation = sequenceTextModel.GoalTextLocation;
                                 }
                                 checkControl.Tag = tm;
-                                TextBox checkTxt = qtextbox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;//获取displayTextBox
+                                TextBox checkTxt = (qtextbox.FindName(CustomNameEnum.CustomTextBox.ToString()) ?? qtextbox.FindName(CustomNameEnum.txt_temp.ToString())) as TextBox;//获取displayTextBox
                                 if (checkTxt != null)
                                 {
                                     checkTxt.IsReadOnly = true;

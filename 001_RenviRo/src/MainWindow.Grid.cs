@@ -386,7 +386,7 @@ namespace RenviRo
                         Grid tempC_Rgrid = tempContentControl.Content as Grid;
                         if (tempC_Rgrid != null)
                         {
-                            QuinTextBox tempRtb = tempC_Rgrid.Children[0] as QuinTextBox;
+                            UserControl tempRtb = tempC_Rgrid.Children[0] as UserControl;//QuinTextBox 或 CyvezaLabel
                             if (tempRtb != null)
                             {
                                 //更新rtblock文字角度
