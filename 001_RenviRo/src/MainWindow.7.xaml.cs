@@ -465,6 +465,13 @@ namespace RenviRo
             }
             else//点击单选
             {
+                if (e.LeftButton == MouseButtonState.Pressed)
+                {
+                    //先清除之前的选中；再次点击正在输入的文本框不会重新获得焦点，保留其名称
+                    string rtbName = checkRichTextBoxName;
+                    GetClearSelect(GetPrintGrid(), false);
+                    checkRichTextBoxName = rtbName;
+                }
                 Selector.SetIsSelected(contrText, true);
                 checkControlName = contrText.Name;
                 if (checkAllList == null)
