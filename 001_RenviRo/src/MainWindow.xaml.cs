@@ -154,18 +154,18 @@ namespace RenviRo
                             grid.LayoutTransform = rt;
                             if (barCodeModel.Rotate == 90 || barCodeModel.Rotate == 270)
                             {
-                                dH = barCodeModel.Elength - cc.Height;
+                                dH = cc.Height - barCodeModel.Elength;
                                 cc.Height = barCodeModel.Elength;                               
-                                dW = barCodeModel.Wlength - cc.Width;
+                                dW = cc.Width - barCodeModel.Wlength;
                                 cc.Width = barCodeModel.Wlength;
                             }
                             else if (barCodeModel.Rotate == 0 || barCodeModel.Rotate == 180)
                             {
-                                dH = barCodeModel.Elength - cc.Height;
+                                dH = cc.Height - barCodeModel.Elength;
                                 cc.Height = barCodeModel.Elength;
 
+                                dW = cc.Width - maxX;
                                 cc.Width = maxX;
-                                dW = barCodeModel.Wlength - cc.Width;
                             }
                             barCodeModel.PointWidth = barCodeModel.MinMultiple * (drawingImage.Width / barCodeModel.Multiple);
                             if (barCodeModel.BarType == 7)
