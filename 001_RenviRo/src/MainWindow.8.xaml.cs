@@ -817,7 +817,7 @@ namespace RenviRo
                 FrameworkElement copyEleControl = (FrameworkElement)printGrid.FindName(checkControlName);
                 if (copyEleControl != null)
                 {
-                    bool isCut = false;
+                    bool isCut = sender == MI_Cut;//编辑菜单的剪切
                     //精确到剪切按钮
                     if (sender is Button)
                     {
