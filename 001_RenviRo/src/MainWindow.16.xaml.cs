@@ -669,8 +669,8 @@ namespace RenviRo
         #region 菜单栏子菜单
         private void MI_About_Click(object sender, RoutedEventArgs e)
         {
-
-
+            //程序名称和版本（同状态栏的版本）
+            MessageBox.Show(Global.AppName + "  v" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(), "关于");
         }
 
 
