@@ -11,12 +11,20 @@ namespace RenviRo
     {
         public static Stack<object> UndoStack = new Stack<object>();
         public static Stack<object> RedoStack = new Stack<object>();
+        /// <summary>
+        /// 正在撤销、重做（回放时记录的操作不清空重做栈）
+        /// </summary>
+        public static bool IsReplay = false;
 
         /// <summary>
-        /// 记录一步可撤销的操作（重做时也调用，所以不清空重做栈）
+        /// 记录一步可撤销的操作：新的编辑清空重做栈，重做回放时不清空
         /// </summary>
         public static void AddUndo(FrameworkElement fe, CommandTypes type, params object[] args)
         {
+            if (!IsReplay)
+            {
+                RedoStack.Clear();
+            }
             UndoStack.Push(new CommandInfo { Felement = fe, CommandType = type, Object = args });
         }
 
@@ -33,6 +41,10 @@ namespace RenviRo
         /// </summary>
         public static void AddSerializeUndo(FrameworkElement fe, CommandTypes type, DataTable oldDt, DataTable newDt, params object[] args)
         {
+            if (!IsReplay)
+            {
+                RedoStack.Clear();
+            }
             UndoStack.Push(new CommandInfo { Felement = fe, CommandType = type, Object = args, oldDt = oldDt, newDt = newDt });
         }
 

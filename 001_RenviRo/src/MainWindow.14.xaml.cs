@@ -158,7 +158,9 @@ namespace RenviRo
                 isKeyBoard = true;
             }
             isUndo = true;
+            CommandStack.IsReplay = true;
             RedoCommand(isKeyBoard);
+            CommandStack.IsReplay = false;
             isUndo = false;
         }
 

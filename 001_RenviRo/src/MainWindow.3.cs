@@ -920,7 +920,9 @@ namespace RenviRo
                 isClick = true;
             }
             isUndo = true;
+            CommandStack.IsReplay = true;
             UndoCommand(isClick);
+            CommandStack.IsReplay = false;
             isUndo = false;
         }
         #endregion
