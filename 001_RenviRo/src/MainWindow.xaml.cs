@@ -651,7 +651,8 @@ namespace RenviRo
                 else
                 {
                     (item as UIElement).MouseMove += Element_MouseMove;
-                    (item as UIElement).MouseLeftButtonDown += Element_MouseLeftButtonDown;
+                    //文本里的TextBox先处理了鼠标按下，文本需接收已处理的事件才能拖动
+                    (item as UIElement).AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(Element_MouseLeftButtonDown), (item as FrameworkElement).Name.Contains(ControlNameEnum.text.ToString()));
                     (item as UIElement).MouseLeftButtonUp += Element_MouseLeftButtonUp;
                     (item as UIElement).GotFocus += Element_GotFocus;
                 }               
