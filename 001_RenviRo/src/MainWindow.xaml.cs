@@ -784,7 +784,7 @@ namespace RenviRo
         /// </summary>
         private void Element_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (e.ClickCount == 1)
+            if (e.ClickCount == 1 && !(Mouse.Captured is Thumb))//按在缩放手柄上时不拖动
             {
                 FrameworkElement fElement = sender as FrameworkElement;
                 undoLeft = fElement.Margin.Left;
