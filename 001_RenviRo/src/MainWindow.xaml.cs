@@ -154,18 +154,18 @@ namespace RenviRo
                             grid.LayoutTransform = rt;
                             if (barCodeModel.Rotate == 90 || barCodeModel.Rotate == 270)
                             {
-                                dH = barCodeModel.Elength - cc.Height;
+                                dH = cc.Height - barCodeModel.Elength;
                                 cc.Height = barCodeModel.Elength;                               
-                                dW = barCodeModel.Wlength - cc.Width;
+                                dW = cc.Width - barCodeModel.Wlength;
                                 cc.Width = barCodeModel.Wlength;
                             }
                             else if (barCodeModel.Rotate == 0 || barCodeModel.Rotate == 180)
                             {
-                                dH = barCodeModel.Elength - cc.Height;
+                                dH = cc.Height - barCodeModel.Elength;
                                 cc.Height = barCodeModel.Elength;
 
+                                dW = cc.Width - maxX;
                                 cc.Width = maxX;
-                                dW = barCodeModel.Wlength - cc.Width;
                             }
                             barCodeModel.PointWidth = barCodeModel.MinMultiple * (drawingImage.Width / barCodeModel.Multiple);
                             if (barCodeModel.BarType == 7)
@@ -651,7 +651,8 @@ namespace RenviRo
                 else
                 {
                     (item as UIElement).MouseMove += Element_MouseMove;
-                    (item as UIElement).MouseLeftButtonDown += Element_MouseLeftButtonDown;
+                    //文本里的TextBox先处理了鼠标按下，文本需接收已处理的事件才能拖动
+                    (item as UIElement).AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(Element_MouseLeftButtonDown), (item as FrameworkElement).Name.Contains(ControlNameEnum.text.ToString()));
                     (item as UIElement).MouseLeftButtonUp += Element_MouseLeftButtonUp;
                     (item as UIElement).GotFocus += Element_GotFocus;
                 }               
@@ -783,7 +784,7 @@ namespace RenviRo
         /// </summary>
         private void Element_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (e.ClickCount == 1)
+            if (e.ClickCount == 1 && !(Mouse.Captured is Thumb))//按在缩放手柄上时不拖动
             {
                 FrameworkElement fElement = sender as FrameworkElement;
                 undoLeft = fElement.Margin.Left;
