@@ -875,10 +875,10 @@ namespace RenviRo
                         }
                         else if (checkControlName.Contains(ControlNameEnum.text.ToString()))
                         {
-                            QuinTextBox quinTextBox = grid_QuinTextBox.Children[0] as QuinTextBox;
+                            UserControl quinTextBox = grid_QuinTextBox.Children[0] as UserControl;//QuinTextBox 或 CyvezaLabel
                             if (quinTextBox != null)
                             {
-                                TextBox checkRichTextBox = quinTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
+                                TextBox checkRichTextBox = (quinTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) ?? quinTextBox.FindName(CustomNameEnum.txt_temp.ToString())) as TextBox;
                                 if (checkRichTextBox != null)
                                     if (checkRichTextBox.IsFocused)
                                     {
