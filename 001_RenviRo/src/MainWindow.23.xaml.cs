@@ -50,6 +50,8 @@ namespace RenviRo
             {
                 sheets.Add(dsSource.Tables[i].TableName);
             }
+            //先清空选择，同名工作表也会触发SelectionChanged
+            cb_CheckSheet.SelectedIndex = -1;
             cb_CheckSheet.ItemsSource = sheets;
             //触发cb_CheckSheet_SelectionChanged，加载选中的工作表
             cb_CheckSheet.SelectedIndex = dsSource.Tables.IndexOf(importDataModel.CheckTabelName);
