@@ -72,7 +72,7 @@ namespace RenviRo.ChildWindow
                 {
                     templateType = "COMMON";
                 }
-                var demoList = helper.GetQueryAllTemplateGroup(cb_Language.SelectedValue.ToString(), "COMMON");
+                var demoList = helper.GetQueryAllTemplateGroup(cb_Language.SelectedValue.ToString(), templateType);
                 if (demoList != null && demoList.Count > 0)
                 {
                     comb_DemoType.ItemsSource = demoList;
