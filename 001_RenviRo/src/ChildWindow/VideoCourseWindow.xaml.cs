@@ -266,7 +266,7 @@ namespace RenviRo.ChildWindow
 
                     Image image = new Image
                     {
-                        Margin = new Thickness(0, 15, 0, 15),
+                        Margin = new Thickness(0, 0, 0, 0),
                         Height = 170,
                         Width = 300,
                         HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
@@ -309,6 +309,7 @@ namespace RenviRo.ChildWindow
                         TextTrimming = System.Windows.TextTrimming.CharacterEllipsis,
                         ToolTip = item.videoName
                     };
+                    sp.Children.Add(tb);
                 }
             }
             else
