@@ -65,7 +65,17 @@ namespace CloudServer
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(o => Handle(context));
+                ThreadPool.QueueUserWorkItem(o =>
+                {
+                    try
+                    {
+                        Handle(context);
+                    }
+                    catch (Exception)
+                    {
+                        //回复写不出（客户端已断开，或监听器已自行回复）：只放弃这个请求
+                    }
+                });
             }
         }
 
