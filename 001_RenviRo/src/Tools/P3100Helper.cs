@@ -3,15 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.IO.Ports;
 using System.Windows;
 
 namespace RenviRo.Tools
 {
     public class P3100Helper
     {
-        public SerialPort serialPort;
-
         /// <summary>
         /// 打印小标
         /// </summary>
