@@ -50,6 +50,8 @@ namespace RenviRo
                     port.Open();
                     write = data => port.Write(data, 0, data.Length);
                 }
+                //热敏标签按页面原样打印，只有卷标（P1000/P3000）横打时旋转
+                isHorizontal = isHorizontal && !Global.printerInfoModel.supportHeatSensitive;
                 if (Global.printerInfoModel.checkPrinterName.Equals("P1000"))
                 {
                     P3100Helper p3100Helper = new P3100Helper();
