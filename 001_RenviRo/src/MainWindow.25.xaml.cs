@@ -213,6 +213,7 @@ namespace RenviRo
             {
                 Global.lblFilePath = ofd.FileName;
                 OpenLbl();
+                SetPrinter();
             }
         }
 
