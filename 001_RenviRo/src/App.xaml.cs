@@ -26,6 +26,11 @@ namespace RenviRo
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
+                    if (!e.Handled)
+                    {
+                        ExceptionClass.WriteException(ExceptionClass.GetExceptionMsg(e.Exception, "程序异常\r\n"));
+                        MessageBox.Show(e.Exception.Message, Global.AppName, MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
                     e.Handled = true;
         }
 
