@@ -245,16 +245,16 @@ namespace RenviRo
                 Boolean _flag = true;
                 foreach (var item in _string)
                 {
-                    if (cb_type.Text.Equals("EAN-8(JAN-8)") || cb_type.Text.Equals("EAN-13(JAN-13)") || cb_type.Text.Equals("UPC-A")
+                    if (cb_type.Text.Equals("EAN-8") || cb_type.Text.Equals("EAN-13") || cb_type.Text.Equals("UPC-A")
                         || cb_type.Text.Equals("UPC-E") || cb_type.Text.Equals("ITF") || cb_type.Text.Equals("GS1 DataBar"))
                     {
                         if (!Char.IsDigit(item)) //如果不是数字
                             return false;
                     }
-                    else if (cb_type.Text.Equals("CODE 39") || cb_type.Text.Equals("NW-7(CodeBar)"))
+                    else if (cb_type.Text.Equals("CODE39") || cb_type.Text.Equals("CODABAR"))
                     {
                         if (Char.IsDigit(item) || Char.IsUpper(item) || Char.IsWhiteSpace(item) || item.Equals('$') || item.Equals('+')
-                            || item.Equals('-') || item.Equals('%') || item.Equals('/') || item.Equals('.'))
+                            || item.Equals('-') || item.Equals('%') || item.Equals('/') || item.Equals('.') || item.Equals(':'))
                         {
                             return true;
                         }
@@ -342,11 +342,17 @@ namespace RenviRo
                 int iLenth = txt_content.Text.Length;
                 param = GetFixedSizeBarCode(txt_content.Text, i_height, iLenth * 12);
             }
+            if (String.IsNullOrEmpty(param))
+            {
+                return;
+            }
             if (barModel == null)
             {
                 barModel = new BarCodeModel();
             }
             barModel.FilePath = param;
+            barModel.BarType = cb_type.SelectedIndex;
+            barModel.IsAgain = this.isAgain;
             barModel.BarWidth = Convert.ToInt32(cb_width.SelectedValue);
             barModel.PreImageName = this.preImageName;
             barModel.Content = txt_content.Text;
@@ -471,8 +477,9 @@ namespace RenviRo
                 bmp.Save(_path, ImageFormat.Png);
                 return _path;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Global.AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return "";
             }
         }
