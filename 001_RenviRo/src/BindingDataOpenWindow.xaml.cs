@@ -11,6 +11,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using System.IO;
 using System.Collections.ObjectModel;
+using System.Runtime.InteropServices;
 
 namespace RenviRo
 {
@@ -176,6 +177,9 @@ namespace RenviRo
         public event TransfDelegate TransfEvent;
         public delegate void TransfDelegate(BindingDataModel bindingDataModel);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// 绑定数据模型
         /// </summary>
@@ -258,6 +262,10 @@ namespace RenviRo
         /// <returns></returns>
         private Dictionary<string, string> GetBindingDic()
         {
+            if (this.controlDic == null)
+            {
+                return new Dictionary<string, string>();
+            }
             List<string> list = new List<string>(this.controlDic.Keys);
             Dictionary<string, string> newBindingDic = new Dictionary<string, string>();
             for (int i = 0; i < list.Count; i++)
@@ -554,6 +562,7 @@ namespace RenviRo
         {
             Grid gridContainer = this.grid_view.Children[0] as Grid;
             #region 设置控件名称
+            System.Threading.Thread.Sleep(1);
             string fileName = DateTime.Now.ToString("yyyyMMddHHmmssffff");
             string imageName = "";
             if (!(model.controlName == null))
@@ -598,6 +607,9 @@ namespace RenviRo
                 System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(bitmap);
                 IntPtr intPtr = newBitmap.GetHbitmap();
                 img.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(intPtr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(intPtr);
+                newBitmap.Dispose();
+                bitmap.Dispose();
             }
 
             if (!string.IsNullOrEmpty(model.OriginImg))
@@ -606,6 +618,9 @@ namespace RenviRo
                 System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(bitmap);
                 IntPtr intPtr = newBitmap.GetHbitmap();
                 img.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(intPtr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(intPtr);
+                newBitmap.Dispose();
+                bitmap.Dispose();
             }
             img.Tag = "";
 
@@ -785,8 +800,9 @@ namespace RenviRo
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(bytes);
                 //将流转换为image图像
                 System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(memoryStream);
+                bitmap = new System.Drawing.Bitmap(newBitmap);
+                newBitmap.Dispose();
                 memoryStream.Close();
-                bitmap = newBitmap;
                 return bitmap;
             }
             catch (Exception)
