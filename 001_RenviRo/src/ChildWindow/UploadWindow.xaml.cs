@@ -29,6 +29,7 @@ namespace RenviRo.ChildWindow
         public UploadWindow(string json, string demoName)
         {
             InitializeComponent();
+            SetLanguageList();
             demoJson = json;
             this.txt_DemoName.Text = demoName;
             SetDemoType();
@@ -289,12 +290,15 @@ namespace RenviRo.ChildWindow
                     templateModel.adaptDevices = productTypeNameList.ToArray();
                 }
             }
-            templateModel.labelName = demoName;
+            if (templateModel != null)
+            {
+                templateModel.labelName = demoName;
+            }
             JsonSerializerSettings setting = new JsonSerializerSettings()
             {
                 NullValueHandling = NullValueHandling.Ignore
             };
-            var json = JsonConvert.SerializeObject(templateModel, Formatting.None, setting);
+            var json = templateModel != null ? JsonConvert.SerializeObject(templateModel, Formatting.None, setting) : demoJson;
             byte[] demoBytes = Encoding.UTF8.GetBytes(json);
 
             GC.Collect();
