@@ -115,7 +115,7 @@ namespace RenviRo.ChildWindow
             if (!string.IsNullOrEmpty(Global.printerInfoModel.checkPrinterName))
             {
                 cb_LocalPrint.SelectedIndex = Global.printerInfoModel.checkPrinterIndex;
-                if (Global.printerInfoModel.supportHeatSensitive && Global.printerInfoModel.checkPrinterIndex > list.Count - 1)
+                if (Global.printerInfoModel.supportHeatSensitive && Global.printerInfoModel.checkPrinterIndex > cb_LocalPrint.Items.Count - 1)
                 {
                     cb_LocalPrint.SelectedIndex = 0;
                     Global.printerInfoModel.checkPrinterIndex = 0;
