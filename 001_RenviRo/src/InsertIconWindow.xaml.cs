@@ -197,7 +197,7 @@ namespace RenviRo
                 {
                     insertIconModel.ClassA = comb_1.SelectedValue.ToString();
                 }
-                else if(comb_2.SelectedValue != null)
+                if(comb_2.SelectedValue != null)
                 {
                     insertIconModel.ClassB = comb_2.SelectedValue.ToString();
                 }
@@ -243,8 +243,8 @@ namespace RenviRo
                     MessageBox.Show(Application.Current.FindResource("str_SelectInsertIcon").ToString());
                     return;
                 }
-                insertIconModel.ClassA = comb_1.SelectedValue.ToString();
-                insertIconModel.ClassB = comb_2.SelectedValue.ToString();
+                insertIconModel.ClassA = comb_1.SelectedValue?.ToString();
+                insertIconModel.ClassB = comb_2.SelectedValue?.ToString();
                 if ((comb_Type.Text.Equals(CustomNameEnum.D30.ToString()) || comb_Type.Text.Equals(CustomNameEnum.LabelMaster.ToString()))
                     && comb_3.SelectedValue != null)
                 {
