@@ -3,6 +3,7 @@ using RenviRo.Tools;
 using RenviRo.UserControlDemo;
 using TorveRex;
 using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -23,6 +24,11 @@ namespace RenviRo
         public event TransfDelegate TransfEvent;
 
         private MagickImage originalMagickImage;
+
+        private ImageSource originalSource;
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         private bool isCut = false;
 
@@ -63,6 +69,7 @@ namespace RenviRo
                     this.img_source.Source = ImageHelper.BytesToBitmapImage(insertImageModel.base64Bt, false, false);
                 }
 
+                this.originalSource = this.img_source.Source;
                 this.Init();
 
                 RotateTransform rotateTransform = new RotateTransform(insertImageModel.Rotate);
@@ -160,12 +167,14 @@ namespace RenviRo
 
         private void Window_Closed(object sender, EventArgs e)
         {
+            uc_cutImg?.Dispose();
             Close();
         }
 
         private void btn_Cut_Click(object sender, RoutedEventArgs e)
         {
 
+            uc_cutImg?.Dispose();
             uc_cutImg = new UC_cutImg();
             uc_cutImg.CutImg += CutImg;
             uc_cutImg.StartCut();
@@ -175,6 +184,9 @@ namespace RenviRo
         {
             IntPtr dataPrt = bmp.GetHbitmap();
             this.img_source.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(dataPrt, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(dataPrt);
+            if (insertImageModel == null)
+                insertImageModel = new InsertImageModel();
             insertImageModel.ImageBase = (BitmapSource)this.img_source.Source;
 
             this.Init();
@@ -260,7 +272,7 @@ namespace RenviRo
 
         private void btn_Reset_Click(object sender, RoutedEventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(insertImageModel.ImagePath))
+            if (insertImageModel != null && !string.IsNullOrWhiteSpace(insertImageModel.ImagePath))
             {
                 var bitmap = new BitmapImage();
                 bitmap.BeginInit();
@@ -270,9 +282,10 @@ namespace RenviRo
             }
             else
             {
-                this.img_source.Source = insertImageModel.ImageBase;
+                this.img_source.Source = originalSource;
             }
-            insertImageModel.ImageBase = null;
+            if (insertImageModel != null)
+                insertImageModel.ImageBase = null;
 
             this.Init();
             this.slider_1.Value = 100;
