@@ -297,7 +297,7 @@ namespace RenviRo
                                 sbJson.AppendFormat("\"type\":\"{0}\",",ControlNameEnum.text.ToString());
                                 sbJson.Append("\"textInfo\":{");
                                 sbJson.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"deleteLine\":{12},\"textControl\":\"{13}\",\"fontSizeMm\" : \"{14}\",\"isWhiteOnBlack\": {15},\"fontSizeZH\" : \"{16}\",\"propertyKey\":\"{17}\"",
-                                    textBox.Text,
+                                    EscapeJsonText(textBox.Text),
                                     textBox.FontSize,
                                     "",                                    
                                     textBox.FontFamily.ToString(),
@@ -519,6 +519,28 @@ namespace RenviRo
 
             };
             return sbJson.ToString();
+        }
+
+        private static string EscapeJsonText(string s)
+        {
+            if (s == null) return "";
+            StringBuilder sb = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    default:
+                        if (c < 0x20) sb.AppendFormat("\\u{0:x4}", (int)c);
+                        else sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
         }
         #endregion
     }
