@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -32,6 +33,7 @@ namespace RenviRo
                 List<RedoCommandInfoModel> Rotatelist = new List<RedoCommandInfoModel>();
                 foreach (string controlName in checkAllList)
                 {
+                    oldRotate = 0;
                     item = PrintGrid.FindName(controlName) as FrameworkElement;
                     if (item != null)
                     {
@@ -121,7 +123,7 @@ namespace RenviRo
                                 {
                                     oldRotate = renderTransform.Angle;
                                     if ((int)oldRotate == cRotate)
-                                        return;
+                                        continue;
                                 }
                                 RotateTransform rotateTransform = new RotateTransform(cRotate);
                                 qt.LayoutTransform = rotateTransform;
@@ -133,7 +135,7 @@ namespace RenviRo
                                 {
                                     oldRotate = renderTransform.Angle;
                                     if ((int)oldRotate == cRotate)
-                                        return;
+                                        continue;
                                 }
                                 RotateTransform rotateTransform = new RotateTransform(cRotate);
                                 ql.LayoutTransform = rotateTransform;
@@ -196,7 +198,7 @@ namespace RenviRo
                             {
                                 oldRotate = renderTransform.Angle;
                                 if ((int)oldRotate == cRotate)
-                                    return;
+                                    continue;
                             }
                             RotateTransform rotateTransform = new RotateTransform(cRotate);
                             QuinTextBox.LayoutTransform = rotateTransform;
@@ -246,7 +248,7 @@ namespace RenviRo
                                 {
                                     oldRotate = renderTransform.Angle;
                                     if ((int)oldRotate == cRotate)
-                                        return;
+                                        continue;
                                 }
                                 RotateTransform rotateTransform = new RotateTransform(cRotate);
                                 g.LayoutTransform = rotateTransform;
@@ -301,7 +303,7 @@ namespace RenviRo
                                 {
                                     oldRotate = renderTransform.Angle;
                                     if ((int)oldRotate == cRotate)
-                                        return;
+                                        continue;
                                 }
                                 RotateTransform rotateTransform = new RotateTransform(cRotate);
                                 g.LayoutTransform = rotateTransform;
@@ -372,7 +374,7 @@ namespace RenviRo
                                     {
                                         oldRotate = renderTransform.Angle;
                                         if ((int)oldRotate == cRotate)
-                                            return;
+                                            continue;
                                     }
                                     RotateTransform rotateTransform = new RotateTransform(cRotate);
                                     g.LayoutTransform = rotateTransform;
@@ -422,7 +424,7 @@ namespace RenviRo
                                 {
                                     oldRotate = renderTransform.Angle;
                                     if ((int)oldRotate == cRotate)
-                                        return;
+                                        continue;
                                 }
                                 RotateTransform rotateTransform = new RotateTransform(cRotate);
                                 g.LayoutTransform = rotateTransform;
@@ -731,7 +733,7 @@ namespace RenviRo
                     }
                     sject.Append("{");
                     sject.Append("\"location\": {");
-                    sject.AppendFormat("\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}", point.X, Contrheight, 0, 1, Contrwidth, 0, 0, rotate, point.Y);
+                    sject.AppendFormat(CultureInfo.InvariantCulture, "\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}", point.X, Contrheight, 0, 1, Contrwidth, 0, 0, rotate, point.Y);
                     sject.Append("},");
                     sject.Append("\"metaData\": { ");
                     Grid myGrid = (Grid)tableContrl.Content;
@@ -816,9 +818,9 @@ namespace RenviRo
                                             }
 
                                             sject.Append("{");
-                                            sject.AppendFormat("\"row\": {0},\"col\": {1},\"height\": {2},\"width\": {3},\"colSpan\": {4},\"rowSpan\": {5},", row, col, rtb.ActualHeight, rtb.ActualWidth, colSpan, rowSpan);
+                                            sject.AppendFormat(CultureInfo.InvariantCulture, "\"row\": {0},\"col\": {1},\"height\": {2},\"width\": {3},\"colSpan\": {4},\"rowSpan\": {5},", row, col, rtb.ActualHeight, rtb.ActualWidth, colSpan, rowSpan);
                                             sject.Append("\"textInfo\":{");
-                                            sject.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"isWhiteOnBlack\": {12}", rtbContent, fontSize, "", rtb.FontFamily.ToString(), "http://fonts.example/upload_file/common/typeface/2558473750708288.ttf", textAlignment, isBold, isItalic, isUnderLine, 0, 1, "true", isWhiteOnBlack);
+                                            sject.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"isWhiteOnBlack\": {12}", EscapeJsonText(rtbContent), fontSize, "", rtb.FontFamily.ToString(), "http://fonts.example/upload_file/common/typeface/2558473750708288.ttf", textAlignment, isBold, isItalic, isUnderLine, 0, 1, "true", isWhiteOnBlack);
                                             sject.Append("}");
                                             sject.Append("},");
                                         }
