@@ -772,7 +772,7 @@ namespace RenviRo
                             }
                             else
                             {
-                                scale = curActualHight / bitmap.PixelWidth;
+                                scale = (curActualHight - 4) / bitmap.PixelWidth;
                                 allActualWidth = (scale) * (bitmap.PixelWidth);
                             }
 
@@ -809,6 +809,7 @@ namespace RenviRo
                         if (!isHorizontal)
                         {
                             curControl.Margin = new Thickness(2, marginWidth, 2, marginWidth);
+                            curControl.Height = scale * bitmap.PixelHeight;
                         }
 
                         Style curStyle = (Style)FindResource("DesignerItemStyle");
