@@ -438,7 +438,7 @@ namespace RenviRo
                             dBlank = dBlankPX,
                             paperMargin = PaperMargin,
                             isHorizontal = isHorizontal,
-                            Scale = iconModel.Scale
+                            Scale = iconModel != null ? iconModel.Scale : cc.ActualWidth / cc.ActualHeight
                         };
                         var insertIconWindow = new InsertIconWindow(insertImageModel);
                         insertIconWindow.Owner = this;
