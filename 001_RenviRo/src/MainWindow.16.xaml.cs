@@ -3,6 +3,7 @@ using RenviRo.UserControlDemo;
 using TorveRex;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -34,7 +35,7 @@ namespace RenviRo
                 {
                     sb.Append("{");
                     sb.Append("\"location\": {");
-                    sb.AppendFormat("\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}",
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}",
                         pointX, controlH, 0, 1, controlW, 0, 0, rotate, pointY);
                     sb.Append("},");
                     sb.Append("\"metaData\": { ");
@@ -231,7 +232,7 @@ namespace RenviRo
                                 barCodeModel.StarCode == null ? "" : barCodeModel.StarCode
                                 );
                                 sb.Append("\"textInfo\":{");
-                                sb.AppendFormat("\"textContent\": \"{0}\",\"textControl\": \"文本内容pc用\",\"fontSize\" : {1},\"fontId\":\"\",\"fontName\": \"{2}\",\"fontUrl\": \"font云端预留\",\"fontAli\": \"{3}\",\"isBold\": {4},\"isItalic\": {5},\"isUnderLine\": {6},\"fontSpacing\":0.1,\"lineSpacing\":0,\"autoWrap\":true,\"deleteLine\":false,\"fontSizeMm\" : \"{7}\",\"fontSizeZH\" : \"{8}\"",
+                                sb.AppendFormat(CultureInfo.InvariantCulture, "\"textContent\": \"{0}\",\"textControl\": \"文本内容pc用\",\"fontSize\" : {1},\"fontId\":\"\",\"fontName\": \"{2}\",\"fontUrl\": \"font云端预留\",\"fontAli\": \"{3}\",\"isBold\": {4},\"isItalic\": {5},\"isUnderLine\": {6},\"fontSpacing\":0.1,\"lineSpacing\":0,\"autoWrap\":true,\"deleteLine\":false,\"fontSizeMm\" : \"{7}\",\"fontSizeZH\" : \"{8}\"",
                                 strText,
                                 fontSize,
                                 fontFamily,
@@ -305,7 +306,7 @@ namespace RenviRo
                                     sb.Append("\"textInfo\":{");
 
                                     sb.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"deleteLine\":{12},\"textControl\":\"{13}\",\"fontSizeMm\" : \"{14}\",\"isWhiteOnBlack\": {15},\"fontSizeZH\" : \"{16}\",\"propertyKey\":\"{17}\""
-                                    , textBox.Text
+                                    , EscapeJsonText(textBox.Text)
                                     , textBox.FontSize
                                     , ""
                                     , textBox.FontFamily.ToString()
@@ -525,7 +526,7 @@ namespace RenviRo
                                                             , textBox.Text
                                                             , dpi.GetPxToMm(fontSize)
                                                             , isWhiteOnBlack
-                                                            , textPropertyModel.FontSizeZH
+                                                            , textPropertyModel == null ? "" : textPropertyModel.FontSizeZH
                                                             );
                                                             sb.Append("}");
                                                             sb.Append("},");
