@@ -248,12 +248,13 @@ namespace RenviRo {
                         string tempText = "";
                         foreach (ControlInfosModel item in controlInfosList) {
                             equalControlsModel = new EqualControlsModel();
+                            locations = new List<LocationModel>();
                             if (item.type == ControlNameEnum.text.ToString()) {
                                 if (!string.IsNullOrWhiteSpace(tempText)) {
                                     //如果内容和名字相同，表示重复，不再写入
                                     if (item.textInfo.text.Equals(tempText) || item.textInfo.placeholderText.Equals(tempText)) {
                                         tempText = "";
-                                        break;
+                                        continue;
                                     }
 
                                 }
