@@ -107,7 +107,7 @@ namespace RenviRo
                         }
                         else if (contentControl.Name.Contains(ControlNameEnum.facial.ToString()))
                         {
-                            InsertIconModel bitmapImage = contentControl.Tag as InsertIconModel;
+                            InsertIconModel bitmapImage = contentControl.Tag as InsertIconModel ?? new InsertIconModel();
                             controlModel.type = ControlNameEnum.facial.ToString();
                             FacialInfoModel facialInfoModel = new FacialInfoModel();
                             facialInfoModel.iconID = bitmapImage.FacialId;
@@ -308,6 +308,10 @@ namespace RenviRo
                                 }
                             }
 
+                            if (barCodeModel == null)
+                            {
+                                return;
+                            }
                             string barCodeType = Global.barCodeTypeDic[barCodeModel.BarType];
                             controlModel.type = ControlNameEnum.barCode.ToString();
                             BarCodeInfoModel barCodeInfo = new BarCodeInfoModel();
@@ -439,6 +443,10 @@ namespace RenviRo
                                 }
                             }
 
+                            if (Tbtem == null)
+                            {
+                                return;
+                            }
                             controlModel.type = ControlNameEnum.text.ToString();
                             TextInfoModel textInfo = new TextInfoModel();
                             textInfo.bFixedText = text_bfixedtext;
