@@ -175,10 +175,10 @@ namespace RenviRo
                                     MatchCollection mc = Regex.Matches(content, @"[a-z0-9A-Z_]+");
                                     if (mc.Count > 0)
                                     {
-                                        SequenceTextModel setModel = new SequenceTextModel { ControlName = qtb.Name, SourceText = content, IsSet = true };
+                                        SequenceTextModel setModel = new SequenceTextModel { ControlName = checkRichTextBoxName, SourceText = content, IsSet = true };
                                         if (checkTxt.IsReadOnly)
                                         {
-                                            TextPropertyModel tPModel = qtb.Tag as TextPropertyModel;
+                                            TextPropertyModel tPModel = ((FrameworkElement)grdTable.FindName(checkRichTextBoxName)).Tag as TextPropertyModel;
                                             if (tPModel != null)
                                             {
                                                 setModel.SelfGrowth = tPModel.SelfGrowth;
@@ -711,8 +711,11 @@ namespace RenviRo
                         catch (Exception)
                         {
                             System.Windows.MessageBox.Show(System.Windows.Application.Current.FindResource("str_Tip8").ToString());
-                            serialPort.DiscardOutBuffer();
-                            serialPort.DiscardInBuffer();
+                            if (serialPort != null && serialPort.IsOpen)
+                            {
+                                serialPort.DiscardOutBuffer();
+                                serialPort.DiscardInBuffer();
+                            }
                             return;
                         }
                         #endregion
