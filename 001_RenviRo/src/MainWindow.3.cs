@@ -425,7 +425,7 @@ namespace RenviRo
         {
             for (int i = dataGrid1.SelectedItems.Count - 1; i >= 0; i--)
             {
-                dtSource.Rows.RemoveAt(dgSelectIndex);
+                dtSource.Rows.RemoveAt(dataGrid1.Items.IndexOf(dataGrid1.SelectedItems[i]));
 
 
                 if (dataGrid1.SelectedItems != null && dataGrid1.SelectedItems.Count > 0)
