@@ -551,7 +551,10 @@ namespace RenviRo
                 string bz = base64;
                 byte[] bytes = Convert.FromBase64String(bz);
                 MemoryStream ms = new MemoryStream(bytes);
-                img = new System.Drawing.Bitmap(ms);
+                using (System.Drawing.Bitmap tmp = new System.Drawing.Bitmap(ms))
+                {
+                    img = new System.Drawing.Bitmap(tmp);
+                }
                 ms.Close();
                 return img;
             }
@@ -580,6 +583,7 @@ namespace RenviRo
                 double txtBlank = (double)num_Blank.Value;
                 DPI dPI = new DPI();
                 double dBlank = dPI.GetMmToPx(txtBlank);//得到的是PX
+                Thread.Sleep(1);
                 string cName = "cc_table" + DateTime.Now.ToString("yyyyMMddHHmmssffff");
                 ContentControl item = new ContentControl()
                 {
