@@ -380,6 +380,11 @@ namespace RenviRo
                 double dow = dpi.GetMmToPx(cwh);
 
                 string name = "cc_table" + DateTime.Now.ToString("yyyyMMddHHmmssffff");
+                while (printGrid.FindName(name) != null)
+                {
+                    System.Threading.Thread.Sleep(1);
+                    name = "cc_table" + DateTime.Now.ToString("yyyyMMddHHmmssffff");
+                }
 
                 ContentControl contentControl_t = new ContentControl
                 {
@@ -419,6 +424,11 @@ namespace RenviRo
                 }
                 //table标签的边框
                 string guidStr2 = DateTime.Now.ToString("yyyyMMddHHmmssffff");
+                while (printGrid.FindName("gridBorder" + guidStr2) != null)
+                {
+                    System.Threading.Thread.Sleep(1);
+                    guidStr2 = DateTime.Now.ToString("yyyyMMddHHmmssffff");
+                }
                 Grid grid_border = new Grid
                 {
                     Name = "gridBorder" + guidStr2,
@@ -456,10 +466,10 @@ namespace RenviRo
                 if (tableInfoModel != null)
                 {
                     getCerateTableForV1(grid_main, tableInfoModel);
-                }
                 
-                SetTableLineStyle(grid_main, tableInfoModel.lineStyle);
-                contentControl_t.Tag = tableInfoModel.lineStyle;
+                    SetTableLineStyle(grid_main, tableInfoModel.lineStyle);
+                    contentControl_t.Tag = tableInfoModel.lineStyle;
+                }
                 if (isParse)
                 {
                     contentControl_t.Margin = new Thickness(contentControl_t.Margin.Left + 5 * PasteNum,
