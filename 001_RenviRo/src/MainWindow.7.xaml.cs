@@ -592,7 +592,7 @@ namespace RenviRo
             int index = 0;
             int size = Convert.ToInt32(fontsize);
             //fsList 已排序
-            for (int i = 0; i < fsList.Count - 1; i++)
+            for (int i = 0; i < fsList.Count; i++)
             {
                 int s = Convert.ToInt32(fsList[i].fontSize * Global.dpiPara) - size;
                 if (s > 0)
@@ -601,7 +601,7 @@ namespace RenviRo
                 }
                 else
                 {
-                    index = i > 0 ? i - 1 : 0;
+                    index = (s == 0 || i == 0) ? i : i - 1;
                     break;
                 }
             }
@@ -743,10 +743,10 @@ namespace RenviRo
                         }
 
                     }
-                    else if (strNameType[0] == "qr")
+                    else if (strNameType[0] == "image" && strNameType.Length > 1 && strNameType[1] == ControlNameEnum.QRCode.ToString())
                     {
                         ContentControl contrControl = image.Parent as ContentControl;
-                        RotateTransform rtf = contrControl.LayoutTransform as RotateTransform;
+                        RotateTransform rtf = image.LayoutTransform as RotateTransform;
                         if (rtf != null)
                         {
                             angle = rtf.Angle;
@@ -759,11 +759,12 @@ namespace RenviRo
                         }
                         Grid printGrid = GetPrintGrid();
                         Point p = contrControl.TranslatePoint(new Point(), printGrid);
+                        QRCodeModel oldQRCode = contrControl.Tag as QRCodeModel;
                         QRCodeModel qrCodeModel = new QRCodeModel()
                         {
                             IsAgain = true,
                             PreImageName = oldName,
-                            Content = contrControl.Tag.ToString(),
+                            Content = oldQRCode != null ? oldQRCode.Content : contrControl.Tag.ToString(),
                             FilePath = image.Tag.ToString(),
                             Hlength = p.X,
                             Vlength = p.Y,
@@ -774,9 +775,10 @@ namespace RenviRo
                             dBlank = dBlankPX,
                             paperMargin = PaperMargin,
                             isHorizontal = isHorizontal,
-                            BarType = barCode_CheckType[0],
-                            CheckType = barCode_CheckType[1],
-                            colName = colName
+                            BarType = oldQRCode != null ? oldQRCode.BarType : barCode_CheckType[0],
+                            CheckType = oldQRCode != null ? oldQRCode.CheckType : barCode_CheckType[1],
+                            colName = oldQRCode != null ? oldQRCode.colName : colName,
+                            ControlName = contrControl.Name
                         };
 
                         QRCodeWindow qRCodeWindow = new QRCodeWindow(qrCodeModel);
