@@ -136,7 +136,7 @@ namespace RenviRo
                                 var cloneDt = dtSource.Copy();
                                 if (dtSource.Columns.Contains(contentControl.Name))
                                 {
-                                    dtSource.Columns.Remove(checkRichTextBoxName);
+                                    dtSource.Columns.Remove(contentControl.Name);
                                     dataGrid1.ItemsSource = null;
                                     dataGrid1.ItemsSource = dtSource.DefaultView;
                                 }
@@ -195,7 +195,7 @@ namespace RenviRo
                         var cloneDt = dtSource.Copy();
                         if (dtSource.Columns.Contains(richTextBox.Name))
                         {
-                            dtSource.Columns.Remove(checkRichTextBoxName);
+                            dtSource.Columns.Remove(richTextBox.Name);
                             dataGrid1.ItemsSource = null;
                             dataGrid1.ItemsSource = dtSource.DefaultView;
                         }
@@ -451,7 +451,7 @@ namespace RenviRo
                             var contentControl = pareantGrid.Parent as ContentControl;
                             if (contentControl != null)
                             {
-                                if (!double.IsNaN(contentControl.Height))
+                                if (!double.IsNaN(contentControl.Height) && (int)((richTextbox.LayoutTransform as RotateTransform)?.Angle ?? 0) != 0)
                                 {
                                     contentControl.Width = contentControl.Height;
                                     contentControl.Height = double.NaN;
@@ -495,7 +495,7 @@ namespace RenviRo
                             var contentControl = pareantGrid.Parent as ContentControl;
                             if (contentControl != null)
                             {
-                                if (!double.IsNaN(contentControl.Width))
+                                if (!double.IsNaN(contentControl.Width) && (int)((richTextbox.LayoutTransform as RotateTransform)?.Angle ?? -1) != 90)
                                 {
                                     contentControl.Height = contentControl.Width;
                                     contentControl.Width = double.NaN;
