@@ -249,7 +249,7 @@ namespace RenviRo
                                     int tempMaxRows = dtSource.Rows.Count;
                                     if (dtSource.Rows.Count < fillTempData.Rows.Count)
                                         tempMaxRows = fillTempData.Rows.Count;
-                                    for (int y = 0; y < tempMaxRows; y++)
+                                    for (int y = 0; y < fillTempData.Rows.Count; y++)
                                     {
                                         if (y <= dtSource.Rows.Count - 1)
                                         {
@@ -286,7 +286,7 @@ namespace RenviRo
                                             importDic = new Dictionary<string, string>();
                                         }
 
-                                        importDic.Add(tempTextBoxName, getVal);
+                                        importDic[tempTextBoxName] = getVal;
                                     }                                 
                                 }
                             }
