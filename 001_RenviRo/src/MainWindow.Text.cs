@@ -254,7 +254,7 @@ namespace RenviRo
                 else
                 {
                     dtSource.Columns.Add("C" + dtSource.Columns.Count.ToString());
-                    int mx = dtSource.Rows.Count;
+                    int mx = dataList.Rows.Count;
                     if (dtSource.Rows.Count < dataList.Rows.Count) mx = dataList.Rows.Count;
                     for (int my = 0; my < mx; my++)
                     {
@@ -289,7 +289,7 @@ namespace RenviRo
                             importDic = new Dictionary<string, string>();
                         }
 
-                        importDic.Add(cc.Name, bc);
+                        importDic[cc.Name] = bc;
                     }
                 }
             }
@@ -548,7 +548,7 @@ namespace RenviRo
                 else
                 {
                     dtSource.Columns.Add("C" + dtSource.Columns.Count.ToString());
-                    int mx = dtSource.Rows.Count;
+                    int mx = dataList.Rows.Count;
                     if (dtSource.Rows.Count < dataList.Rows.Count) mx = dataList.Rows.Count;
                     for (int my = 0; my < mx; my++)
                     {
@@ -583,7 +583,7 @@ namespace RenviRo
                             importDic = new Dictionary<string, string>();
                         }
 
-                        importDic.Add(cc.Name, bc);
+                        importDic[cc.Name] = bc;
                     }
                 }
             }
