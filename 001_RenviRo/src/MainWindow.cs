@@ -287,7 +287,7 @@ namespace RenviRo
                             }
                             if (textfont != null)
                             {
-                                string text = "";
+                                string text = barCodeModel.Content;
                                 if (!isZhongwen)
                                 {
                                     text = GetBarShowText(barCodeModel.BarType.ToString(), barCodeModel.Content, barCodeModel.StarCode);
@@ -352,10 +352,12 @@ namespace RenviRo
                                     textHeight = fz;
                                 }
                                 image.Margin = new Thickness(0, 0, 0, textHeight + 2);
+                                textfont.Visibility = Visibility.Visible;
                             }
                             else
                             {
                                 image.Margin = new Thickness(0, 0, 0, 0); ;
+                                textfont.Visibility = Visibility.Collapsed;
                             }
                             hLength = barCodeModel.Hlength - cotCtrEdit.Margin.Left;
                             vLength = barCodeModel.Vlength - cotCtrEdit.Margin.Top;
@@ -550,7 +552,7 @@ namespace RenviRo
                             }
                             if (textfont != null)
                             {
-                                string text = "";
+                                string text = barCodeModel.Content;
                                 if (!isZhongwen)
                                 {
                                     text = GetBarShowText(barCodeModel.BarType.ToString(), barCodeModel.Content, barCodeModel.StarCode);
