@@ -675,8 +675,8 @@ namespace RenviRo
             {
                 ui.SetCurrentValue(Border.BorderThicknessProperty, new Thickness(1, 1, 1, 1));
                 SetAlignmentTag();
-                RichTextBox rtb = (RichTextBox)ui;
-                rtb.Tag = 1;
+                RichTextBox rtb = ui as RichTextBox;
+                if (rtb != null) rtb.Tag = 1;
             }           
         }
 
@@ -846,8 +846,8 @@ namespace RenviRo
                             redoCommandInfoModel.BeforeMoveX = fe1.Margin.Left - xx;
                             redoCommandInfoModel.BeforeMoveY = fe1.Margin.Top - yy;
                             listRedoCIM.Add(redoCommandInfoModel);
+                            fe1.ReleaseMouseCapture();
                         }
-                        fe1.ReleaseMouseCapture();
                     }
                     if (xx != 0 || yy != 0)
                     {
