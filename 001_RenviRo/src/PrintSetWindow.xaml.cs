@@ -147,10 +147,10 @@ namespace RenviRo
             {
                 printerModel = new PrinterModel();
             }
-            printerModel.PrinterName = cb_printerName.SelectedValue.ToString();
+            printerModel.PrinterName = ((cb_printerName.SelectedItem as ComboBoxItem)?.Content as StackPanel)?.Children.OfType<TextBlock>().FirstOrDefault()?.Text;
             printerModel.OutputType = cb_Output.SelectedValue.ToString();
             printerModel.CopyNumber = (int)num_CopyNum.Value;
-            printerModel.PageSize = cb_pageSize.SelectedValue.ToString();
+            printerModel.PageSize = cb_pageSize.SelectedValue?.ToString();
             printerModel.LableLength = (double)num_labelLength.Value;
             printerModel.PageMargins = (int)num_pageMargin.Value;
             printerModel.IsAutoLenth = cb_AutoLength.IsChecked == true ? true : false;
