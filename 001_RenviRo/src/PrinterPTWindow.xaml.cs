@@ -367,7 +367,7 @@ namespace RenviRo
         /// </summary>
         private void btn_Property_Click(object sender, RoutedEventArgs e)
         {
-            string name = "Label Printer";
+            string name = Global.printerInfoModel.checkPrinterName;
             Process p = new Process();
             ProcessStartInfo info = new ProcessStartInfo();
             //不显示dos界面  
