@@ -107,7 +107,7 @@ namespace RenviRo
 				this.printerModel = new PrinterModel();
 			}
 			this.printerModel.PrinterName = this.tb_PrintName.Text;
-			this.printerModel.OutputType = this.cb_Output.SelectedValue.ToString();
+			this.printerModel.OutputType = Convert.ToString(this.cb_Output.SelectedValue);
 			this.printerModel.CopyNumber = this.num_CopyNum.Value;
 			this.printerModel.PageSize = this.cb_pageSize.SelectedValue.ToString();
 			this.printerModel.LableLength = (double)this.num_labelLength.Value.Value;
