@@ -52,7 +52,7 @@ namespace RenviRo
 
                     for (int i = temp.Length - 1; i >= 0; i--)
                     {
-                        if ((temp[i] >= 'A' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
+                        if ((temp[i] >= 'A' && temp[i] <= 'Z') || (temp[i] >= 'a' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
                         {
                             goalTemp = temp[i].ToString();
                             tag = i;
