@@ -161,6 +161,7 @@ namespace RenviRo
         {
             num_year.Value = dtNow.Year;
             num_month.Value = dtNow.Month;
+            num_day.Maximum = DateTime.DaysInMonth(dtNow.Year, dtNow.Month);
             num_day.Value = dtNow.Day;
             num_hour.Value = dtNow.Hour;
             num_Minute.Value = dtNow.Minute;
