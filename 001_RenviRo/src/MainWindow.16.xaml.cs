@@ -640,7 +640,7 @@ namespace RenviRo
                             }
                         }
                     }
-                    BindingDataModel bindingDataModel = new BindingDataModel() { controlDic = controlDic };
+                    BindingDataModel bindingDataModel = new BindingDataModel() { controlDic = controlDic, tabaccDic = tobaccoDic };
                     TobaccoWindow tobaccoWindow = new TobaccoWindow(bindingDataModel);
                     tobaccoWindow.Owner = this;
                     tobaccoWindow.ShowInTaskbar = false;

@@ -46,11 +46,15 @@ namespace RenviRo
                 row.Children.Add(new TextBlock() { Text = item.Value, VerticalAlignment = VerticalAlignment.Center, TextTrimming = TextTrimming.CharacterEllipsis });
                 //name、subName为程序识别的商品名称和副名称字段
                 ComboBox cb = new ComboBox() { IsEditable = true, Height = 24, Margin = new Thickness(0, 0, 10, 0), ItemsSource = new string[] { "name", "subName" } };
+                TobaccoModel saved = null;
+                bool hasSaved = this.bindingDataModel.tabaccDic != null && this.bindingDataModel.tabaccDic.TryGetValue(item.Key, out saved) && saved != null;
+                if (hasSaved) cb.Text = saved.FieldName;
                 Grid.SetColumn(cb, 1);
                 row.Children.Add(cb);
                 for (int i = 2; i < 6; i++)
                 {
                     CheckBox chk = new CheckBox() { VerticalAlignment = VerticalAlignment.Center };
+                    if (hasSaved) chk.IsChecked = i == 2 ? saved.bCanEdit : i == 3 ? saved.bIntType : i == 4 ? saved.bExpansion : saved.equalFontSize;
                     Grid.SetColumn(chk, i);
                     row.Children.Add(chk);
                 }
