@@ -94,6 +94,29 @@ namespace RenviRo.Tests
             Assert.Equal("名称", dt.Rows[0][0]);
         }
 
+        /// <summary>标题行有两个相同的标题：第二个加序号，导入不中断</summary>
+        [Fact]
+        public void SameTitleTwice_SecondGetsANumber()
+        {
+            IWorkbook workbook = new XSSFWorkbook();
+            IRow head = workbook.CreateSheet("商品").CreateRow(0);
+            head.CreateCell(0).SetCellValue("名称");
+            head.CreateCell(1).SetCellValue("名称");
+            string xlsx = Path.Combine(dir, "dup.xlsx");
+            using (FileStream fs = File.Create(xlsx))
+            {
+                workbook.Write(fs);
+            }
+            string csv = Path.Combine(dir, "dup.csv");
+            File.WriteAllText(csv, "名称,名称\r\n苹果,梨\r\n", new UTF8Encoding(true));
+
+            DataTable excel = AsposeExcelHelper.ImportExcel(xlsx, true).Tables[0];
+            Assert.Equal(new[] { "名称", "名称2" }, new[] { excel.Columns[0].ColumnName, excel.Columns[1].ColumnName });
+            DataTable dt = ReadFileHelper.OpenCSV(csv, true);
+            Assert.Equal(new[] { "名称", "名称2" }, new[] { dt.Columns[0].ColumnName, dt.Columns[1].ColumnName });
+            Assert.Equal(new object[] { "苹果", "梨" }, dt.Rows[0].ItemArray);
+        }
+
         /// <summary>缺失或损坏的文件抛异常，由 ImportWindow / MainWindow.5 的 catch 提示并写日志</summary>
         [Fact]
         public void MissingOrBrokenFile_Throws()

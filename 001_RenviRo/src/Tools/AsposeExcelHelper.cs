@@ -40,7 +40,13 @@ namespace RenviRo.Tools
                     for (int c = 0; c < colCount; c++)
                     {
                         //列名为空时DataTable自动命名为ColumnN
-                        dt.Columns.Add(isFirstRowTitle ? GetCellText(sheet.GetRow(0), c, formatter, evaluator) : "");
+                        string title = isFirstRowTitle ? GetCellText(sheet.GetRow(0), c, formatter, evaluator) : "";
+                        string name = title;
+                        for (int n = 2; name != "" && dt.Columns.Contains(name); n++)
+                        {
+                            name = title + n;
+                        }
+                        dt.Columns.Add(name);
                     }
                     if (isFirstRowTitle)
                     {

@@ -29,7 +29,13 @@ namespace RenviRo.Tools
                     List<string> fields = SplitLine(strLine);
                     while (dt.Columns.Count < fields.Count)
                     {
-                        dt.Columns.Add(isFirst && isFirstRowTitle ? fields[dt.Columns.Count] : "");
+                        string title = isFirst && isFirstRowTitle ? fields[dt.Columns.Count] : "";
+                        string name = title;
+                        for (int n = 2; name != "" && dt.Columns.Contains(name); n++)
+                        {
+                            name = title + n;
+                        }
+                        dt.Columns.Add(name);
                     }
                     if (!(isFirst && isFirstRowTitle))
                     {
