@@ -40,7 +40,7 @@ namespace RenviRo.Tools
                 int minMultiple = Math.Max(1, (int)Math.Ceiling(textWidth / modules.Length));
                 barCodeModel.MinMultiple = minMultiple;
                 barCodeModel.Multiple = Math.Max(minMultiple, (int)Math.Round(barWidth / modules.Length));
-                return BarCodeHelper.Draw(barCodeModel, text, modules, minMultiple, barHeight, false);
+                return BarCodeHelper.Draw(barCodeModel, text, modules, barCodeModel.Multiple, barHeight, false);
             }
             catch (Exception)
             {
