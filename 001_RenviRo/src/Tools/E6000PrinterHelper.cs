@@ -83,12 +83,12 @@ namespace RenviRo.Tools
                         int unb = 0;
                         if (Global.printerInfoModel.PrintDirection == 1 || Global.printerInfoModel.PrintDirection == 2)
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height + 2, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height + 2, una, unb, printerModel != null ? printerModel.CopyNumber : 1);
 
                         }
                         else
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height + 2, width, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height + 2, width, una, unb, printerModel != null ? printerModel.CopyNumber : 1);
 
                         }
 
@@ -267,7 +267,7 @@ namespace RenviRo.Tools
         /// </summary>
         public void PrintElement(Bitmap bitmap, float mmHeight, float mmWidth, string printerName, TorveRex.PrinterModel printerModel = null)
         {
-            BeginPrint(printerModel.CopyNumber, printerModel.isMirrir, mmHeight, mmWidth, printerName, "Cyveza Label Editor");
+            BeginPrint(printerModel != null ? printerModel.CopyNumber : 1, printerModel != null && printerModel.isMirrir, mmHeight, mmWidth, printerName, "Cyveza Label Editor");
             try
             {
                 Print(bitmap);
