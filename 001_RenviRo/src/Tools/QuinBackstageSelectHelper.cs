@@ -420,6 +420,7 @@ namespace RenviRo.Tools
             multi.AddFormField("latitude", "");    //纬度
             multi.AddFormField("longitude", "");   //经度
             multi.PrepareFormData();
+            request.ContentType = "multipart/form-data; boundary=" + multi.Boundary;
 
             request.Method = "POST";
             try
@@ -582,19 +583,19 @@ namespace RenviRo.Tools
                                         appInfoModel.FirmwareVersion = jp.Value.ToString().Trim(new char[] { '\"' });
                                         break;
                                     case "isUpdate":
-                                        appInfoModel.IsUpdate = (jp.Value.ToString().Trim(new char[] { '\"' }) == "true" ? 1 : 0) != 0;
+                                        appInfoModel.IsUpdate = (jp.Value.ToString().Trim(new char[] { '\"' }).ToLower() == "true" ? 1 : 0) != 0;
                                         break;
                                     case "updateLog":
                                         appInfoModel.UpdateLog = jp.Value.ToString().Trim(new char[] { '\"' });
                                         break;
                                     case "isForce":
-                                        appInfoModel.IsForce = (jp.Value.ToString().Trim(new char[] { '\"' }) == "true" ? 1 : 0) != 0;
+                                        appInfoModel.IsForce = (jp.Value.ToString().Trim(new char[] { '\"' }).ToLower() == "true" ? 1 : 0) != 0;
                                         break;
                                     case "newMd5":
                                         appInfoModel.NewMd5 = jp.Value.ToString().Trim(new char[] { '\"' });
                                         break;
                                     case "targetSize":
-                                        appInfoModel.TargetSize = jp.Value.ToString() == "null" ? 0 : Convert.ToInt32(jp.Value.ToString().Trim(new char[] { '\"' }));
+                                        appInfoModel.TargetSize = jp.Value.Type == JTokenType.Null || jp.Value.ToString() == "null" ? 0 : Convert.ToInt32(jp.Value.ToString().Trim(new char[] { '\"' }));
                                         break;
                                     case "url":
                                         appInfoModel.Url = jp.Value.ToString().Trim(new char[] { '\"' });
@@ -671,19 +672,19 @@ namespace RenviRo.Tools
                                         firmwareVersionModel.Status = (jp.Value.ToString().Trim(new char[] { '\"' }).ToLower() == "true" ? 1 : 0) != 0;
                                         break;
                                     case "isUpdate":
-                                        firmwareVersionModel.IsUpdate = (jp.Value.ToString().Trim(new char[] { '\"' }) == "true" ? 1 : 0) != 0;
+                                        firmwareVersionModel.IsUpdate = (jp.Value.ToString().Trim(new char[] { '\"' }).ToLower() == "true" ? 1 : 0) != 0;
                                         break;
                                     case "updateLog":
                                         firmwareVersionModel.UpdateLog = jp.Value.ToString().Trim(new char[] { '\"' });
                                         break;
                                     case "isForce":
-                                        firmwareVersionModel.IsForce = (jp.Value.ToString().Trim(new char[] { '\"' }) == "true" ? 1 : 0) != 0;
+                                        firmwareVersionModel.IsForce = (jp.Value.ToString().Trim(new char[] { '\"' }).ToLower() == "true" ? 1 : 0) != 0;
                                         break;
                                     case "md5":
                                         firmwareVersionModel.Md5 = jp.Value.ToString().Trim(new char[] { '\"' });
                                         break;
                                     case "targetSize":
-                                        firmwareVersionModel.TargetSize = jp.Value.ToString().Trim(new char[] { '\"' }) == "null" ? 0 : Convert.ToInt32(jp.Value.ToString().Trim(new char[] { '\"' }));
+                                        firmwareVersionModel.TargetSize = jp.Value.Type == JTokenType.Null || jp.Value.ToString().Trim(new char[] { '\"' }) == "null" ? 0 : Convert.ToInt32(jp.Value.ToString().Trim(new char[] { '\"' }));
                                         break;
                                     case "url":
                                         firmwareVersionModel.Url = jp.Value.ToString().Trim(new char[] { '\"' });
