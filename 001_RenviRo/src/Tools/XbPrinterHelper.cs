@@ -302,7 +302,7 @@ namespace RenviRo.Tools
         /// </summary>
         public void PrintElement(Bitmap bitmap, float mmHeight, float mmWidth, string printerName, TorveRex.PrinterModel printerModel = null)
         {
-            BeginPrint(printerModel.CopyNumber, printerModel.isMirrir, mmHeight, mmWidth, printerName, "Cyveza Label Editor");
+            BeginPrint(printerModel?.CopyNumber ?? 1, printerModel?.isMirrir ?? false, mmHeight, mmWidth, printerName, "Cyveza Label Editor");
             try
             {
                 Print(bitmap);
