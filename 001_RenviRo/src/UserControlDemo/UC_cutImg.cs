@@ -34,9 +34,14 @@ namespace RenviRo.UserControlDemo
         {
             isGoCut = false;
         }
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            ChangeClipboardChain(this.Handle, hNextClipboardViewer);
+            base.OnHandleDestroyed(e);
+        }
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
-            if (isGoCut==false)
+            if (m.Msg != WM_DRAWCLPBORAD && m.Msg != WM_CHANGCBCHAIN)
             {
                 base.WndProc(ref m);
             }
