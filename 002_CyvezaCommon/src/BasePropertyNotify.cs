@@ -24,6 +24,7 @@ namespace Cyveza.Common
             remove
             {
                 _propertyChanged -= value;
+                this._handlers.Remove(value);
             }
         }
 
@@ -50,7 +51,7 @@ namespace Cyveza.Common
 
         public void ClearPropertyChangedHandlers()
         {
-            foreach (var handler in this._handlers)
+            foreach (var handler in this._handlers.ToArray())
             {
                 this.PropertyChanged -= handler;
             }
