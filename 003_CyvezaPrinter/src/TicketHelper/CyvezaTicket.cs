@@ -761,7 +761,7 @@ namespace Cyveza.Printer.TicketHelper
             PrintQueue printQueue = GetPrintQueue(_printerName);
             if (printQueue != null)
             {
-                System.Printing.ValidationResult result = printQueue.MergeAndValidatePrintTicket(printQueue.UserPrintTicket, Ticket);
+                System.Printing.ValidationResult result = printQueue.MergeAndValidatePrintTicket(printQueue.UserPrintTicket ?? printQueue.DefaultPrintTicket, Ticket);
 
                 printQueue.UserPrintTicket = result.ValidatedPrintTicket;
                 printQueue.Commit();
