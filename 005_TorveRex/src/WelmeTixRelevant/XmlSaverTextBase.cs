@@ -23,7 +23,7 @@ namespace TorveRex.WelmeTixRelevant
 			bgColor = "#00FFFFFF";
 			if (controlInfosModel.textInfo.blackBackground)
 			{
-				textColor = "#00FFFFFF";
+				textColor = "#FFFFFFFF";
 				bgAlpha = 1;
 				bgColor = "#FF000000";
 			}
@@ -36,8 +36,8 @@ namespace TorveRex.WelmeTixRelevant
 			XmlLanguage lang = XmlLanguage.GetLanguage("en-US");
 			//调用方法
 			string GetFontFamilyName;
-			new FontFamily(controlInfosModel.textInfo.fontName).FamilyNames.TryGetValue(lang, out GetFontFamilyName);
-			fontName = GetFontFamilyName;
+			if (new FontFamily(controlInfosModel.textInfo.fontName).FamilyNames.TryGetValue(lang, out GetFontFamilyName))
+				fontName = GetFontFamilyName;
 			isAutoSize = 0;
 			verDisplay = 0;
 			if (controlInfosModel.textInfo.text.Contains("\r\n"))
