@@ -2,6 +2,7 @@ using RenviRo.UserControlDemo;
 using TorveRex;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -177,7 +178,7 @@ namespace RenviRo
                 return;
             }
             Dictionary<string, string> controlDic = new Dictionary<string, string>();//key：控件名称 value：相应类型的识别字符串
-            string json = "{\"data\":{\"Width\":" + grid.ActualWidth + ",\"Height\":" + grid.ActualHeight + "},\"content\":[";
+            string json = "{\"data\":{\"Width\":" + grid.ActualWidth.ToString(CultureInfo.InvariantCulture) + ",\"Height\":" + grid.ActualHeight.ToString(CultureInfo.InvariantCulture) + "},\"content\":[";
             foreach (UIElement element in grid.Children)
             {
                 ContentControl cc = element as ContentControl;
