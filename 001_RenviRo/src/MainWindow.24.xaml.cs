@@ -264,7 +264,7 @@ namespace RenviRo
             int index = 0;
             int size = Convert.ToInt32(fontsize);
             //fsList 已排序
-            for (int i = 0; i < fsList.Count - 1; i++)
+            for (int i = 0; i < fsList.Count; i++)
             {
                 int s = Convert.ToInt32(fsList[i].fontSize * Global.dpiPara) - size;
                 if (s > 0)
