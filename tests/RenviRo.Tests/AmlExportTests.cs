@@ -9,7 +9,7 @@ using Xunit;
 
 namespace RenviRo.Tests
 {
-    /// <summary>保存为 AML：TemplateModel → LPAPI → XML（MainWindow.20 的 btn_SaveAML_Click）</summary>
+    /// <summary>保存为 AML：TemplateModel → LPAPI → XML（MainWindow.AmlAndDevices 的 btn_SaveAML_Click）</summary>
     public class AmlExportTests
     {
         private static TemplateModel Template()

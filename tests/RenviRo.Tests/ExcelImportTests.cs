@@ -10,7 +10,7 @@ using Xunit;
 
 namespace RenviRo.Tests
 {
-    /// <summary>导入数据：Excel（ImportWindow、MainWindow.5 的模板数据）和 CSV</summary>
+    /// <summary>导入数据：Excel（ImportWindow、MainWindow.OpenTemplate 的模板数据）和 CSV</summary>
     public class ExcelImportTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "RenviRoImport" + Guid.NewGuid().ToString("N"));
@@ -117,7 +117,7 @@ namespace RenviRo.Tests
             Assert.Equal(new object[] { "苹果", "梨" }, dt.Rows[0].ItemArray);
         }
 
-        /// <summary>缺失或损坏的文件抛异常，由 ImportWindow / MainWindow.5 的 catch 提示并写日志</summary>
+        /// <summary>缺失或损坏的文件抛异常，由 ImportWindow / MainWindow.OpenTemplate 的 catch 提示并写日志</summary>
         [Fact]
         public void MissingOrBrokenFile_Throws()
         {

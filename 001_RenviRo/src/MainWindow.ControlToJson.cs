@@ -17,7 +17,7 @@ using RenviRo.Tools;
 namespace RenviRo
 {
     /// <summary>
-    /// LableEditor.xaml 的交互逻辑
+    /// MainWindow.xaml 的交互逻辑
     /// </summary>
     public partial class MainWindow : Window
     {
