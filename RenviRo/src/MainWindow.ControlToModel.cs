@@ -174,7 +174,7 @@ namespace RenviRo
                             int text_kuandu = 0;//2023-06-05因为控件周围有些padding有些margin进去很麻烦，所以，直接根据控件宽度内定为大了，最终根据它在减掉而已
 
                             //2023-07-27logo控件，文本控件是textbox，选项是textbox，有标签和数据两种
-                            QuinTextBox TetbResultFind = (grid.Children[0] as QuinTextBox);//最好先后榨成textbox再找customtextbox，因为integercontrol也是customtextbox
+                            QuinTextBox TetbResultFind = grid.Children[0] as QuinTextBox;//最好先后榨成textbox再找customtextbox，因为integercontrol也是customtextbox
                             if (TetbResultFind != null)
                             {
                                 trTag = TetbResultFind.LayoutTransform as RotateTransform;
@@ -183,7 +183,7 @@ namespace RenviRo
                                     rotateAngle = trTag.Angle;
                                 }
                             }
-                            CyvezaLabel TetbResultFind2 = (grid.Children[0] as CyvezaLabel);
+                            CyvezaLabel TetbResultFind2 = grid.Children[0] as CyvezaLabel;
                             if (TetbResultFind2 != null)
                             {
                                 trTag = TetbResultFind2.LayoutTransform as RotateTransform;
@@ -245,7 +245,7 @@ namespace RenviRo
                         }
                         else if (contentControl.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                         {
-                            TextBlock Tetbtem = (grid.Children[0] as TextBlock);
+                            TextBlock Tetbtem = grid.Children[0] as TextBlock;
                             if (Tetbtem != null)
                             {
                                 trTag = Tetbtem.LayoutTransform as RotateTransform;
@@ -386,10 +386,10 @@ namespace RenviRo
                         }
                         else if (contentControl.Name.Contains(ControlNameEnum.text.ToString()))
                         {
-                            TextBox Tbtem = (null);
+                            TextBox Tbtem = null;
                             TextPropertyModel model = contentControl.Tag as TextPropertyModel;
-                            QuinTextBox TetbResult = (grid.Children[0] as QuinTextBox);
-                            CyvezaLabel TetbResult2 = (grid.Children[0] as CyvezaLabel);
+                            QuinTextBox TetbResult = grid.Children[0] as QuinTextBox;
+                            CyvezaLabel TetbResult2 = grid.Children[0] as CyvezaLabel;
                             if (TetbResult != null)
                             {
                                 Tbtem = TetbResult.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
@@ -548,7 +548,7 @@ namespace RenviRo
                         {
                             TimeStampModel model = contentControl.Tag as TimeStampModel;
                             TextPropertyModel propModel = null;
-                            TextBlock Tbtem = (grid.Children[0] as TextBlock);
+                            TextBlock Tbtem = grid.Children[0] as TextBlock;
                             if (Tbtem != null)
                             {
                                 propModel = Tbtem.Tag as TextPropertyModel;
