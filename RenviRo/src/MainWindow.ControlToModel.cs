@@ -174,19 +174,19 @@ namespace RenviRo
                             int text_kuandu = 0;//2023-06-05因为控件周围有些padding有些margin进去很麻烦，所以，直接根据控件宽度内定为大了，最终根据它在减掉而已
 
                             //2023-07-27logo控件，文本控件是textbox，选项是textbox，有标签和数据两种
-                            QuinTextBox TetbResultFind = grid.Children[0] as QuinTextBox;//最好先后榨成textbox再找customtextbox，因为integercontrol也是customtextbox
-                            if (TetbResultFind != null)
+                            QuinTextBox quinTextBox = grid.Children[0] as QuinTextBox;//最好先后榨成textbox再找customtextbox，因为integercontrol也是customtextbox
+                            if (quinTextBox != null)
                             {
-                                trTag = TetbResultFind.LayoutTransform as RotateTransform;
+                                trTag = quinTextBox.LayoutTransform as RotateTransform;
                                 if (trTag != null)
                                 {
                                     rotateAngle = trTag.Angle;
                                 }
                             }
-                            CyvezaLabel TetbResultFind2 = grid.Children[0] as CyvezaLabel;
-                            if (TetbResultFind2 != null)
+                            CyvezaLabel cyvezaLabel = grid.Children[0] as CyvezaLabel;
+                            if (cyvezaLabel != null)
                             {
-                                trTag = TetbResultFind2.LayoutTransform as RotateTransform;
+                                trTag = cyvezaLabel.LayoutTransform as RotateTransform;
                                 if (trTag != null)
                                 {
                                     rotateAngle = trTag.Angle;
@@ -245,10 +245,10 @@ namespace RenviRo
                         }
                         else if (contentControl.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                         {
-                            TextBlock Tetbtem = grid.Children[0] as TextBlock;
-                            if (Tetbtem != null)
+                            TextBlock textBlock = grid.Children[0] as TextBlock;
+                            if (textBlock != null)
                             {
-                                trTag = Tetbtem.LayoutTransform as RotateTransform;
+                                trTag = textBlock.LayoutTransform as RotateTransform;
                                 if (trTag != null) rotateAngle = trTag.Angle;
                             }
                         }
@@ -386,17 +386,17 @@ namespace RenviRo
                         }
                         else if (contentControl.Name.Contains(ControlNameEnum.text.ToString()))
                         {
-                            TextBox Tbtem = null;
+                            TextBox textBox = null;
                             TextPropertyModel model = contentControl.Tag as TextPropertyModel;
-                            QuinTextBox TetbResult = grid.Children[0] as QuinTextBox;
-                            CyvezaLabel TetbResult2 = grid.Children[0] as CyvezaLabel;
-                            if (TetbResult != null)
+                            QuinTextBox quinTextBox = grid.Children[0] as QuinTextBox;
+                            CyvezaLabel cyvezaLabel = grid.Children[0] as CyvezaLabel;
+                            if (quinTextBox != null)
                             {
-                                Tbtem = TetbResult.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
+                                textBox = quinTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
                             }
-                            else if (TetbResult2 != null)
+                            else if (cyvezaLabel != null)
                             {
-                                Tbtem = TetbResult2.FindName(CustomNameEnum.txt_temp.ToString()) as TextBox;
+                                textBox = cyvezaLabel.FindName(CustomNameEnum.txt_temp.ToString()) as TextBox;
                             }
 
                             bool text_bBlod = false;
@@ -404,26 +404,26 @@ namespace RenviRo
                             bool text_bUnderline = false;
                             bool text_BlackBackground = false;
 
-                            if (Tbtem != null)
+                            if (textBox != null)
                             {
-                                object childValue = Tbtem.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                object childValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
                                 if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                 else
                                 {
                                     if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                     else text_bBlod = false;
                                 }
-                                object itemSld = Tbtem.GetValue(TextBox.FontStyleProperty);
-                                if (itemSld == DependencyProperty.UnsetValue) text_bBlod = false;
+                                object fontStyleValue = textBox.GetValue(TextBox.FontStyleProperty);
+                                if (fontStyleValue == DependencyProperty.UnsetValue) text_bBlod = false;
                                 else
                                 {
-                                    if (FontStyles.Italic == (FontStyle)itemSld) text_bItalic = true;
+                                    if (FontStyles.Italic == (FontStyle)fontStyleValue) text_bItalic = true;
                                     else text_bItalic = false;
                                 }
-                                if (Tbtem.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
+                                if (textBox.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
                                 else text_bUnderline = false;
 
-                                if (Tbtem.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
+                                if (textBox.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
                                 {
                                     text_BlackBackground = true;
                                 }
@@ -443,27 +443,27 @@ namespace RenviRo
                                 }
                             }
 
-                            if (Tbtem == null)
+                            if (textBox == null)
                             {
                                 return;
                             }
                             controlModel.type = ControlNameEnum.text.ToString();
                             TextInfoModel textInfo = new TextInfoModel();
                             textInfo.bFixedText = text_bfixedtext;
-                            textInfo.text = Tbtem.Text;
+                            textInfo.text = textBox.Text;
                             textInfo.fontID = "";
-                            textInfo.fontName = Tbtem.FontFamily.ToString();
-                            textInfo.fontSize = Tbtem.FontSize.ToString();
-                            textInfo.fontIntSize = Tbtem.FontSize;
-                            if (Tbtem.TextAlignment.ToString().ToLower() == "left")
+                            textInfo.fontName = textBox.FontFamily.ToString();
+                            textInfo.fontSize = textBox.FontSize.ToString();
+                            textInfo.fontIntSize = textBox.FontSize;
+                            if (textBox.TextAlignment.ToString().ToLower() == "left")
                             {
                                 textInfo.aligment = 1;
                             }
-                            else if (Tbtem.TextAlignment.ToString().ToLower() == "center")
+                            else if (textBox.TextAlignment.ToString().ToLower() == "center")
                             {
                                 textInfo.aligment = 2;
                             }
-                            else if (Tbtem.TextAlignment.ToString().ToLower() == "right")
+                            else if (textBox.TextAlignment.ToString().ToLower() == "right")
                             {
                                 textInfo.aligment = 3;
                             }
@@ -471,9 +471,9 @@ namespace RenviRo
                             {
                                 textInfo.aligment = 1;
                             }
-                            if (Tbtem.Foreground.ToString() == System.Windows.Media.Brushes.Gray.ToString())
+                            if (textBox.Foreground.ToString() == System.Windows.Media.Brushes.Gray.ToString())
                             {
-                                textInfo.placeholderText = Tbtem.Text;
+                                textInfo.placeholderText = textBox.Text;
                                 textInfo.text = "";
                             }
                             textInfo.bold = text_bBlod;
@@ -548,33 +548,33 @@ namespace RenviRo
                         {
                             TimeStampModel model = contentControl.Tag as TimeStampModel;
                             TextPropertyModel propModel = null;
-                            TextBlock Tbtem = grid.Children[0] as TextBlock;
-                            if (Tbtem != null)
+                            TextBlock textBlock = grid.Children[0] as TextBlock;
+                            if (textBlock != null)
                             {
-                                propModel = Tbtem.Tag as TextPropertyModel;
+                                propModel = textBlock.Tag as TextPropertyModel;
                                 bool text_bBlod = false;
                                 bool text_bItalic = false;
                                 bool text_bUnderline = false;
                                 bool text_BlackBackground = false;
 
-                                object childValue = Tbtem.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                object childValue = textBlock.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
                                 if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                 else
                                 {
                                     if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                     else text_bBlod = false;
                                 }
-                                object itemSld = Tbtem.GetValue(TextBox.FontStyleProperty);
-                                if (itemSld == DependencyProperty.UnsetValue) text_bBlod = false;
+                                object fontStyleValue = textBlock.GetValue(TextBox.FontStyleProperty);
+                                if (fontStyleValue == DependencyProperty.UnsetValue) text_bBlod = false;
                                 else
                                 {
-                                    if (FontStyles.Italic == (FontStyle)itemSld) text_bItalic = true;
+                                    if (FontStyles.Italic == (FontStyle)fontStyleValue) text_bItalic = true;
                                     else text_bItalic = false;
                                 }
-                                if (Tbtem.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
+                                if (textBlock.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
                                 else text_bUnderline = false;
 
-                                if (Tbtem.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
+                                if (textBlock.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
                                 {
                                     text_BlackBackground = true;
                                 }
@@ -586,19 +586,19 @@ namespace RenviRo
                                 controlModel.type = ControlNameEnum.timeStamp.ToString();
                                 controlsModel.type = ControlNameEnum.timeStamp.ToString();
                                 TextInfoModel textInfo = new TextInfoModel();
-                                textInfo.text = Tbtem.Text;
+                                textInfo.text = textBlock.Text;
                                 textInfo.fontID = "";
-                                textInfo.fontName = Tbtem.FontFamily.ToString();
-                                textInfo.fontIntSize = Tbtem.FontSize;
-                                if (Tbtem.TextAlignment.ToString().ToLower() == "left")
+                                textInfo.fontName = textBlock.FontFamily.ToString();
+                                textInfo.fontIntSize = textBlock.FontSize;
+                                if (textBlock.TextAlignment.ToString().ToLower() == "left")
                                 {
                                     textInfo.aligment = 1;
                                 }
-                                else if (Tbtem.TextAlignment.ToString().ToLower() == "center")
+                                else if (textBlock.TextAlignment.ToString().ToLower() == "center")
                                 {
                                     textInfo.aligment = 2;
                                 }
-                                else if (Tbtem.TextAlignment.ToString().ToLower() == "right")
+                                else if (textBlock.TextAlignment.ToString().ToLower() == "right")
                                 {
                                     textInfo.aligment = 3;
                                 }
@@ -725,28 +725,28 @@ namespace RenviRo
                                                 bool text_BlackBackground = false;
                                                 if (tbItemItem != null)
                                                 {
-                                                    TextBox Tbtem = tbItemItem.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
-                                                    if (Tbtem != null)
+                                                    TextBox textBox = tbItemItem.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
+                                                    if (textBox != null)
                                                     {
-                                                        TextAlignment ha = Tbtem.TextAlignment;
-                                                        object childValue = Tbtem.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                                        TextAlignment ha = textBox.TextAlignment;
+                                                        object childValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
                                                         if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                                         else
                                                         {
                                                             if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                                             else text_bBlod = false;
                                                         }
-                                                        object itemSld = Tbtem.GetValue(TextBox.FontStyleProperty);
-                                                        if (itemSld == DependencyProperty.UnsetValue) text_bBlod = false;
+                                                        object fontStyleValue = textBox.GetValue(TextBox.FontStyleProperty);
+                                                        if (fontStyleValue == DependencyProperty.UnsetValue) text_bBlod = false;
                                                         else
                                                         {
-                                                            if (FontStyles.Italic == (FontStyle)itemSld) text_bItalic = true;
+                                                            if (FontStyles.Italic == (FontStyle)fontStyleValue) text_bItalic = true;
                                                             else text_bItalic = false;
                                                         }
-                                                        if (Tbtem.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
+                                                        if (textBox.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline) text_bUnderline = true;
                                                         else text_bUnderline = false;
 
-                                                        if (Tbtem.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
+                                                        if (textBox.Background.ToString() == System.Windows.Media.Brushes.Black.ToString())
                                                         {
                                                             text_BlackBackground = true;
                                                         }
@@ -768,7 +768,7 @@ namespace RenviRo
                                                         }
                                                         else
                                                         {
-                                                            fontSize = Tbtem.FontSize;
+                                                            fontSize = textBox.FontSize;
                                                         }
 
                                                         if (colSpan > 1 || rowSpan > 1)
@@ -776,17 +776,17 @@ namespace RenviRo
                                                             int[] mergeItem = new int[] { row, col, rowSpan, colSpan };
                                                             mergeList.Add(mergeItem);
                                                         }
-                                                        if (!string.IsNullOrWhiteSpace(Tbtem.Text))
+                                                        if (!string.IsNullOrWhiteSpace(textBox.Text))
                                                         {
                                                             textInfoModel = new TextInfosModel();
                                                             textInfoModel.row = row;
                                                             textInfoModel.column = col;
                                                             TextInfoModel textInfo = new TextInfoModel();
-                                                            textInfo.text = Tbtem.Text;
+                                                            textInfo.text = textBox.Text;
                                                             textInfo.fontID = "";
-                                                            textInfo.fontName = Tbtem.FontFamily.ToString();
+                                                            textInfo.fontName = textBox.FontFamily.ToString();
                                                             textInfo.fontSize = model != null ? model.FontSizeZH : "";
-                                                            textInfo.fontIntSize = Tbtem.FontSize;
+                                                            textInfo.fontIntSize = textBox.FontSize;
                                                             if (model != null)
                                                             {
                                                                 if (model.FontSizeZH.Contains("pt"))
@@ -794,15 +794,15 @@ namespace RenviRo
                                                                     textInfo.fontSize = Global.fontSizeDic[model.FontSizeZH];
                                                                 }
                                                             }
-                                                            if (Tbtem.TextAlignment.ToString().ToLower() == "left")
+                                                            if (textBox.TextAlignment.ToString().ToLower() == "left")
                                                             {
                                                                 textInfo.aligment = 1;
                                                             }
-                                                            else if (Tbtem.TextAlignment.ToString().ToLower() == "center")
+                                                            else if (textBox.TextAlignment.ToString().ToLower() == "center")
                                                             {
                                                                 textInfo.aligment = 2;
                                                             }
-                                                            else if (Tbtem.TextAlignment.ToString().ToLower() == "right")
+                                                            else if (textBox.TextAlignment.ToString().ToLower() == "right")
                                                             {
                                                                 textInfo.aligment = 3;
                                                             }
