@@ -325,10 +325,10 @@ namespace RenviRo
                             else if (contentCtrl.Content is System.Windows.Controls.Grid)
                             {
                                 #region 内容为Grid
-                                System.Windows.Controls.Grid imgCtrl = (System.Windows.Controls.Grid)contentCtrl.Content;
-                                if (imgCtrl != null)
+                                System.Windows.Controls.Grid contentGrid = (System.Windows.Controls.Grid)contentCtrl.Content;
+                                if (contentGrid != null)
                                 {
-                                    rotateTransform = imgCtrl.LayoutTransform as RotateTransform;
+                                    rotateTransform = contentGrid.LayoutTransform as RotateTransform;
                                     if (rotateTransform != null) rotateangle = rotateTransform.Angle;
 
                                     if (contentCtrl.Name.Contains(ControlNameEnum.text.ToString()))
@@ -336,10 +336,10 @@ namespace RenviRo
                                         int blank = 0;
                                         int width2 = 0;
 
-                                        QuinTextBox quinTextBoxTest = imgCtrl.Children[0] as QuinTextBox;
-                                        if (quinTextBoxTest != null)
+                                        QuinTextBox quinTextBox = contentGrid.Children[0] as QuinTextBox;
+                                        if (quinTextBox != null)
                                         {
-                                            rotateTransform = quinTextBoxTest.LayoutTransform as RotateTransform;
+                                            rotateTransform = quinTextBox.LayoutTransform as RotateTransform;
                                             if (rotateTransform != null)
                                             {
                                                 rotateangle = rotateTransform.Angle;
@@ -383,10 +383,10 @@ namespace RenviRo
                                     }
                                     else if (contentCtrl.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                                     {
-                                        System.Windows.Controls.TextBlock txt_QuinTextBox = imgCtrl.Children[0] as System.Windows.Controls.TextBlock;
-                                        if (txt_QuinTextBox != null)
+                                        System.Windows.Controls.TextBlock textBlock = contentGrid.Children[0] as System.Windows.Controls.TextBlock;
+                                        if (textBlock != null)
                                         {
-                                            rotateTransform = txt_QuinTextBox.LayoutTransform as RotateTransform;
+                                            rotateTransform = textBlock.LayoutTransform as RotateTransform;
                                             if (rotateTransform != null) rotateangle = rotateTransform.Angle;
                                         }
                                     }
@@ -415,7 +415,7 @@ namespace RenviRo
                                     {
                                         BarCodeModel barCodeModel = contentCtrl.Tag as BarCodeModel;
 
-                                        foreach (UIElement grid1Element in imgCtrl.Children)
+                                        foreach (UIElement grid1Element in contentGrid.Children)
                                         {
                                             if (grid1Element is System.Windows.Controls.Image)
                                             {
@@ -522,8 +522,8 @@ namespace RenviRo
 
                                         TextBox textBox = null;
                                         TextPropertyModel textpropertymodel = contentCtrl.Tag as TextPropertyModel;
-                                        QuinTextBox quinTextBox = imgCtrl.Children[0] as QuinTextBox;
-                                        CyvezaLabel cyvezaLabel = imgCtrl.Children[0] as CyvezaLabel;
+                                        QuinTextBox quinTextBox = contentGrid.Children[0] as QuinTextBox;
+                                        CyvezaLabel cyvezaLabel = contentGrid.Children[0] as CyvezaLabel;
                                         #region 测试部分
 
                                         if (quinTextBox != null)
@@ -653,17 +653,17 @@ namespace RenviRo
                                     {
                                         TimeStampModel timeStampModel = contentCtrl.Tag as TimeStampModel;
                                         TextPropertyModel textpropertymodel = null;
-                                        System.Windows.Controls.TextBlock txt_QuinTextBox = imgCtrl.Children[0] as System.Windows.Controls.TextBlock;
-                                        if (txt_QuinTextBox != null)
+                                        System.Windows.Controls.TextBlock textBlock = contentGrid.Children[0] as System.Windows.Controls.TextBlock;
+                                        if (textBlock != null)
                                         {
-                                            textpropertymodel = txt_QuinTextBox.Tag as TextPropertyModel;
+                                            textpropertymodel = textBlock.Tag as TextPropertyModel;
 
                                             bool bold = false;
                                             bool italic = false;
                                             bool underline = false;
                                             bool isblackFBBackground = false;
 
-                                            object fontweightvalue = txt_QuinTextBox.GetValue(TextBox.FontWeightProperty);
+                                            object fontweightvalue = textBlock.GetValue(TextBox.FontWeightProperty);
                                             if (fontweightvalue == DependencyProperty.UnsetValue)
                                                 bold = false;
                                             else
@@ -673,7 +673,7 @@ namespace RenviRo
                                                 else
                                                     bold = false;
                                             }
-                                            object fontstylevalue = txt_QuinTextBox.GetValue(TextBox.FontStyleProperty);
+                                            object fontstylevalue = textBlock.GetValue(TextBox.FontStyleProperty);
                                             if (fontstylevalue == DependencyProperty.UnsetValue)
                                                 bold = false;
                                             else
@@ -684,12 +684,12 @@ namespace RenviRo
                                                     italic = false;
                                             }
 
-                                            if (txt_QuinTextBox.GetValue(Run.TextDecorationsProperty) == TextDecorations.Underline)
+                                            if (textBlock.GetValue(Run.TextDecorationsProperty) == TextDecorations.Underline)
                                                 underline = true;
                                             else
                                                 underline = false;
 
-                                            if (txt_QuinTextBox.Background.ToString() == Brushes.Black.ToString())
+                                            if (textBlock.Background.ToString() == Brushes.Black.ToString())
                                             {
                                                 isblackFBBackground = true;
                                             }
@@ -700,19 +700,19 @@ namespace RenviRo
 
                                             controlInfosModel.type = ControlNameEnum.timeStamp.ToString();
                                             TextInfoModel textInfoModel = new TextInfoModel();
-                                            textInfoModel.text = txt_QuinTextBox.Text;
+                                            textInfoModel.text = textBlock.Text;
                                             textInfoModel.fontID = "";
-                                            textInfoModel.fontName = txt_QuinTextBox.FontFamily.ToString();
-                                            textInfoModel.fontIntSize = txt_QuinTextBox.FontSize;
-                                            if (txt_QuinTextBox.TextAlignment.ToString().ToLower() == "left")
+                                            textInfoModel.fontName = textBlock.FontFamily.ToString();
+                                            textInfoModel.fontIntSize = textBlock.FontSize;
+                                            if (textBlock.TextAlignment.ToString().ToLower() == "left")
                                             {
                                                 textInfoModel.aligment = 1;
                                             }
-                                            else if (txt_QuinTextBox.TextAlignment.ToString().ToLower() == "center")
+                                            else if (textBlock.TextAlignment.ToString().ToLower() == "center")
                                             {
                                                 textInfoModel.aligment = 2;
                                             }
-                                            else if (txt_QuinTextBox.TextAlignment.ToString().ToLower() == "right")
+                                            else if (textBlock.TextAlignment.ToString().ToLower() == "right")
                                             {
                                                 textInfoModel.aligment = 3;
                                             }
@@ -764,11 +764,11 @@ namespace RenviRo
                                         controlInfosModel.shapeInfo = shapeInfoModel;
 
                                     }
-                                    else if (imgCtrl.Name.Contains("gridBorder"))
+                                    else if (contentGrid.Name.Contains("gridBorder"))
                                     {
                                         controlInfosModel.type = ControlNameEnum.table.ToString();
                                         TableInfoModel tableInfoModel = null;
-                                        foreach (object childCtrl in imgCtrl.Children)
+                                        foreach (object childCtrl in contentGrid.Children)
                                         {
                                             #region 测试部分
                                             tableInfoModel = new TableInfoModel();
