@@ -99,17 +99,17 @@ namespace RenviRo
 
                 DPI dpiinfo = new DPI();
                 RenviRo.Tools.QuinBackstageSelectHelper helper = new RenviRo.Tools.QuinBackstageSelectHelper();
-                System.Drawing.Bitmap b = ControlToImageConverter.CreateNotRanderElementScreenshot(printGrid, false, 1);
+                System.Drawing.Bitmap screenBitmap = ControlToImageConverter.CreateNotRanderElementScreenshot(printGrid, false, 1);
 
                 //缩略图
                 string previewUrl = "";
 
-                if (b != null)
+                if (screenBitmap != null)
                 {
                     if (btn_Upload.IsFocused || btn_SaveJson.IsFocused)
                     {
-                        byte[] thumbnasiBytes = ControlToImageConverter.Bitmap2Byte(b);
-                        templateModel.previewImageBT = thumbnasiBytes;
+                        byte[] thumbnailBytes = ControlToImageConverter.Bitmap2Byte(screenBitmap);
+                        templateModel.previewImageBT = thumbnailBytes;
 
                     }
                 }
@@ -148,7 +148,7 @@ namespace RenviRo
                     }
                 }
 
-                string TestFindImagePath = "";
+                string backgroundImageUrl = "";
                 if (imageBytes != null)
                 {
                     if (btn_Upload.IsFocused || btn_SaveJson.IsFocused)
@@ -157,7 +157,7 @@ namespace RenviRo
                     }
                 }
 
-                templateModel.backgroundImageUrl = TestFindImagePath;
+                templateModel.backgroundImageUrl = backgroundImageUrl;
 
 
                 templateModel.previewImageUrl = previewUrl;
@@ -257,13 +257,13 @@ namespace RenviRo
                                         QRCodeInfoModel qRCodeInfoModel = new QRCodeInfoModel();
                                         qRCodeInfoModel.text = qrCodeModel.Content;
                                         qRCodeInfoModel.QRCodeType = qrCodeModel.BarType;
-                                        string bb = "L";
-                                        if (qrCodeModel.CheckType == "0") bb = "L";
-                                        else if (qrCodeModel.CheckType == "1") bb = "M";
-                                        else if (qrCodeModel.CheckType == "2") bb = "Q";
-                                        else if (qrCodeModel.CheckType == "3") bb = "H";
+                                        string errorCorrectionLevel = "L";
+                                        if (qrCodeModel.CheckType == "0") errorCorrectionLevel = "L";
+                                        else if (qrCodeModel.CheckType == "1") errorCorrectionLevel = "M";
+                                        else if (qrCodeModel.CheckType == "2") errorCorrectionLevel = "Q";
+                                        else if (qrCodeModel.CheckType == "3") errorCorrectionLevel = "H";
  
-                                        qRCodeInfoModel.errorCorrectionLevel = bb;
+                                        qRCodeInfoModel.errorCorrectionLevel = errorCorrectionLevel;
 
                                         if (dsSource != null && dtSource != null && importDic != null)
                                         {
@@ -287,17 +287,17 @@ namespace RenviRo
                                     {
                                         InsertIconModel insertIconModel = contentCtrl.Tag as InsertIconModel;
                                         controlInfosModel.type = ControlNameEnum.facial.ToString();
-                                        FacialInfoModel FacialInfoModel = new FacialInfoModel();
-                                        FacialInfoModel.iconID = insertIconModel.FacialId;
+                                        FacialInfoModel facialInfoModel = new FacialInfoModel();
+                                        facialInfoModel.iconID = insertIconModel.FacialId;
                                         if (!btn_Upload.IsFocused && !btn_SaveJson.IsFocused )
                                         {
-                                            FacialInfoModel.iconBase64 = imgBaseString;
-                                            FacialInfoModel.FacialId = insertIconModel.FacialId;
-                                            FacialInfoModel.classA = insertIconModel.ClassA;
-                                            FacialInfoModel.classB = insertIconModel.ClassB;
+                                            facialInfoModel.iconBase64 = imgBaseString;
+                                            facialInfoModel.FacialId = insertIconModel.FacialId;
+                                            facialInfoModel.classA = insertIconModel.ClassA;
+                                            facialInfoModel.classB = insertIconModel.ClassB;
                                         }
 
-                                        controlInfosModel.facialInfo = FacialInfoModel;
+                                        controlInfosModel.facialInfo = facialInfoModel;
                                     }
                                     //图片
                                     else if (contentCtrl.Name.Contains(ControlNameEnum.photo.ToString()) || contentCtrl.Name.Contains(ControlNameEnum.frame.ToString()))
@@ -312,11 +312,11 @@ namespace RenviRo
                                         }
 
                                         controlInfosModel.type = ControlNameEnum.photo.ToString();
-                                        PhotoInfoModel PhotoInfoModel = new PhotoInfoModel();
-                                        PhotoInfoModel.brightness = Convert.ToInt32(brightValue);
-                                        PhotoInfoModel.contrast = Convert.ToInt32(contrastValue);
-                                        PhotoInfoModel.base64String = "data:image/png;base64," + imgBaseString;
-                                        controlInfosModel.photoInfo = PhotoInfoModel;
+                                        PhotoInfoModel photoInfoModel = new PhotoInfoModel();
+                                        photoInfoModel.brightness = Convert.ToInt32(brightValue);
+                                        photoInfoModel.contrast = Convert.ToInt32(contrastValue);
+                                        photoInfoModel.base64String = "data:image/png;base64," + imgBaseString;
+                                        controlInfosModel.photoInfo = photoInfoModel;
 
                                     }
                                 }
