@@ -366,13 +366,13 @@ namespace RenviRo {
                 if (this.LableLenth.Value == null) {
                     this.LableLenth.Value = (double)e.OldValue;
                 }
-                double lableLength = (double)this.LableLenth.Value.Value;
+                double lableLength = this.LableLenth.Value.Value;
                
                 double lableLengthPX = lableLength * Global.dpiPara;
                 
                 Grid printbackGrid = this.GetPrintGrid();
                 if (printbackGrid != null) {
-                    Grid printPreviewGrid = (printbackGrid.Parent) as Grid;
+                    Grid printPreviewGrid = printbackGrid.Parent as Grid;
                     int lableWidth = lableDic[cb_lableWidth.SelectedValue.ToString()];
                     if (isHorizontal) {
 
@@ -391,7 +391,7 @@ namespace RenviRo {
                 DPI dpi = new DPI();
                 Grid printbackGrid = this.GetPrintGrid();
                 if (printbackGrid != null) {
-                    Grid printPreviewGrid = (printbackGrid.Parent) as Grid;
+                    Grid printPreviewGrid = printbackGrid.Parent as Grid;
                     int lableWidth = lableDic[cb_lableWidth.SelectedValue.ToString()];
                     if (isHorizontal) {
 
@@ -439,7 +439,7 @@ namespace RenviRo {
             if (printbackGrid != null) {
                 DPI dpi = new DPI();
                 float dpix = dpi.Dpi_x;
-                double lableLength = (double) this.LableLenth.Value.Value;
+                double lableLength = this.LableLenth.Value.Value;
                 double lableLengthPX = lableLength * dpix / 25.4;
                 int lableWidth = lableDic[cb_lableWidth.SelectedValue.ToString()];
                 if (isHorizontal) {
