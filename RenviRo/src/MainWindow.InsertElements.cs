@@ -614,7 +614,7 @@ namespace RenviRo
                         newRow -= 2;
                         for (int i = 0; i < tabMainGrid.Children.Count; i++)
                         {
-                            int childrenRow = Grid.GetRow((UIElement)tabMainGrid.Children[i]);
+                            int childrenRow = Grid.GetRow(tabMainGrid.Children[i]);
                             if (childrenRow == row && tabMainGrid.Children[i] is QuinTextBox)
                             {
                                 QuinTextBox curRtbDel = tabMainGrid.Children[i] as QuinTextBox;
@@ -633,7 +633,7 @@ namespace RenviRo
                         }
                         for (int i = 0; i < tabMainGrid.Children.Count; i++)
                         {
-                            int childrenRow = Grid.GetRow((UIElement)tabMainGrid.Children[i]);
+                            int childrenRow = Grid.GetRow(tabMainGrid.Children[i]);
                             if (childrenRow > row)
                             {
                                 int rowN = childrenRow - 2;
@@ -1505,7 +1505,7 @@ namespace RenviRo
             if (isParse)
             {
                 //模板界面需要的调整
-                item.Margin = new Thickness((locationModel.x + 5 * PasteNum), (locationModel.y + 5 * PasteNum), -(item.Width + locationModel.x + 5 * PasteNum), -(item.Height + locationModel.y + 5 * PasteNum));
+                item.Margin = new Thickness(locationModel.x + 5 * PasteNum, locationModel.y + 5 * PasteNum, -(item.Width + locationModel.x + 5 * PasteNum), -(item.Height + locationModel.y + 5 * PasteNum));
                 GetClearSelect(canvas, false);
                 Selector.SetIsSelected(item, true);
                 checkControlName = item.Name;
@@ -1544,8 +1544,7 @@ namespace RenviRo
                 cc.Margin = new Thickness(locationModel.x - PaperMargin, locationModel.y - dBlankPX, 0, 0);
             }
             cc.Margin = new Thickness(cc.Margin.Left, cc.Margin.Top, -(maxContrSize - cc.Margin.Left - cc.Width), -(maxContrSize - cc.Margin.Top - cc.Height));
-            var border = (Style)this.FindResource("DesignerItemStyle");
-            cc.Style = border;
+            cc.Style = (Style)this.FindResource("DesignerItemStyle");
             cc.PreviewMouseLeftButtonDown += ContentControl_PreviewMouseLeftButtonDown;
             cc.PreviewMouseRightButtonDown += ContentControl_PreviewMouseLeftButtonDown;
             LineModel lm = new LineModel();
