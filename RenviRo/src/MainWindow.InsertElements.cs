@@ -1462,7 +1462,7 @@ namespace RenviRo
         /// <returns></returns>
         private ContentControl SetImageForV1(LocationModel locationModel, string nameType, ImageSource imageSource, object tag, bool isParse)
         {
-            Grid canvas = GetPrintGrid();
+            Grid printGrid = GetPrintGrid();
             Thread.Sleep(1);
             string timeStamp = DateTime.Now.ToString("yyyyMMddHHmmssffff");
             string cName = "cc_" + nameType + "_" + timeStamp;
@@ -1499,14 +1499,14 @@ namespace RenviRo
             image.ContextMenu = (ContextMenu)FindResource("ContextMenu");
             image.LayoutTransform = new RotateTransform(locationModel.rotateAngle);
             item.Content = image;
-            canvas.Children.Add(item);
-            canvas.RegisterName(cName, item);
+            printGrid.Children.Add(item);
+            printGrid.RegisterName(cName, item);
             item.RegisterName(imgName, image);
             if (isParse)
             {
                 //模板界面需要的调整
                 item.Margin = new Thickness(locationModel.x + 5 * PasteNum, locationModel.y + 5 * PasteNum, -(item.Width + locationModel.x + 5 * PasteNum), -(item.Height + locationModel.y + 5 * PasteNum));
-                GetClearSelect(canvas, false);
+                GetClearSelect(printGrid, false);
                 Selector.SetIsSelected(item, true);
                 checkControlName = item.Name;
             }
@@ -1547,35 +1547,35 @@ namespace RenviRo
             cc.Style = (Style)this.FindResource("DesignerItemStyle");
             cc.PreviewMouseLeftButtonDown += ContentControl_PreviewMouseLeftButtonDown;
             cc.PreviewMouseRightButtonDown += ContentControl_PreviewMouseLeftButtonDown;
-            LineModel lm = new LineModel();
-            lm.LineType = lineInfoModel.lineType.ToString();
-            lm.DotLineInterval = Convert.ToInt32(Math.Round(lineInfoModel.interval / Global.dpiPara));
-            cc.Tag = lm;
+            LineModel lineModel = new LineModel();
+            lineModel.LineType = lineInfoModel.lineType.ToString();
+            lineModel.DotLineInterval = Convert.ToInt32(Math.Round(lineInfoModel.interval / Global.dpiPara));
+            cc.Tag = lineModel;
             printGrid.Children.Add(cc);
             printGrid.RegisterName(name, cc);
 
-            Grid grid1 = new Grid
+            Grid gridLine = new Grid
             {
                 Margin = new Thickness(0),
                 Name = "grid_" + ControlNameEnum.line.ToString() + "_" + timeStr,
                 //通过使用Grid容器设置背景色，让边框和直线成为一体，形成可选、可移动的效果
                 Background = Brushes.Transparent,
             };
-            grid1.ContextMenu = (ContextMenu)this.FindResource("ContextMenu");
-            grid1.PreviewMouseLeftButtonDown += GridText_PreviewMouseLeftButtonDown;
-            cc.Content = grid1;
-            cc.RegisterName(grid1.Name, grid1);
+            gridLine.ContextMenu = (ContextMenu)this.FindResource("ContextMenu");
+            gridLine.PreviewMouseLeftButtonDown += GridText_PreviewMouseLeftButtonDown;
+            cc.Content = gridLine;
+            cc.RegisterName(gridLine.Name, gridLine);
 
             //绘制直线
-            UC_Line line1 = new UC_Line(lineInfoModel.interval, cc.Height, lm.LineType.Equals("1"))
+            UC_Line ucLine = new UC_Line(lineInfoModel.interval, cc.Height, lineModel.LineType.Equals("1"))
             {
                 Name = "ucline_" + ControlNameEnum.line.ToString() + "_" + timeStr,
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 VerticalAlignment = VerticalAlignment.Stretch,
             };
-            grid1.Children.Add(line1);
-            grid1.RegisterName(line1.Name, line1);
-            grid1.LayoutTransform = new RotateTransform(locationModel.rotateAngle);
+            gridLine.Children.Add(ucLine);
+            gridLine.RegisterName(ucLine.Name, ucLine);
+            gridLine.LayoutTransform = new RotateTransform(locationModel.rotateAngle);
 
             if (isParse)
             {
