@@ -914,14 +914,14 @@ namespace RenviRo
 
         private void btn_Undo_Click(object sender, RoutedEventArgs e)
         {
-            bool isClick=false;
+            bool fromKeyboard=false;
             if(sender==null)
             {
-                isClick = true;
+                fromKeyboard = true;
             }
             isUndo = true;
             CommandStack.IsReplay = true;
-            UndoCommand(isClick);
+            UndoCommand(fromKeyboard);
             CommandStack.IsReplay = false;
             isUndo = false;
         }
