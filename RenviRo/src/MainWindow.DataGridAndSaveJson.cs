@@ -769,14 +769,14 @@ namespace RenviRo
             var grid = GetPrintGrid();
             if (grid != null)
             {
-                string P1000LabelWidth = cb_lableWidth.SelectedValue.ToString();
+                string selectedLabelWidth = cb_lableWidth.SelectedValue.ToString();
                 double lableWidthPX1 = 1;//标签宽
                 #region P1000
                 if (Global.printerInfoModel.checkPrinterName.Equals("P1000"))
                 {
                     PrinterP3100 printer = new PrinterP3100();
                     Dictionary<string, P3100Property> dic = printer.dic;
-                    P3100Property p3 = dic[P1000LabelWidth];
+                    P3100Property p3 = dic[selectedLabelWidth];
                     lableWidthPX1 = p3.DisplayWidth;
                     PaperMargin = (p3.DisplayWidth - p3.PrintWidth) / 2;
                 }
@@ -786,7 +786,7 @@ namespace RenviRo
                 {
                     PrinterP3000 printer = new PrinterP3000();
                     Dictionary<string, P3000Property> dic = printer.dic;
-                    P3000Property p3 = dic[P1000LabelWidth];
+                    P3000Property p3 = dic[selectedLabelWidth];
                     lableWidthPX1 = p3.DisplayWidth;
                     PaperMargin = (p3.DisplayWidth - p3.PrintWidth) / 2;
                     if (rfidModel != null && rfidModel.BlackLabelSize != 0 && rfidModel.BlackLabelType != 0)
@@ -799,9 +799,9 @@ namespace RenviRo
                 #endregion
 
                 Grid labelGrid = grid.Parent as Grid;
-                var parent1 = labelGrid.Parent as Grid;
+                var gridPageSize = labelGrid.Parent as Grid;
                 Rectangle selectRect = null;
-                foreach (UIElement ui in parent1.Children)
+                foreach (UIElement ui in gridPageSize.Children)
                 {
                     if (ui as Rectangle != null)
                     {
@@ -813,11 +813,11 @@ namespace RenviRo
                 //当是横向标签时，标签宽：lableWidthPX-PaperMargin*2，高：lableHeightPX-DB*2；网格宽高互换，并旋转90度
                 if (!isHorizontal)
                 {
-                    parent1.MinWidth = 0;
-                    parent1.Width = lableWidthPX1;
-                    parent1.Height = Double.NaN;
-                    parent1.MaxWidth = lableWidthPX1;
-                    parent1.MaxHeight = maxContrSize;
+                    gridPageSize.MinWidth = 0;
+                    gridPageSize.Width = lableWidthPX1;
+                    gridPageSize.Height = Double.NaN;
+                    gridPageSize.MaxWidth = lableWidthPX1;
+                    gridPageSize.MaxHeight = maxContrSize;
                     // 外部放置标签部分
 
                     //网格在外边框里，网格的外动自动产生padding
@@ -848,22 +848,22 @@ namespace RenviRo
                     }
                     #endregion
                     #region 移动表格的位置
-                    double Hlength = -((this.tabControl_1.ActualWidth - lableWidthPX1) / 2);
+                    double rightMargin = -((this.tabControl_1.ActualWidth - lableWidthPX1) / 2);
                     foreach (FrameworkElement fe in grid.Children)
                     {
                         double HL = fe.Margin.Left;
                         double VL = fe.Margin.Top;
-                        fe.Margin = new System.Windows.Thickness(HL, VL, Hlength, 0);
+                        fe.Margin = new System.Windows.Thickness(HL, VL, rightMargin, 0);
                     }
                     #endregion
                 }
                 else//从横向转为纵向
                 {
-                    parent1.MinHeight = 0;
-                    parent1.Height = lableWidthPX1;
-                    parent1.Width = Double.NaN;
-                    parent1.MaxHeight = lableWidthPX1;
-                    parent1.MaxWidth = maxContrSize;
+                    gridPageSize.MinHeight = 0;
+                    gridPageSize.Height = lableWidthPX1;
+                    gridPageSize.Width = Double.NaN;
+                    gridPageSize.MaxHeight = lableWidthPX1;
+                    gridPageSize.MaxWidth = maxContrSize;
                     // 外部放置标签部分
 
                     //网格在外边框里，网格的外动自动产生padding
@@ -896,12 +896,12 @@ namespace RenviRo
                     }
                     #endregion
                     #region 移动表格的位置
-                    double Tip=-((this.tabControl_1.ActualHeight - lableWidthPX1) / 2);
+                    double bottomMargin=-((this.tabControl_1.ActualHeight - lableWidthPX1) / 2);
                     foreach (FrameworkElement fe in grid.Children)
                     {
                         double HL = fe.Margin.Left;
                         double VL = fe.Margin.Top;
-                        fe.Margin = new System.Windows.Thickness(HL, VL, 0, Tip);
+                        fe.Margin = new System.Windows.Thickness(HL, VL, 0, bottomMargin);
                     }
                     #endregion
                 }
