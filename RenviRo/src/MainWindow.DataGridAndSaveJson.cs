@@ -36,7 +36,7 @@ namespace RenviRo
         private void tab_Property_Click(object sender, RoutedEventArgs e)
         {
             isDragDropInEffect = false;
-            double Angle = 0;//旋转等效角度
+            double angle = 0;//旋转等效角度
             FrameworkElement selectFE = (((e.Source as MenuItem).Parent as ContextMenu).PlacementTarget as FrameworkElement);
             ContentControl controlCC = null;
             Grid parentGrid = null;//父级网格
@@ -97,28 +97,28 @@ namespace RenviRo
                         {
                             RotateTransform myRotateTransform = panel_Parent.LayoutTransform as RotateTransform;
                             if (myRotateTransform != null)
-                                Angle = myRotateTransform.Angle;
+                                angle = myRotateTransform.Angle;
                         }
                     }
 
-                    Grid parent1 = GetPrintGrid();
+                    Grid printGrid = GetPrintGrid();
                     if (controlCC != null)
                     {
-                        var point1 = controlCC.TranslatePoint(new Point(), parent1);
-                        point1.X = controlCC.Margin.Left;
-                        point1.Y = controlCC.Margin.Top;
+                        var point = controlCC.TranslatePoint(new Point(), printGrid);
+                        point.X = controlCC.Margin.Left;
+                        point.Y = controlCC.Margin.Top;
 
                         InsertTableModel model = new InsertTableModel
                         {
                             Rows = (parentGrid.RowDefinitions.Count + 1) / 2,
                             Col = (parentGrid.ColumnDefinitions.Count + 1) / 2,
                             LineStyle = Convert.ToInt32(controlCC.Tag),
-                            Hlength = point1.X,
-                            Vlength = point1.Y,
+                            Hlength = point.X,
+                            Vlength = point.Y,
                             Wlength = controlCC.ActualWidth,
                             Elength = controlCC.ActualHeight,
                             IsSaveSize = true,
-                            Rotate = Angle,
+                            Rotate = angle,
                             isAgin = true,
                             ContentControlName = controlCC.Name,
                             tabControlName = parentGrid.Name,
@@ -250,9 +250,9 @@ namespace RenviRo
                 }
             }
             //保存打印机型号序号到本地配置文件
-            Configuration myone = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            myone.AppSettings.Settings["PrinterCheck"].Value = index.ToString();
-            myone.Save();
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings["PrinterCheck"].Value = index.ToString();
+            config.Save();
             ConfigurationManager.RefreshSection("appSettings");//读取最新的配置文件信息
         }
         #endregion
@@ -410,8 +410,8 @@ namespace RenviRo
             DataTable table = dtSource.Copy();
             for (int i = 0; i < table.Rows.Count; i++)
             {
-                DataRow rows = table.Rows[i];
-                tableNew.Rows.Add(rows.ItemArray);
+                DataRow row = table.Rows[i];
+                tableNew.Rows.Add(row.ItemArray);
             }
             return tableNew;
         }
@@ -739,10 +739,10 @@ namespace RenviRo
                     temModel.labelName = System.IO.Path.GetFileNameWithoutExtension(dlg.FileName);
                     JsonSerializerSettings settings = new JsonSerializerSettings();
                     settings.NullValueHandling = NullValueHandling.Ignore;
-                    string o = JsonConvert.SerializeObject(temModel, Newtonsoft.Json.Formatting.Indented, settings);
+                    string json = JsonConvert.SerializeObject(temModel, Newtonsoft.Json.Formatting.Indented, settings);
                     FileStream fs = new FileStream(dlg.FileName, FileMode.Create, FileAccess.ReadWrite);
                     fs.Close();
-                    JObject jsonObject = (JObject)JsonConvert.DeserializeObject(o);
+                    JObject jsonObject = (JObject)JsonConvert.DeserializeObject(json);
                     File.WriteAllText(dlg.FileName, JsonConvert.SerializeObject(jsonObject));
                     MessageBox.Show("文件保存成功");
                 }
