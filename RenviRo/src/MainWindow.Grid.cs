@@ -558,22 +558,22 @@ namespace RenviRo
                             }
 
                             //行删除
-                            int column_Count = insertTableModel.Rows + (insertTableModel.Rows - 1);
-                            if (insertTableModel.OldRows > column_Count)
+                            int newRowCount = insertTableModel.Rows + (insertTableModel.Rows - 1);
+                            if (insertTableModel.OldRows > newRowCount)
                             {
                                 addOrDel_ROw = "deleteRow";
-                                newSetRow = column_Count;
+                                newSetRow = newRowCount;
                                 oldSetRow = insertTableModel.OldRows;
-                                SetDeleteTableRow(tableGrid, column_Count, insertTableModel.OldRows);
+                                SetDeleteTableRow(tableGrid, newRowCount, insertTableModel.OldRows);
                             }
                             //列删除
-                            int column_Count2 = insertTableModel.Col + (insertTableModel.Col - 1);
-                            if (insertTableModel.OldCol > column_Count2)
+                            int newColumnCount = insertTableModel.Col + (insertTableModel.Col - 1);
+                            if (insertTableModel.OldCol > newColumnCount)
                             {
                                 addOrDel_Col = "deleteCol";
-                                newSetCol = column_Count2;
+                                newSetCol = newColumnCount;
                                 oldSetCol = insertTableModel.OldCol;
-                                SetDeleteTableCol(tableGrid, column_Count2, insertTableModel.OldCol);
+                                SetDeleteTableCol(tableGrid, newColumnCount, insertTableModel.OldCol);
                             }
 
                             //设置表格样式
