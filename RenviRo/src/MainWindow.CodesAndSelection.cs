@@ -423,17 +423,17 @@ namespace RenviRo
         /// <param name="e"></param>
         private void ContentControl_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ContentControl contrText = sender as ContentControl;
+            ContentControl contentControl = sender as ContentControl;
             isDragDropInEffect = false;
             if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))//ctrl多选
             {
                 if (checkAllList != null)//多选
                 {
 
-                    if (checkAllList.Contains(contrText.Name))
+                    if (checkAllList.Contains(contentControl.Name))
                     {
-                        Selector.SetIsSelected(contrText, false);
-                        checkAllList.Remove(contrText.Name);
+                        Selector.SetIsSelected(contentControl, false);
+                        checkAllList.Remove(contentControl.Name);
                         if (checkAllList.Count <= 0)
                         {
                             checkControlName = "";
@@ -443,24 +443,24 @@ namespace RenviRo
                     }
                     else
                     {
-                        Selector.SetIsSelected(contrText, true);
-                        checkAllList.Add(contrText.Name);
+                        Selector.SetIsSelected(contentControl, true);
+                        checkAllList.Add(contentControl.Name);
 
                         SetCheckControl();
                     }
                 }
                 else
                 {
-                    Selector.SetIsSelected(contrText, true);
+                    Selector.SetIsSelected(contentControl, true);
                     checkAllList = new List<string>();
                     if (checkControlName != "")
                     {
                         checkAllList.Add(checkControlName);
 
                     }
-                    checkAllList.Add(contrText.Name);
+                    checkAllList.Add(contentControl.Name);
                     SetCheckControl();
-                    checkControlName = contrText.Name;
+                    checkControlName = contentControl.Name;
                 }
             }
             else//点击单选
@@ -472,8 +472,8 @@ namespace RenviRo
                     GetClearSelect(GetPrintGrid(), false);
                     checkRichTextBoxName = rtbName;
                 }
-                Selector.SetIsSelected(contrText, true);
-                checkControlName = contrText.Name;
+                Selector.SetIsSelected(contentControl, true);
+                checkControlName = contentControl.Name;
                 if (checkAllList == null)
                 {
                     checkAllList = new List<string>();
@@ -491,12 +491,12 @@ namespace RenviRo
                         if (!checkAllList.Contains(checkControlName))
                         {
                             GetClearSelect(GetPrintGrid(), false);
-                            Selector.SetIsSelected(contrText, true);
+                            Selector.SetIsSelected(contentControl, true);
                             if (checkAllList == null)
                             {
                                 checkAllList = new List<string>();
                             }
-                            checkAllList.Add(contrText.Name);
+                            checkAllList.Add(contentControl.Name);
                         }
                         if (checkAllList.Count > 1)
                         {
@@ -519,9 +519,9 @@ namespace RenviRo
                     }
                 }
 
-                if (contrText.Name.Contains(ControlNameEnum.timeStamp.ToString()))
+                if (contentControl.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                 {
-                    Grid gridTimeStamp = contrText.Content as Grid;
+                    Grid gridTimeStamp = contentControl.Content as Grid;
                     if (gridTimeStamp != null)
                     {
                         TextBlock textBlock = null;
@@ -541,9 +541,9 @@ namespace RenviRo
                         }
                     }
                 }
-                else if (contrText.Name.Contains(ControlNameEnum.text.ToString()))
+                else if (contentControl.Name.Contains(ControlNameEnum.text.ToString()))
                 {
-                    Grid gridText = contrText.Content as Grid;
+                    Grid gridText = contentControl.Content as Grid;
                     if (gridText != null)
                     {
                         QuinTextBox tb = gridText.Children[0] as QuinTextBox;
@@ -569,9 +569,9 @@ namespace RenviRo
                         }
                     }
                 }
-                else if (contrText.Name.Contains(ControlNameEnum.barCode.ToString()))
+                else if (contentControl.Name.Contains(ControlNameEnum.barCode.ToString()))
                 {
-                    BarCodeModel barModel = contrText.Tag as BarCodeModel;
+                    BarCodeModel barModel = contentControl.Tag as BarCodeModel;
                     if (barModel != null)
                     {
                         cb_FontSize.Text = barModel.fontSize.ToString();
@@ -668,23 +668,23 @@ namespace RenviRo
                             Grid printGrid = GetPrintGrid();
                             Point p = contrControl.TranslatePoint(new Point(), printGrid);
 
-                            bool dbbarText = true;
+                            bool displayText = true;
                             string textAlignMargin = "";
                             string starCode = "";
 
                             double linewidth = 0;
                             int multiple = 1;
-                            BarCodeModel decodeModel = contrControl.Tag as BarCodeModel;
-                            if (decodeModel != null)
+                            BarCodeModel oldBarCodeModel = contrControl.Tag as BarCodeModel;
+                            if (oldBarCodeModel != null)
                             {
-                                dbbarText = decodeModel.DisplayText;
-                                textAlignMargin = decodeModel.textAlign;
-                                starCode = decodeModel.StarCode;
-                                linewidth = decodeModel.PointWidth;
-                                multiple = decodeModel.Multiple;
+                                displayText = oldBarCodeModel.DisplayText;
+                                textAlignMargin = oldBarCodeModel.textAlign;
+                                starCode = oldBarCodeModel.StarCode;
+                                linewidth = oldBarCodeModel.PointWidth;
+                                multiple = oldBarCodeModel.Multiple;
                             }
 
-                            string textBlock = "";
+                            string barCodeText = "";
 
                             foreach (var item in gridControl.Children)
                             {
@@ -693,13 +693,13 @@ namespace RenviRo
                                     TextBlock tb = item as TextBlock;
                                     if (tb != null)
                                     {
-                                        textBlock = tb.Text;
+                                        barCodeText = tb.Text;
                                         if (tb.Tag != null)
                                         {
                                             TextPropertyModel textProp = tb.Tag as TextPropertyModel;
                                             if (textProp != null)
                                             {
-                                                textBlock = textProp.barCodeText;
+                                                barCodeText = textProp.barCodeText;
                                             }
                                         }
                                     }
@@ -714,10 +714,10 @@ namespace RenviRo
                             {
                                 BarType = Convert.ToInt32(strNameType[1]),
                                 BarWidth = Convert.ToInt32(strNameType[2]),
-                                DisplayText = dbbarText,
+                                DisplayText = displayText,
                                 textAlign = textAlignMargin,
                                 StarCode = starCode,
-                                Content = textBlock,
+                                Content = barCodeText,
                                 IsAgain = true,
                                 PreImageName = oldName,
                                 Hlength = p.X,
@@ -832,7 +832,7 @@ namespace RenviRo
             if (qRCodeModel != null)
             {
                 Global.isEdit = true;
-                bool flag = false;
+                bool isInvalidCode = false;
                 CreateQRCodeHelper createQRCodeHelper = new CreateQRCodeHelper();
                 ImageSource imageSource = createQRCodeHelper.Create2DCode(qRCodeModel.Content, qRCodeModel.BarType, qRCodeModel.CheckType, 120, 120);
                 if (imageSource == null)//报错 显示 用户
@@ -847,7 +847,7 @@ namespace RenviRo
 
                     imageSource = bimage;
                     qRCodeModel.isColName = true;
-                    flag = true;
+                    isInvalidCode = true;
                 }
 
                 Grid printGrid = GetPrintGrid();
@@ -931,9 +931,9 @@ namespace RenviRo
                         Margin = new Thickness(2)
                     };
 
-                    Style styleBarCode = (Style)FindResource("DesignerItemStyle");
+                    Style styleQRCode = (Style)FindResource("DesignerItemStyle");
 
-                    contrQRCode.Style = styleBarCode;
+                    contrQRCode.Style = styleQRCode;
 
                     contrQRCode.PreviewMouseLeftButtonDown += ContentControl_PreviewMouseLeftButtonDown;
                     contrQRCode.PreviewMouseRightButtonDown += ContentControl_PreviewMouseLeftButtonDown;
@@ -952,27 +952,27 @@ namespace RenviRo
 
                     contrQRCode.Margin = new Thickness(contrQRCode.Margin.Left, contrQRCode.Margin.Top, -(maxContrSize - contrQRCode.Margin.Left - contrQRCode.Width), -(maxContrSize - contrQRCode.Margin.Top - contrQRCode.Height));
 
-                    System.Windows.Controls.Image imageBarCode = new System.Windows.Controls.Image()
+                    System.Windows.Controls.Image imageQRCode = new System.Windows.Controls.Image()
                     {
                         Name = "image_" + ControlNameEnum.QRCode + "_" + strTime,
                         Stretch = Stretch.Fill,
 
                     };
-                    imageBarCode.Source = imageSource;
-                    imageBarCode.Tag = qRCodeModel.BarType + "_" + qRCodeModel.CheckType;
+                    imageQRCode.Source = imageSource;
+                    imageQRCode.Tag = qRCodeModel.BarType + "_" + qRCodeModel.CheckType;
 
                     //条形码点击事件 放大
-                    imageBarCode.MouseLeftButtonDown += Image_MouseLeftButtonDown;
+                    imageQRCode.MouseLeftButtonDown += Image_MouseLeftButtonDown;
 
-                    imageBarCode.PreviewMouseRightButtonDown += Image_PreviewMouseRightButtonDown;
+                    imageQRCode.PreviewMouseRightButtonDown += Image_PreviewMouseRightButtonDown;
 
-                    imageBarCode.ContextMenu = (ContextMenu)FindResource("ContextMenu");
-                    contrQRCode.Content = imageBarCode;
+                    imageQRCode.ContextMenu = (ContextMenu)FindResource("ContextMenu");
+                    contrQRCode.Content = imageQRCode;
 
                     printGrid.Children.Add(contrQRCode);
 
                     printGrid.RegisterName(contrQRCode.Name, contrQRCode);
-                    contrQRCode.RegisterName(imageBarCode.Name, imageBarCode);
+                    contrQRCode.RegisterName(imageQRCode.Name, imageQRCode);
 
                     //数据绑定显示条码名称
                     if (!qRCodeModel.isColName)
@@ -980,7 +980,7 @@ namespace RenviRo
                         if (importDic != null)
                         {
                             importDic.Add(contrQRCode.Name, qRCodeModel.colName);
-                            imageBarCode.Tag += "_" + qRCodeModel.colName;
+                            imageQRCode.Tag += "_" + qRCodeModel.colName;
                         }
                     }
                     checkControlName = contrQRCode.Name;
