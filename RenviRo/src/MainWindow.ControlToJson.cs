@@ -68,15 +68,15 @@ namespace RenviRo
                             }
                             if (control.Name.Contains(ControlNameEnum.QRCode.ToString()))
                             { 
-                                QRCodeModel m = control.Tag as QRCodeModel;
-                                if (m != null)
+                                QRCodeModel qrCodeModel = control.Tag as QRCodeModel;
+                                if (qrCodeModel != null)
                                 {
                                     sbJson.AppendFormat("\"type\":\"{0}\",\"imgCoding\":\"{1}\",\"qrcodeInfo\":\"{2}\",\"qrCodeType\":\"{3}\",\"checkType\":\"{4}\",\"controlName\":\"{5}\"",
                                         ControlNameEnum.QRCode.ToString(),
                                         "data:image/png;base64," + base64,
-                                        m.Content,
-                                        m.BarType,
-                                        m.CheckType,
+                                        qrCodeModel.Content,
+                                        qrCodeModel.BarType,
+                                        qrCodeModel.CheckType,
                                         control.Name);
                                 }
                                 
@@ -129,22 +129,22 @@ namespace RenviRo
                     else if (control.Content is Grid)
                     {
                         Grid grid = (Grid)control.Content;
-                        Image img2 = null;
-                        TextBlock txt2 = null;
+                        Image barCodeImage = null;
+                        TextBlock barCodeTextBlock = null;
                         if (grid != null)
                         {
                             if (control.Name.Contains(ControlNameEnum.barCode.ToString()))
                             {
-                                BarCodeModel m = control.Tag as BarCodeModel;
-                                foreach (UIElement itemm in grid.Children)
+                                BarCodeModel barCodeModel = control.Tag as BarCodeModel;
+                                foreach (UIElement child in grid.Children)
                                 {
-                                    if (itemm is Image)
+                                    if (child is Image)
                                     {
-                                        img2 = itemm as Image;
+                                        barCodeImage = child as Image;
                                     }
-                                    else if (itemm is TextBlock)
+                                    else if (child is TextBlock)
                                     {
-                                        txt2 = itemm as TextBlock;
+                                        barCodeTextBlock = child as TextBlock;
                                     }
                                 }
                                 string textContent = "";
@@ -152,41 +152,41 @@ namespace RenviRo
                                 string fontFamily = "黑体";
                                 string base64 = "";
                                 string fontSizeZH = "";
-                                if(txt2!=null)
+                                if(barCodeTextBlock!=null)
                                 {
-                                    TextPropertyModel textModel = txt2.Tag as TextPropertyModel;
+                                    TextPropertyModel textModel = barCodeTextBlock.Tag as TextPropertyModel;
                                     if(textModel!=null)
                                     {
                                         textContent = textModel.barCodeText;
                                         fontSize = double.Parse(textModel.FontSize);
-                                        fontFamily = txt2.FontFamily.ToString();
+                                        fontFamily = barCodeTextBlock.FontFamily.ToString();
                                         fontSizeZH = textModel.FontSizeZH;
                                     }
                                 }
                                 else
                                 {
-                                    textContent = m.Content;
-                                    fontSize = m.fontSize;
-                                    fontFamily = m.fontFamily;
-                                    fontSizeZH = m.fontSizeZH;
+                                    textContent = barCodeModel.Content;
+                                    fontSize = barCodeModel.fontSize;
+                                    fontFamily = barCodeModel.fontFamily;
+                                    fontSizeZH = barCodeModel.fontSizeZH;
                                 }
                               
                                 string textAlign = "";
-                                if (m != null)
+                                if (barCodeModel != null)
                                 {
-                                    if (m.textAlign == "0")
+                                    if (barCodeModel.textAlign == "0")
                                     {
                                         textAlign = "Left";
                                     }
-                                    else if (m.textAlign == "1")
+                                    else if (barCodeModel.textAlign == "1")
                                     {
                                         textAlign = "Center";
                                     }
-                                    else if (m.textAlign == "2")
+                                    else if (barCodeModel.textAlign == "2")
                                     {
                                         textAlign = "Right";
                                     }
-                                    else if(m.textAlign=="3")
+                                    else if(barCodeModel.textAlign=="3")
                                     {
                                         textAlign = "Justify";
                                     }
@@ -196,25 +196,25 @@ namespace RenviRo
                                 string isItalic = "false";
                                 string isUnderLine = "false";
                                 //加粗
-                                isBold = m.bBlod.ToString().ToLower();
-                                isItalic = m.bItalic.ToString().ToLower();
-                                isUnderLine = m.bUnderline.ToString().ToLower();
+                                isBold = barCodeModel.bBlod.ToString().ToLower();
+                                isItalic = barCodeModel.bItalic.ToString().ToLower();
+                                isUnderLine = barCodeModel.bUnderline.ToString().ToLower();
                                 
-                                string barType = Global.barCodeTypeDic[m.BarType];
+                                string barType = Global.barCodeTypeDic[barCodeModel.BarType];
 
                                 sbJson.AppendFormat("\"type\":\"{0}\",\"imgCoding\":\"{1}\",\"qrcodeInfo\":\"{2}\",\"qrCodeType\":\"{3}\",\"isShowCharacter\":\"{4}\",\"qrCodeTextAlign\":\"{5}\",\"barSize\":\"{6}\",\"controlName\":\"{7}\",\"starOrEndCode\":\"{8}\",\"showLoneline\":{9},\"showArrow\":{10},\"showAsterisk\":{11},",
                                    ControlNameEnum.barCode.ToString(),
                                        "data:image/png;base64," + base64,
                                        textContent,
                                        barType,
-                                       m.DisplayText,
-                                       m.textAlign,                                       
-                                       m.BarWidth,
+                                       barCodeModel.DisplayText,
+                                       barCodeModel.textAlign,                                       
+                                       barCodeModel.BarWidth,
                                        control.Name,
-                                       m.StarCode,
-                                       m.showLongline.ToString().ToLower(),
-                                       m.showArrow.ToString().ToLower(),
-                                       m.showAsterisk.ToString().ToLower()
+                                       barCodeModel.StarCode,
+                                       barCodeModel.showLongline.ToString().ToLower(),
+                                       barCodeModel.showArrow.ToString().ToLower(),
+                                       barCodeModel.showAsterisk.ToString().ToLower()
                                        );
                                 sbJson.Append("\"textInfo\":{");
                                 sbJson.AppendFormat("\"textContent\": \"{0}\",\"textControl\": \"文本内容pc用\",\"fontSize\" : {1},\"fontId\":\"\",\"fontName\": \"{2}\",\"fontUrl\": \"font云端预留\",\"fontAli\": \"{3}\",\"isBold\": {4},\"isItalic\": {5},\"isUnderLine\": {6},\"fontSpacing\":0.1,\"lineSpacing\":0,\"autoWrap\":true,\"deleteLine\":false,\"fontSizeMm\" : \"{7}\",\"fontSizeZH\" : \"{8}\"",
@@ -314,40 +314,40 @@ namespace RenviRo
                             //时间戳
                             else if (control.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                             {
-                                TimeStampModel SelectTimestamp = control.Tag as TimeStampModel;
+                                TimeStampModel timeStampModel = control.Tag as TimeStampModel;
                                 TextPropertyModel textModel = null;
-                                TextBlock tTitle = grid.Children[0] as TextBlock;
-                                if (tTitle != null)
+                                TextBlock textBlock = grid.Children[0] as TextBlock;
+                                if (textBlock != null)
                                 {
-                                    textModel = tTitle.Tag as TextPropertyModel;
+                                    textModel = textBlock.Tag as TextPropertyModel;
                                     //不用bool是因为  fontweight属性用法如此
                                     string isBold = "false";
                                     string isItalic = "false";
                                     string isUnderLine = "false";
                                     string isWhiteOnBlack = "false";
-                                        if (tTitle.GetValue(TextBox.FontWeightProperty) == DependencyProperty.UnsetValue)
+                                        if (textBlock.GetValue(TextBox.FontWeightProperty) == DependencyProperty.UnsetValue)
                                             isBold = "false";
                                         else
                                         {
-                                            if (FontWeights.Bold == (FontWeight)tTitle.GetValue(TextBox.FontWeightProperty))
+                                            if (FontWeights.Bold == (FontWeight)textBlock.GetValue(TextBox.FontWeightProperty))
                                                 isBold = "true";
                                             else
                                                 isBold = "false";
                                         }
-                                        if (tTitle.GetValue(TextBox.FontStyleProperty) == DependencyProperty.UnsetValue)
+                                        if (textBlock.GetValue(TextBox.FontStyleProperty) == DependencyProperty.UnsetValue)
                                             isBold = "false";
                                         else
                                         {
-                                            if ((FontStyle)tTitle.GetValue(TextBox.FontStyleProperty) == FontStyles.Italic)
+                                            if ((FontStyle)textBlock.GetValue(TextBox.FontStyleProperty) == FontStyles.Italic)
                                                 isItalic = "true";
                                             else
                                                 isItalic = "false";
                                         }
-                                        if (tTitle.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline)
+                                        if (textBlock.GetValue(Inline.TextDecorationsProperty) == TextDecorations.Underline)
                                             isUnderLine = "true";
                                         else
                                             isUnderLine = "false";
-                                        if (tTitle.Background.ToString() == Brushes.Black.ToString())
+                                        if (textBlock.Background.ToString() == Brushes.Black.ToString())
                                         {
                                             isWhiteOnBlack = "true";
                                         }
@@ -358,52 +358,52 @@ namespace RenviRo
                                     sbJson.AppendFormat("\"type\":\"{0}\",",ControlNameEnum.timeStamp.ToString());
                                     sbJson.Append("\"textInfo\":{");
                                     sbJson.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"deleteLine\":{12},\"textControl\":\"{13}\",\"fontSizeMm\" : \"{14}\",\"isWhiteOnBlack\": {15},\"fontSizeZH\" : \"{16}\"",
-                                        tTitle.Text,
-                                        tTitle.FontSize,
+                                        textBlock.Text,
+                                        textBlock.FontSize,
                                         "",                                       
-                                        tTitle.FontFamily.ToString(),
+                                        textBlock.FontFamily.ToString(),
                                         "http://fonts.example/upload_file/common/typeface/2558473750708288.ttf",
-                                        tTitle.TextAlignment,
+                                        textBlock.TextAlignment,
                                         isBold,
                                         isItalic,
-                                         isUnderLine, 0, 1,"true", "false","",dp.GetPxToMm(tTitle.FontSize),isWhiteOnBlack,textModel.FontSizeZH
+                                         isUnderLine, 0, 1,"true", "false","",dp.GetPxToMm(textBlock.FontSize),isWhiteOnBlack,textModel.FontSizeZH
                                         );
                                     sbJson.Append("},");
                                     sbJson.AppendFormat("\"imageId\":\"\",\"controlName\":\"{0}\",\"timestampText\":\"{1}\",\"timestampSelectIndex\":\"{2}\",\"timestampFormat\":\"{3}\" ",
-                                        control.Name, SelectTimestamp.TimeStamp, SelectTimestamp.SelectIndex, SelectTimestamp.TimeStampFormat);
+                                        control.Name, timeStampModel.TimeStamp, timeStampModel.SelectIndex, timeStampModel.TimeStampFormat);
 
                                 }
 
                             }
                             else if (control.Name.Contains(ControlNameEnum.line.ToString()))
                             {
-                                LineModel myM = control.Tag as LineModel;
+                                LineModel lineModel = control.Tag as LineModel;
                                 sbJson.AppendFormat("\"type\":\"{0}\",\"lineStyle\":\"{1}\",\"dotLineInterval\":\"{2}\"",
                                     ControlNameEnum.line.ToString(),
-                                    myM.LineType,
-                                    myM.DotLineInterval * Global.dpiPara
+                                    lineModel.LineType,
+                                    lineModel.DotLineInterval * Global.dpiPara
                                     );
                             }
                             else if (control.Name.Contains(ControlNameEnum.shape.ToString()))
                             {
-                                ShapeModel myS = control.Tag as ShapeModel;
+                                ShapeModel shapeModel = control.Tag as ShapeModel;
                                 sbJson.AppendFormat("\"type\":\"{0}\",\"shapeType\":\"{1}\",\"isFill\":\"{2}\",\"lineWidth\":\"{3}\"",
                                     ControlNameEnum.shape.ToString(),
-                                    myS.ShapeType,
-                                    myS.IsFill,
-                                    myS.LineWidth* Global.dpiPara
+                                    shapeModel.ShapeType,
+                                    shapeModel.IsFill,
+                                    shapeModel.LineWidth* Global.dpiPara
                                     );
                             }
                             //表格边框
                             else if (grid.Name.Contains("gridBorder"))
                             {
-                                foreach (object itemm in grid.Children)
+                                foreach (object child in grid.Children)
                                 {
-                                    if (itemm is Grid)
+                                    if (child is Grid)
                                     {
                                         sbJson.Append(
                                         "\"type\": \"table\",\"rowCount\": " + ((newRow + 1) / 2).ToString() +",\"colCount\": "+((newCol + 1) / 2).ToString()+", \"table\": [");
-                                        Grid myGrid = (Grid)itemm;
+                                        Grid myGrid = (Grid)child;
                                         if (myGrid != null)
                                         {
                                             foreach (object item3 in myGrid.Children)
