@@ -64,8 +64,8 @@ namespace RenviRo
                 //连续纸长度
                 if(!Global.printerInfoModel.supportHeatSensitive)
                 {
-                    string zz = this.cb_lableWidth.SelectedValue.ToString();
-                    double value = double.Parse(zz.Split('m')[0]);
+                    string selectedLabelWidth = this.cb_lableWidth.SelectedValue.ToString();
+                    double value = double.Parse(selectedLabelWidth.Split('m')[0]);
                     command.labelWidth = value;
                     command.labelHeight = double.Parse(this.LableLenth.Value.ToString());
                 }
@@ -227,13 +227,13 @@ namespace RenviRo
                                     if (rotate != null)
                                         angle = rotate.Angle;
 
-                                    BitmapImage IMAGE = im.Source as BitmapImage;
+                                    BitmapImage bitmapImage = im.Source as BitmapImage;
                                     string base64String = "";
-                                    byte[] byetArray = null;
-                                    if(IMAGE != null)
+                                    byte[] imageBytes = null;
+                                    if(bitmapImage != null)
                                     {
-                                        byetArray = RenviRo.Tools.ImageHelper.GetJPGFromImageControl(im.Source as BitmapImage);
-                                        base64String = Convert.ToBase64String(byetArray);
+                                        imageBytes = RenviRo.Tools.ImageHelper.GetJPGFromImageControl(im.Source as BitmapImage);
+                                        base64String = Convert.ToBase64String(imageBytes);
                                     }
                                     else
                                     {
@@ -242,8 +242,8 @@ namespace RenviRo
                                         encoder1.Frames.Add(BitmapFrame.Create((BitmapSource)im.Source));
                                         encoder1.Save(stream);
 
-                                        byetArray = stream.ToArray();
-                                        base64String = Convert.ToBase64String(byetArray);
+                                        imageBytes = stream.ToArray();
+                                        base64String = Convert.ToBase64String(imageBytes);
                                         stream.Close();
                                     }
                                     if (content.Name.Contains(ControlNameEnum.QRCode.ToString()))
@@ -307,17 +307,17 @@ namespace RenviRo
                                     else if (content.Name.Contains(ControlNameEnum.photo.ToString()) || content.Name.Contains(ControlNameEnum.frame.ToString()))
                                     {
                                         double light = 0;
-                                        double imageContract = 0;
+                                        double imageContrast = 0;
                                         InsertImageModel tagModel = content.Tag as InsertImageModel;
                                         if(tagModel != null)
                                         {
                                             light = tagModel.Light;
-                                            imageContract = tagModel.Contrast;
+                                            imageContrast = tagModel.Contrast;
                                         }
                                         controls.type = ControlNameEnum.photo.ToString();
                                         PhotoInfoModel infoModel = new PhotoInfoModel();
                                         infoModel.brightness = Convert.ToInt32(light); //亮度大看起来图片边变得模糊，暗部细节变得清晰,负数可以让图片变黑看起来过曝，不均匀时采用
-                                        infoModel.contrast = Convert.ToInt32(imageContract); //对比度大看起来图片细节之间的过渡讲变得明显，暗部与亮部的变化幅度大
+                                        infoModel.contrast = Convert.ToInt32(imageContrast); //对比度大看起来图片细节之间的过渡讲变得明显，暗部与亮部的变化幅度大
                                         infoModel.base64String = "data:image/png;base64," + base64String;
                                         controls.photoInfo = infoModel;
                                     }
@@ -516,23 +516,23 @@ namespace RenviRo
                                             if (texBox != null)
                                             {
                                                 //字体是否粗体
-                                                var v = texBox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
-                                                if (v == DependencyProperty.UnsetValue)
+                                                var fontWeightValue = texBox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
+                                                if (fontWeightValue == DependencyProperty.UnsetValue)
                                                     bblod = false;
                                                 else
                                                 {
-                                                    if (FontWeights.Bold == (FontWeight)v)
+                                                    if (FontWeights.Bold == (FontWeight)fontWeightValue)
                                                         bblod = true;
                                                     else
                                                         bblod = false;
                                                 }
                                                 //字体是否斜体
-                                                var vv = texBox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
-                                                if (vv == DependencyProperty.UnsetValue)
+                                                var fontStyleValue = texBox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
+                                                if (fontStyleValue == DependencyProperty.UnsetValue)
                                                     bblod = false;
                                                 else
                                                 {
-                                                    if ((FontStyle)vv == FontStyles.Italic)
+                                                    if ((FontStyle)fontStyleValue == FontStyles.Italic)
                                                         bitalic = true;
                                                     else
                                                         bitalic = false;
@@ -645,23 +645,23 @@ namespace RenviRo
                                             bool bunderline = false;
                                             bool bTextblackgrund = false;
                                             //字体是否粗体
-                                            var v = tbox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
-                                            if (v == DependencyProperty.UnsetValue)
+                                            var fontWeightValue = tbox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
+                                            if (fontWeightValue == DependencyProperty.UnsetValue)
                                                 bblod = false;
                                             else
                                             {
-                                                if (FontWeights.Bold == (FontWeight)v)
+                                                if (FontWeights.Bold == (FontWeight)fontWeightValue)
                                                     bblod = true;
                                                 else
                                                     bblod = false;
                                             }
                                             //字体是否斜体
-                                            var vv = tbox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
-                                            if (vv == DependencyProperty.UnsetValue)
+                                            var fontStyleValue = tbox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
+                                            if (fontStyleValue == DependencyProperty.UnsetValue)
                                                 bblod = false;
                                             else
                                             {
-                                                if ((FontStyle)vv == FontStyles.Italic)
+                                                if ((FontStyle)fontStyleValue == FontStyles.Italic)
                                                     bitalic = true;
                                                 else
                                                     bitalic = false;
@@ -724,13 +724,13 @@ namespace RenviRo
                                     }
                                     else if (content.Name.Contains(ControlNameEnum.line.ToString()))
                                     {
-                                        LineModel tagMolel = content.Tag as LineModel;
+                                        LineModel tagModel = content.Tag as LineModel;
                                         //线样式
                                         controls.type = ControlNameEnum.line.ToString();
-                                        LineInfoModel _Model = new LineInfoModel();
-                                        _Model.lineType = Convert.ToInt32(tagMolel.LineType);
-                                        _Model.interval = tagMolel.DotLineInterval * Global.dpiPara; //间距
-                                        controls.lineInfo = _Model;
+                                        LineInfoModel infoModel = new LineInfoModel();
+                                        infoModel.lineType = Convert.ToInt32(tagModel.LineType);
+                                        infoModel.interval = tagModel.DotLineInterval * Global.dpiPara; //间距
+                                        controls.lineInfo = infoModel;
                                     }
                                     else if (content.Name.Contains(ControlNameEnum.shape.ToString()))
                                     {
@@ -800,23 +800,23 @@ namespace RenviRo
                                                                 {
                                                                     var textAlignment = texBox.TextAlignment;
                                                                     //字体是否粗体
-                                                                    var v = texBox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
-                                                                    if (v == DependencyProperty.UnsetValue)
+                                                                    var fontWeightValue = texBox.GetValue(System.Windows.Controls.Control.FontWeightProperty);
+                                                                    if (fontWeightValue == DependencyProperty.UnsetValue)
                                                                         bblod = false;
                                                                     else
                                                                     {
-                                                                        if (FontWeights.Bold == (FontWeight)v)
+                                                                        if (FontWeights.Bold == (FontWeight)fontWeightValue)
                                                                             bblod = true;
                                                                         else
                                                                             bblod = false;
                                                                     }
                                                                     //字体是否斜体
-                                                                    var vv = texBox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
-                                                                    if (vv == DependencyProperty.UnsetValue)
+                                                                    var fontStyleValue = texBox.GetValue(System.Windows.Controls.Control.FontStyleProperty);
+                                                                    if (fontStyleValue == DependencyProperty.UnsetValue)
                                                                         bblod = false;
                                                                     else
                                                                     {
-                                                                        if ((FontStyle)vv == FontStyles.Italic)
+                                                                        if ((FontStyle)fontStyleValue == FontStyles.Italic)
                                                                             bitalic = true;
                                                                         else
                                                                             bitalic = false;
@@ -853,8 +853,8 @@ namespace RenviRo
                                                                     }
                                                                     if (c1 > 1 || r1 > 1)
                                                                     {
-                                                                        int[] zzz = { r, c, r1, c1 };
-                                                                        list_merge.Add(zzz);
+                                                                        int[] mergeItem = { r, c, r1, c1 };
+                                                                        list_merge.Add(mergeItem);
                                                                     }
                                                                     if (!string.IsNullOrWhiteSpace(texBox.Text.ToString()))
                                                                     {
