@@ -226,36 +226,36 @@ namespace RenviRo
                                         if (type.Equals("7"))
                                         {
                                             //设置所有内容PX
-                                            double v = richTextContent.FontSize;
-                                            if (v < 120)
+                                            double oldFontSize = richTextContent.FontSize;
+                                            if (oldFontSize < 120)
                                             {
-                                                double v1 = v + 1;
-                                                richTextContent.FontSize = v1;
-                                                cb_FontSize.Text = v1.ToString();
+                                                double newFontSize = oldFontSize + 1;
+                                                richTextContent.FontSize = newFontSize;
+                                                cb_FontSize.Text = newFontSize.ToString();
                                                 redoEnum = CommandTypes.TextFontSize;
                                                 //设置字体
                                                 RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                                 redo.ControlName = curControl.Name;
-                                                redo.OldFontSize = v;
-                                                redo.NewFontSize = v1;
+                                                redo.OldFontSize = oldFontSize;
+                                                redo.NewFontSize = newFontSize;
                                                 redoList.Add(redo);
                                             }
                                         }
                                         if (type.Equals("8"))
                                         {
                                             //设置所有内容PX
-                                            double v = richTextContent.FontSize;
-                                            if (v > 14)
+                                            double oldFontSize = richTextContent.FontSize;
+                                            if (oldFontSize > 14)
                                             {
-                                                double v1 = v - 1;
-                                                richTextContent.FontSize = v1;
-                                                cb_FontSize.Text = v1.ToString();
+                                                double newFontSize = oldFontSize - 1;
+                                                richTextContent.FontSize = newFontSize;
+                                                cb_FontSize.Text = newFontSize.ToString();
                                                 redoEnum = CommandTypes.TextFontSize;
                                                 //设置字体
                                                 RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                                 redo.ControlName = curControl.Name;
-                                                redo.OldFontSize = v;
-                                                redo.NewFontSize = v1;
+                                                redo.OldFontSize = oldFontSize;
+                                                redo.NewFontSize = newFontSize;
                                                 redoList.Add(redo);
                                             }
                                         }
@@ -402,38 +402,38 @@ namespace RenviRo
                                     if (type.Equals("7"))
                                     {
                                         //设置所有内容PX
-                                        double v = curTextBox.FontSize;
-                                        if (v < 120)
+                                        double oldFontSize = curTextBox.FontSize;
+                                        if (oldFontSize < 120)
                                         {
-                                            double v1 = v + 1;
-                                            curTextBox.FontSize = v1;
-                                            curTextBox.LineHeight = v1;
-                                            cb_FontSize.Text = v1.ToString();
+                                            double newFontSize = oldFontSize + 1;
+                                            curTextBox.FontSize = newFontSize;
+                                            curTextBox.LineHeight = newFontSize;
+                                            cb_FontSize.Text = newFontSize.ToString();
                                             redoEnum = CommandTypes.TextFontSize;
                                             //设置字体
                                             RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                             redo.ControlName = curControl.Name;
-                                            redo.OldFontSize = v;
-                                            redo.NewFontSize = v1;
+                                            redo.OldFontSize = oldFontSize;
+                                            redo.NewFontSize = newFontSize;
                                             redoList.Add(redo);
                                         }
                                     }
                                     if (type.Equals("8"))
                                     {
                                         //设置所有内容PX
-                                        double v = curTextBox.FontSize;
-                                        if (v > 14)
+                                        double oldFontSize = curTextBox.FontSize;
+                                        if (oldFontSize > 14)
                                         {
-                                            double v1 = v - 1;
-                                            curTextBox.FontSize = v1;
-                                            curTextBox.LineHeight = v1;
-                                            cb_FontSize.Text = v1.ToString();
+                                            double newFontSize = oldFontSize - 1;
+                                            curTextBox.FontSize = newFontSize;
+                                            curTextBox.LineHeight = newFontSize;
+                                            cb_FontSize.Text = newFontSize.ToString();
                                             redoEnum = CommandTypes.TextFontSize;
                                             //设置字体
                                             RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                             redo.ControlName = curControl.Name;
-                                            redo.OldFontSize = v;
-                                            redo.NewFontSize = v1;
+                                            redo.OldFontSize = oldFontSize;
+                                            redo.NewFontSize = newFontSize;
                                             redoList.Add(redo);
                                         }
                                     }
@@ -468,12 +468,12 @@ namespace RenviRo
                                         }
                                         if (type.Equals("2"))
                                         {
-                                            double oldB = barCodemodel.fontSize;
+                                            double oldFontSize = barCodemodel.fontSize;
                                             redoEnum = CommandTypes.TextFontSize;
                                             //设置字体
                                             RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                             redo.ControlName = curControl.Name;
-                                            redo.OldFontSize = oldB;
+                                            redo.OldFontSize = oldFontSize;
                                             redo.NewFontSize = fontSizePx;
                                             redoList.Add(redo);
 
@@ -530,40 +530,40 @@ namespace RenviRo
                                         }
                                         if (type.Equals("7"))
                                         {
-                                            double oldB = barCodemodel.fontSize;
-                                            if (oldB < 120)
+                                            double oldFontSize = barCodemodel.fontSize;
+                                            if (oldFontSize < 120)
                                             {
-                                                double v1 = oldB + 1;
-                                                cb_FontSize.Text = v1.ToString();
+                                                double newFontSize = oldFontSize + 1;
+                                                cb_FontSize.Text = newFontSize.ToString();
                                                 redoEnum = CommandTypes.TextFontSize;
                                                 //设置字体
                                                 RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                                 redo.ControlName = curControl.Name;
-                                                redo.OldFontSize = oldB;
-                                                redo.NewFontSize = v1;
+                                                redo.OldFontSize = oldFontSize;
+                                                redo.NewFontSize = newFontSize;
                                                 redoList.Add(redo);
 
-                                                barCodemodel.fontSize = float.Parse(v1.ToString());
+                                                barCodemodel.fontSize = float.Parse(newFontSize.ToString());
                                                 curImageBox.Source = codeHelper.CreaterBarCode(barCodemodel);
                                                 curControl.Tag = barCodemodel;
                                             }
                                         }
                                         if (type.Equals("8"))
                                         {
-                                            double oldB = barCodemodel.fontSize;
-                                            if (oldB > 14)
+                                            double oldFontSize = barCodemodel.fontSize;
+                                            if (oldFontSize > 14)
                                             {
-                                                double v1 = oldB - 1;
-                                                cb_FontSize.Text = v1.ToString();
+                                                double newFontSize = oldFontSize - 1;
+                                                cb_FontSize.Text = newFontSize.ToString();
                                                 redoEnum = CommandTypes.TextFontSize;
                                                 //设置字体
                                                 RedoCommandInfoModel redo = new RedoCommandInfoModel();
                                                 redo.ControlName = curControl.Name;
-                                                redo.OldFontSize = oldB;
-                                                redo.NewFontSize = v1;
+                                                redo.OldFontSize = oldFontSize;
+                                                redo.NewFontSize = newFontSize;
                                                 redoList.Add(redo);
 
-                                                barCodemodel.fontSize = float.Parse(v1.ToString());
+                                                barCodemodel.fontSize = float.Parse(newFontSize.ToString());
                                                 curImageBox.Source = codeHelper.CreaterBarCode(barCodemodel);
                                                 curControl.Tag = barCodemodel;
                                             }
