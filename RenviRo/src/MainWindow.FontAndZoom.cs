@@ -767,13 +767,13 @@ namespace RenviRo
                             if (isHorizontal)
                             {
                                 scale = curActualHight / bitmap.PixelHeight;
-                                allActualWidth = (scale) * (bitmap.PixelWidth);
+                                allActualWidth = scale * bitmap.PixelWidth;
 
                             }
                             else
                             {
                                 scale = (curActualHight - 4) / bitmap.PixelWidth;
-                                allActualWidth = (scale) * (bitmap.PixelWidth);
+                                allActualWidth = scale * bitmap.PixelWidth;
                             }
 
                         }
@@ -831,7 +831,7 @@ namespace RenviRo
                         curGrid.Children.Add(curControl);
                         if (nameType.Equals(ControlNameEnum.frame.ToString()))
                         {
-                            scale = ((double)bitmap.PixelWidth) / ((double)bitmap.PixelHeight);//比例不变
+                            scale = (double)bitmap.PixelWidth / (double)bitmap.PixelHeight;//比例不变
                             allActualWidth = scale * bitmap.PixelWidth;
                             curControl.Height = 15 * Global.dpiPara / scale;
                             curControl.Width = 15 * Global.dpiPara;
@@ -843,7 +843,7 @@ namespace RenviRo
                         }
                         else if (nameType.Equals(ControlNameEnum.photo.ToString()) && Global.printerInfoModel.supportHeatSensitive)
                         {
-                            scale = ((double)bitmap.PixelWidth) / ((double)bitmap.PixelHeight);//比例不变
+                            scale = (double)bitmap.PixelWidth / (double)bitmap.PixelHeight;//比例不变
                             allActualWidth = scale * bitmap.PixelWidth;
                             curControl.Height = 15 * Global.dpiPara / scale;
                             curControl.Width = 15 * Global.dpiPara;
