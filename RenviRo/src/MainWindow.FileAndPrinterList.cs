@@ -93,16 +93,16 @@ namespace RenviRo
                     {
                         productImagePath = AppDomain.CurrentDomain.BaseDirectory + "PTI/" + item.productSn + ".png";
                     }
-                    BitmapImage bi3 = null;
+                    BitmapImage productImage = null;
                     if (!File.Exists(productImagePath))
                     {
-                        bi3 = new BitmapImage(new Uri("pack://application:,,,/Image/Printing.png"));
+                        productImage = new BitmapImage(new Uri("pack://application:,,,/Image/Printing.png"));
                     }
                     else
                     {
-                        bi3 = ImageHelper.BytesToBitmapImage(File.ReadAllBytes(productImagePath), false, false);
+                        productImage = ImageHelper.BytesToBitmapImage(File.ReadAllBytes(productImagePath), false, false);
                     }
-                    sp.Children.Add(new Image() { Width = 20, Height = 20, Source = bi3 });
+                    sp.Children.Add(new Image() { Width = 20, Height = 20, Source = productImage });
                     sp.Children.Add(new TextBlock()
                     {
                         VerticalAlignment = System.Windows.VerticalAlignment.Center,
@@ -220,7 +220,7 @@ namespace RenviRo
         /// <summary>
         /// 解析模板：新版（TemplateModel）交给 SetNewForV1，旧版（JsonDemoModel 列表）在新标签页上逐个还原控件
         /// </summary>
-        private void SetJsonToControl(string json, string filePath, string s3)
+        private void SetJsonToControl(string json, string filePath, string version)
         {
             JObject jo = JObject.Parse(json);
             if (jo["newVersion"] != null || jo["controlInfos"] != null)
@@ -245,7 +245,7 @@ namespace RenviRo
                 labelHeight = Global.printerInfoModel.supportHeatSensitive ? (pageHeight > 0 ? pageHeight : Global.printerInfoModel.PaperHeight) : (pageWidth > 0 ? pageWidth : (LableLenth.Value ?? 0)),
                 pageMargins = new int[] { Convert.ToInt32((num_Blank.Value ?? 0) * Global.dpiPara), Convert.ToInt32(PaperMargin) }
             }, filePath);
-            string demoVersion = string.IsNullOrEmpty(s3) && ctjModel.jsonPageModel != null ? ctjModel.jsonPageModel.version : s3;
+            string demoVersion = string.IsNullOrEmpty(version) && ctjModel.jsonPageModel != null ? ctjModel.jsonPageModel.version : version;
             foreach (JsonDemoModel model in ctjModel.jdmList ?? new List<JsonDemoModel>())
             {
                 ControlNameEnum type;
