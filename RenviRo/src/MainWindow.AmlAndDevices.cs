@@ -169,16 +169,16 @@ namespace RenviRo
                             string sn = nSerialPort.GetPrinterSN(device.DeviceID);
                             if (!string.IsNullOrWhiteSpace(sn))
                             {
-                                string str = sn.Substring(0, 4);
+                                string snPrefix = sn.Substring(0, 4);
                                 System.Console.WriteLine(string.Format("打印机SN：{0}", sn));
-                                if (!string.IsNullOrWhiteSpace(str))
+                                if (!string.IsNullOrWhiteSpace(snPrefix))
                                 {
-                                    if (Global.printerDic.ContainsKey(str))
+                                    if (Global.printerDic.ContainsKey(snPrefix))
                                     {
-                                        System.Console.WriteLine("打印机连接成功 : " + Global.printerDic[str]);
+                                        System.Console.WriteLine("打印机连接成功 : " + Global.printerDic[snPrefix]);
                                     }
 
-                                    uclable.LoadUc(str);
+                                    uclable.LoadUc(snPrefix);
                                 }
                             }
                         }
@@ -336,11 +336,11 @@ namespace RenviRo
                             if (byteSourceSP.Count >= 17)
                             {
                                 string receiveStr = Encoding.Default.GetString(byteSourceSP.ToArray());
-                                string snqz = receiveStr.Substring(2, 4);
+                                string snPrefix = receiveStr.Substring(2, 4);
                                 if (Global.printerDataModel != null && Global.printerDataModel.list != null)
                                 {
-                                    DeviceInfoModel info1 = Global.printerDataModel.list.Find(o => o.sn == snqz);
-                                    if (info1 != null && info1.series.Contains(Global.printerInfoModel.checkPrinterName))
+                                    DeviceInfoModel deviceInfo = Global.printerDataModel.list.Find(o => o.sn == snPrefix);
+                                    if (deviceInfo != null && deviceInfo.series.Contains(Global.printerInfoModel.checkPrinterName))
                                     {
                                         Global.printerInfoModel.checkPrinterSN = receiveStr.Substring(2, 15);
                                         Global.printerInfoModel.usbPath = path;
