@@ -44,7 +44,7 @@ namespace RenviRo
                         Image img = (Image)cc.Content;
                         if (img != null)
                         {
-                            BitmapImage imageSource = (img.Source as BitmapImage);
+                            BitmapImage imageSource = img.Source as BitmapImage;
                             string base64 = "";
                             byte[] imageByte = null;
                             string imgSrc = "";
@@ -144,7 +144,7 @@ namespace RenviRo
                                 string imgBase64 = "";
                                 if (image != null)
                                 {
-                                    BitmapImage imageSource = (image.Source as BitmapImage);
+                                    BitmapImage imageSource = image.Source as BitmapImage;
                                     if (imageSource != null)
                                     {
                                         byte[] imageByte = ImageHelper.GetJPGFromImageControl(image.Source as BitmapImage);
