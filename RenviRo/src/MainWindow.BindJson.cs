@@ -126,15 +126,15 @@ namespace RenviRo
                             if (cc.Name.Contains(ControlNameEnum.barCode.ToString()))
                             {//条形码
                                 BarCodeModel barCodeModel = cc.Tag as BarCodeModel;
-                                foreach (UIElement item1 in g.Children)
+                                foreach (UIElement child in g.Children)
                                 {
-                                    if (item1 is Image)
+                                    if (child is Image)
                                     {
-                                        image = item1 as Image;
+                                        image = child as Image;
                                     }
-                                    else if (item1 is TextBlock)
+                                    else if (child is TextBlock)
                                     {
-                                        tb = item1 as TextBlock;
+                                        tb = child as TextBlock;
                                     }
                                 }
                                 string strText = tb.Text;
@@ -428,19 +428,19 @@ namespace RenviRo
                             else if (g.Name.Contains("gridBorder"))
                             {
                                 //表格
-                                foreach (var item1 in g.Children)
+                                foreach (var child in g.Children)
                                 {
-                                    if (item1 is Grid)
+                                    if (child is Grid)
                                     {
                                         sb.Append("\"type\": \"table\",\"rowCount\": " + ((newRow + 1) / 2) + ",\"colCount\": " + ((newCol + 1) / 2) + ", \"table\": [");
-                                        Grid grid = (Grid)item1;
+                                        Grid grid = (Grid)child;
                                         if (grid != null)
                                         {
-                                            foreach (var item2 in grid.Children)
+                                            foreach (var gridChild in grid.Children)
                                             {
-                                                if (item2 is QuinTextBox)
+                                                if (gridChild is QuinTextBox)
                                                 {
-                                                    QuinTextBox obmetiaTextBox = item2 as QuinTextBox;
+                                                    QuinTextBox obmetiaTextBox = gridChild as QuinTextBox;
                                                     string isBold = "false";
                                                     string isItalic = "false";
                                                     string isUnderLine = "false";
@@ -601,8 +601,8 @@ namespace RenviRo
                             Image image = null;
                             if (contentControl.Content is Grid)
                             {
-                                Grid grid1 = contentControl.Content as Grid;
-                                foreach (UIElement item in grid1.Children)
+                                Grid contentGrid = contentControl.Content as Grid;
+                                foreach (UIElement item in contentGrid.Children)
                                 {
                                     if (item is Image)
                                     {
