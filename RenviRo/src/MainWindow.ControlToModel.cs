@@ -457,19 +457,19 @@ namespace RenviRo
                             textInfo.fontIntSize = textBox.FontSize;
                             if (textBox.TextAlignment.ToString().ToLower() == "left")
                             {
-                                textInfo.aligment = 1;
+                                textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                             }
                             else if (textBox.TextAlignment.ToString().ToLower() == "center")
                             {
-                                textInfo.aligment = 2;
+                                textInfo.aligment = (int)TextAlignEnum.文字居中;
                             }
                             else if (textBox.TextAlignment.ToString().ToLower() == "right")
                             {
-                                textInfo.aligment = 3;
+                                textInfo.aligment = (int)TextAlignEnum.文字右对齐;
                             }
                             else
                             {
-                                textInfo.aligment = 1;
+                                textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                             }
                             if (textBox.Foreground.ToString() == System.Windows.Media.Brushes.Gray.ToString())
                             {
@@ -592,19 +592,19 @@ namespace RenviRo
                                 textInfo.fontIntSize = textBlock.FontSize;
                                 if (textBlock.TextAlignment.ToString().ToLower() == "left")
                                 {
-                                    textInfo.aligment = 1;
+                                    textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                                 }
                                 else if (textBlock.TextAlignment.ToString().ToLower() == "center")
                                 {
-                                    textInfo.aligment = 2;
+                                    textInfo.aligment = (int)TextAlignEnum.文字居中;
                                 }
                                 else if (textBlock.TextAlignment.ToString().ToLower() == "right")
                                 {
-                                    textInfo.aligment = 3;
+                                    textInfo.aligment = (int)TextAlignEnum.文字右对齐;
                                 }
                                 else
                                 {
-                                    textInfo.aligment = 1;
+                                    textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                                 }
                                 textInfo.bold = text_bBlod;
                                 textInfo.italic = text_bItalic;
@@ -796,19 +796,19 @@ namespace RenviRo
                                                             }
                                                             if (textBox.TextAlignment.ToString().ToLower() == "left")
                                                             {
-                                                                textInfo.aligment = 1;
+                                                                textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                                                             }
                                                             else if (textBox.TextAlignment.ToString().ToLower() == "center")
                                                             {
-                                                                textInfo.aligment = 2;
+                                                                textInfo.aligment = (int)TextAlignEnum.文字居中;
                                                             }
                                                             else if (textBox.TextAlignment.ToString().ToLower() == "right")
                                                             {
-                                                                textInfo.aligment = 3;
+                                                                textInfo.aligment = (int)TextAlignEnum.文字右对齐;
                                                             }
                                                             else
                                                             {
-                                                                textInfo.aligment = 1;
+                                                                textInfo.aligment = (int)TextAlignEnum.文字左对齐;
                                                             }
                                                             textInfo.bold = text_bBlod;
                                                             textInfo.italic = text_bItalic;
