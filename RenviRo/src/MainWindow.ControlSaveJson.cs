@@ -574,19 +574,19 @@ namespace RenviRo
                                             infoModel.fontIntSize = texBox.FontSize; //整形字号
                                             if (texBox.TextAlignment.ToString().ToLower() == "left")
                                             {
-                                                infoModel.aligment = 1; //1左对齐 2居中对齐 3右对齐
+                                                infoModel.aligment = (int)TextAlignEnum.文字左对齐; //1左对齐 2居中对齐 3右对齐
                                             }
                                             else if (texBox.TextAlignment.ToString().ToLower() == "center")
                                             {
-                                                infoModel.aligment = 2;
+                                                infoModel.aligment = (int)TextAlignEnum.文字居中;
                                             }
                                             else if (texBox.TextAlignment.ToString().ToLower() == "right")
                                             {
-                                                infoModel.aligment = 3;
+                                                infoModel.aligment = (int)TextAlignEnum.文字右对齐;
                                             }
                                             else
                                             {
-                                                infoModel.aligment = 1;
+                                                infoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                             }
                                             infoModel.bold = bblod; //是否粗体
                                             infoModel.italic = bitalic; //是否斜体
@@ -688,19 +688,19 @@ namespace RenviRo
                                             infoModel.fontIntSize = tbox.FontSize; //整形字号
                                             if (tbox.TextAlignment.ToString().ToLower() == "left")
                                             {
-                                                infoModel.aligment = 1; //1左对齐 2居中对齐 3右对齐
+                                                infoModel.aligment = (int)TextAlignEnum.文字左对齐; //1左对齐 2居中对齐 3右对齐
                                             }
                                             else if (tbox.TextAlignment.ToString().ToLower() == "center")
                                             {
-                                                infoModel.aligment = 2;
+                                                infoModel.aligment = (int)TextAlignEnum.文字居中;
                                             }
                                             else if (tbox.TextAlignment.ToString().ToLower() == "right")
                                             {
-                                                infoModel.aligment = 3;
+                                                infoModel.aligment = (int)TextAlignEnum.文字右对齐;
                                             }
                                             else
                                             {
-                                                infoModel.aligment = 1;
+                                                infoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                             }
                                             infoModel.bold = bblod; //是否粗体
                                             infoModel.italic = bitalic; //是否斜体
@@ -879,19 +879,19 @@ namespace RenviRo
                                                                         }
                                                                         if (texBox.TextAlignment.ToString().ToLower() == "left")
                                                                         {
-                                                                            cell.aligment = 1; //1左对齐 2居中对齐 3右对齐
+                                                                            cell.aligment = (int)TextAlignEnum.文字左对齐; //1左对齐 2居中对齐 3右对齐
                                                                         }
                                                                         else if (texBox.TextAlignment.ToString().ToLower() == "center")
                                                                         {
-                                                                            cell.aligment = 2;
+                                                                            cell.aligment = (int)TextAlignEnum.文字居中;
                                                                         }
                                                                         else if (texBox.TextAlignment.ToString().ToLower() == "right")
                                                                         {
-                                                                            cell.aligment = 3;
+                                                                            cell.aligment = (int)TextAlignEnum.文字右对齐;
                                                                         }
                                                                         else
                                                                         {
-                                                                            cell.aligment = 1;
+                                                                            cell.aligment = (int)TextAlignEnum.文字左对齐;
                                                                         }
                                                                         cell.bold = bblod; //是否粗体
                                                                         cell.italic = bitalic; //是否斜体
