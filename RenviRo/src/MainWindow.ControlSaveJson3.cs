@@ -596,19 +596,19 @@ namespace RenviRo
                                         textInfoModel.fontIntSize = textBox.FontSize;
                                         if (textBox.TextAlignment.ToString().ToLower() == "left")
                                         {
-                                            textInfoModel.aligment = 1;
+                                            textInfoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                         }
                                         else if (textBox.TextAlignment.ToString().ToLower() == "center")
                                         {
-                                            textInfoModel.aligment = 2;
+                                            textInfoModel.aligment = (int)TextAlignEnum.文字居中;
                                         }
                                         else if (textBox.TextAlignment.ToString().ToLower() == "right")
                                         {
-                                            textInfoModel.aligment = 3;
+                                            textInfoModel.aligment = (int)TextAlignEnum.文字右对齐;
                                         }
                                         else
                                         {
-                                            textInfoModel.aligment = 1;
+                                            textInfoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                         }
                                         textInfoModel.bold = bold;
                                         textInfoModel.italic = italic;
@@ -706,19 +706,19 @@ namespace RenviRo
                                             textInfoModel.fontIntSize = textBlock.FontSize;
                                             if (textBlock.TextAlignment.ToString().ToLower() == "left")
                                             {
-                                                textInfoModel.aligment = 1;
+                                                textInfoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                             }
                                             else if (textBlock.TextAlignment.ToString().ToLower() == "center")
                                             {
-                                                textInfoModel.aligment = 2;
+                                                textInfoModel.aligment = (int)TextAlignEnum.文字居中;
                                             }
                                             else if (textBlock.TextAlignment.ToString().ToLower() == "right")
                                             {
-                                                textInfoModel.aligment = 3;
+                                                textInfoModel.aligment = (int)TextAlignEnum.文字右对齐;
                                             }
                                             else
                                             {
-                                                textInfoModel.aligment = 1;
+                                                textInfoModel.aligment = (int)TextAlignEnum.文字左对齐;
                                             }
                                             textInfoModel.bold = bold;
                                             textInfoModel.italic = italic;
@@ -906,19 +906,19 @@ namespace RenviRo
 
                                                                         if (textBox.TextAlignment.ToString().ToLower() == "left")
                                                                         {
-                                                                            cellTextModel.aligment = 1;
+                                                                            cellTextModel.aligment = (int)TextAlignEnum.文字左对齐;
                                                                         }
                                                                         else if (textBox.TextAlignment.ToString().ToLower() == "center")
                                                                         {
-                                                                            cellTextModel.aligment = 2;
+                                                                            cellTextModel.aligment = (int)TextAlignEnum.文字居中;
                                                                         }
                                                                         else if (textBox.TextAlignment.ToString().ToLower() == "right")
                                                                         {
-                                                                            cellTextModel.aligment = 3;
+                                                                            cellTextModel.aligment = (int)TextAlignEnum.文字右对齐;
                                                                         }
                                                                         else
                                                                         {
-                                                                            cellTextModel.aligment = 1;
+                                                                            cellTextModel.aligment = (int)TextAlignEnum.文字左对齐;
                                                                         }
                                                                         cellTextModel.bold = bold;
                                                                         cellTextModel.italic = italic;
