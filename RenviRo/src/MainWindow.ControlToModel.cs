@@ -406,11 +406,11 @@ namespace RenviRo
 
                             if (textBox != null)
                             {
-                                object childValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
-                                if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
+                                object fontWeightValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                if (fontWeightValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                 else
                                 {
-                                    if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
+                                    if (FontWeights.Bold == (FontWeight)fontWeightValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                     else text_bBlod = false;
                                 }
                                 object fontStyleValue = textBox.GetValue(TextBox.FontStyleProperty);
@@ -557,11 +557,11 @@ namespace RenviRo
                                 bool text_bUnderline = false;
                                 bool text_BlackBackground = false;
 
-                                object childValue = textBlock.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
-                                if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
+                                object fontWeightValue = textBlock.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                if (fontWeightValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                 else
                                 {
-                                    if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
+                                    if (FontWeights.Bold == (FontWeight)fontWeightValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                     else text_bBlod = false;
                                 }
                                 object fontStyleValue = textBlock.GetValue(TextBox.FontStyleProperty);
@@ -729,11 +729,11 @@ namespace RenviRo
                                                     if (textBox != null)
                                                     {
                                                         TextAlignment ha = textBox.TextAlignment;
-                                                        object childValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
-                                                        if (childValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
+                                                        object fontWeightValue = textBox.GetValue(TextBox.FontWeightProperty);//加下划线能取到fontsize，但是最后打印后拉变细了
+                                                        if (fontWeightValue == DependencyProperty.UnsetValue) text_bBlod = false;//（这保证属性一定能拿到，不然就报错）
                                                         else
                                                         {
-                                                            if (FontWeights.Bold == (FontWeight)childValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
+                                                            if (FontWeights.Bold == (FontWeight)fontWeightValue) text_bBlod = true;//如果这么长时间拿到的为真，那么就真，不然就假
                                                             else text_bBlod = false;
                                                         }
                                                         object fontStyleValue = textBox.GetValue(TextBox.FontStyleProperty);
