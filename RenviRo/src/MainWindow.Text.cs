@@ -223,7 +223,7 @@ namespace RenviRo
             if (textInfoModel.bold) tb.FontWeight = FontWeights.Bold;
             if (textInfoModel.underline) tb.TextDecorations = TextDecorations.Underline;
             if (textInfoModel.italic) tb.FontStyle = FontStyles.Italic;
-            if (textInfoModel.aligment == 1) tb.TextAlignment = TextAlignment.Left; else if (textInfoModel.aligment == 2) tb.TextAlignment = TextAlignment.Center; else if (textInfoModel.aligment == 3) tb.TextAlignment = TextAlignment.Right; else tb.TextAlignment = TextAlignment.Justify;
+            if (textInfoModel.aligment == (int)TextAlignEnum.文字左对齐) tb.TextAlignment = TextAlignment.Left; else if (textInfoModel.aligment == (int)TextAlignEnum.文字居中) tb.TextAlignment = TextAlignment.Center; else if (textInfoModel.aligment == (int)TextAlignEnum.文字右对齐) tb.TextAlignment = TextAlignment.Right; else tb.TextAlignment = TextAlignment.Justify;
             if (textInfoModel.blackBackground)
             {
                 tb.Background = Brushes.Black;
@@ -517,7 +517,7 @@ namespace RenviRo
             if (textInfoModel.bold) tb.FontWeight = FontWeights.Bold;
             if (textInfoModel.underline) tb.TextDecorations = TextDecorations.Underline;
             if (textInfoModel.italic) tb.FontStyle = FontStyles.Italic;
-            if (textInfoModel.aligment == 1) tb.TextAlignment = TextAlignment.Left; else if (textInfoModel.aligment == 2) tb.TextAlignment = TextAlignment.Center; else if (textInfoModel.aligment == 3) tb.TextAlignment = TextAlignment.Right; else tb.TextAlignment = TextAlignment.Justify;
+            if (textInfoModel.aligment == (int)TextAlignEnum.文字左对齐) tb.TextAlignment = TextAlignment.Left; else if (textInfoModel.aligment == (int)TextAlignEnum.文字居中) tb.TextAlignment = TextAlignment.Center; else if (textInfoModel.aligment == (int)TextAlignEnum.文字右对齐) tb.TextAlignment = TextAlignment.Right; else tb.TextAlignment = TextAlignment.Justify;
             if (textInfoModel.blackBackground)
             {
                 tb.Background = Brushes.Black;
