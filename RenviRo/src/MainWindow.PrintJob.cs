@@ -49,10 +49,10 @@ namespace RenviRo
             Grid printGrid = GetPrintGrid();
             Thread.Sleep(100);
             //打印方向
-            PageOrientation horizontal = PageOrientation.Landscape;
+            PageOrientation pageOrientation = PageOrientation.Landscape;
             if (!isHorizontal)
             {
-                horizontal = PageOrientation.Portrait;
+                pageOrientation = PageOrientation.Portrait;
             }
 
             //打印机名称
@@ -69,8 +69,8 @@ namespace RenviRo
             else if (Global.printerInfoModel.checkPrinterName.Equals("M3"))
             {
                 Tools.M3Helper m3Helper = new Tools.M3Helper();
-                bool isTrue = m3Helper.GetCheckOnline();
-                if (!isTrue)
+                bool isOnline = m3Helper.GetCheckOnline();
+                if (!isOnline)
                 {
                     MessageBox.Show(Application.Current.FindResource("str_PrinterOffline").ToString());
                     return;
@@ -79,8 +79,8 @@ namespace RenviRo
             else if (Global.printerInfoModel.checkPrinterName.Equals("D68/D80/M8"))
             {
                 Tools.D68Helper d68Helper = new Tools.D68Helper();
-                bool isTrue = d68Helper.GetCheckOnline();
-                if (!isTrue)
+                bool isOnline = d68Helper.GetCheckOnline();
+                if (!isOnline)
                 {
                     MessageBox.Show(Application.Current.FindResource("str_PrinterOffline").ToString());
                     return;
@@ -138,7 +138,7 @@ namespace RenviRo
 
                 if (printerModel.PrinterRange.Equals("current"))
                 {
-                    GetPrinterMethod(printGrid, printerName, horizontal, myPrinterModel);
+                    GetPrinterMethod(printGrid, printerName, pageOrientation, myPrinterModel);
                 }
                 else
                 {
@@ -151,7 +151,7 @@ namespace RenviRo
             }
             else
             {
-                GetPrinterMethod(printGrid, printerName, horizontal, myPrinterModel);
+                GetPrinterMethod(printGrid, printerName, pageOrientation, myPrinterModel);
             }
             SetBackgroundPrint(true);
 
@@ -316,16 +316,16 @@ namespace RenviRo
             }));
             for (int i = myPrinterModel.PrinterStarRow; i < myPrinterModel.PrinterEndRow; i++)
             {
-                int num = 0;
+                int waitCount = 0;
                 if (!Global.printerInfoModel.checkPrinterName.Equals("P1000") &&
                     !Global.printerInfoModel.checkPrinterName.Equals("P3000"))
                 {
                     // 等待前一次打印完成，通常是5000
                     while (!isPrintComplete)
                     {
-                        num++;
+                        waitCount++;
                         Thread.Sleep(1);
-                        if (num > 5000)
+                        if (waitCount > 5000)
                         {
                             break;
                         }
@@ -345,7 +345,7 @@ namespace RenviRo
                     return;
                 }
 
-                bool isTrue = false;
+                bool shouldPrint = false;
                 if (dsSource != null && dsSource.Tables.Count > 0)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
@@ -356,17 +356,17 @@ namespace RenviRo
                         {
                             if (checkBox.IsChecked == false)
                             {
-                                isTrue = false;
+                                shouldPrint = false;
                                 isPrintComplete = true;
                             }
                             else
                             {
                                 DataRowView dataRowView = (DataRowView)dataGrid1.Items[i];
                                 myPrinterModel.CopyNumber = Convert.ToInt32(dataRowView.Row[dataGrid1.Columns.Count - 1]);
-                                isTrue = true;
+                                shouldPrint = true;
                                 if (myPrinterModel.CopyNumber <= 0)
                                 {
-                                    isTrue = false;
+                                    shouldPrint = false;
                                 }
                             }
                         }
@@ -374,10 +374,10 @@ namespace RenviRo
                 }
                 else
                 {
-                    isTrue = true;
+                    shouldPrint = true;
                 }
 
-                if (!isTrue)
+                if (!shouldPrint)
                 {
                     isPrintComplete = true;
                 }
@@ -416,7 +416,7 @@ namespace RenviRo
                     }));
 
                     //实际打印
-                    if (isTrue)
+                    if (shouldPrint)
                     {
                         isReadyToPrint = GetBatchPrint(printGrid, i);
                     }
@@ -473,7 +473,7 @@ namespace RenviRo
             }));
             for (int i = myPrinterModel.PrinterStarRow; i < myPrinterModel.PrinterEndRow; i++)
             {
-                int num = 0;
+                int waitCount = 0;
                 if (!Global.printerInfoModel.checkPrinterName.Equals("P1000") &&
                     !Global.printerInfoModel.checkPrinterName.Equals("P3000"))
                 {
@@ -484,9 +484,9 @@ namespace RenviRo
                         {
                             break;
                         }
-                        num++;
+                        waitCount++;
                         Thread.Sleep(1);
-                        if (num > 5000)
+                        if (waitCount > 5000)
                         {
                             break;
                         }
@@ -506,7 +506,7 @@ namespace RenviRo
                     return;
                 }
 
-                bool isTrue = false;
+                bool shouldPrint = false;
                 if (dsSource != null && dsSource.Tables.Count > 0)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
@@ -516,25 +516,25 @@ namespace RenviRo
                         if (checkBoxIsChecked)
                         {
                             myPrinterModel.CopyNumber = Convert.ToInt32(dataTableTemp.Rows[i][dataTableTemp.Columns.Count - 1]);
-                            isTrue = true;
+                            shouldPrint = true;
                             if (myPrinterModel.CopyNumber <= 0)
                             {
-                                isTrue = false;
+                                shouldPrint = false;
                             }
                         }
                         else
                         {
-                            isTrue = false;
+                            shouldPrint = false;
                             isPrintComplete = true;
                         }
                     }));
                 }
                 else
                 {
-                    isTrue = true;
+                    shouldPrint = true;
                 }
 
-                if (!isTrue)
+                if (!shouldPrint)
                 {
                     isPrintComplete = true;
                 }
@@ -573,7 +573,7 @@ namespace RenviRo
                     }));
 
                     //实际打印
-                    if (isTrue)
+                    if (shouldPrint)
                     {
                         isReadyToPrint = GetBatchPrint(printGrid, i);
                     }
@@ -614,10 +614,10 @@ namespace RenviRo
         {
             bool isResult = true;
             //打印方向
-            PageOrientation horizontal = PageOrientation.Landscape;
+            PageOrientation pageOrientation = PageOrientation.Landscape;
             if (!isHorizontal)
             {
-                horizontal = PageOrientation.Portrait;
+                pageOrientation = PageOrientation.Portrait;
             }
 
             this.Dispatcher.Invoke(new Action(() =>
