@@ -310,9 +310,9 @@ namespace RenviRo
                                 }
                                 if (item is System.Windows.Controls.Image)
                                 {
-                                    System.Windows.Controls.Image tb = item as System.Windows.Controls.Image;
+                                    System.Windows.Controls.Image image = item as System.Windows.Controls.Image;
                                     ContextMenu contenMenu = (ContextMenu)FindResource("ContextMenu2");
-                                    tb.ContextMenu = contenMenu;
+                                    image.ContextMenu = contenMenu;
                                 }
                             }
                         }
@@ -506,12 +506,12 @@ namespace RenviRo
                     XbDriveHelper DriveHelper = new XbDriveHelper();
                     Global.bDrive = DriveHelper.CheckDrive(Global.printerInfoModel.checkPrinterName);
                     //(USB写盘打印机需判断,长度和字体不可设置为手动输入,否则设置为自动输入)
-                    bool isTrue = true;
+                    bool isAutoLength = true;
                     if (LableLenth.IsEnabled)
                     {
-                        isTrue = false;
+                        isAutoLength = false;
                     }
-                    PrinterModel printer = new PrinterModel { PrinterName = Global.printerInfoModel.checkPrinterName, OutputType = "标准", PageSize = cb_lableWidth.SelectedValue.ToString(), LableLength = (double)LableLenth.Value, PageMargins = (int)num_Blank.Value, LabelHorizontal = isHorizontal, IsAutoLenth = isTrue, isCanSet = true, printNumber = 1 };
+                    PrinterModel printer = new PrinterModel { PrinterName = Global.printerInfoModel.checkPrinterName, OutputType = "标准", PageSize = cb_lableWidth.SelectedValue.ToString(), LableLength = (double)LableLenth.Value, PageMargins = (int)num_Blank.Value, LabelHorizontal = isHorizontal, IsAutoLenth = isAutoLength, isCanSet = true, printNumber = 1 };
                     #region 批量打印
                     if (dtSource != null)
                     {
