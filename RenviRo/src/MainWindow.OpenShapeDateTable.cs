@@ -178,52 +178,52 @@ namespace RenviRo
 
             
             
-            double cw = 0;
-            double ch = 0;
+            double marginLeft = 0;
+            double marginTop = 0;
             if (locationModel.rotateAngle == 0)
             {
 
-                cw = locationModel.x - dBlankPX;
-                ch = locationModel.y - PaperMargin;
+                marginLeft = locationModel.x - dBlankPX;
+                marginTop = locationModel.y - PaperMargin;
             }
             else if (locationModel.rotateAngle == 90)
             {
-                cw = locationModel.x - dBlankPX;
-                ch = locationModel.y - PaperMargin;
+                marginLeft = locationModel.x - dBlankPX;
+                marginTop = locationModel.y - PaperMargin;
             }
             else if (locationModel.rotateAngle == 180)
             {
                 if (Global.printerInfoModel.supportHeatSensitive)
                 {
-                    cw = locationModel.x - dBlankPX;
+                    marginLeft = locationModel.x - dBlankPX;
                 }
                 else
                 {
-                    cw = locationModel.x - dBlankPX;
+                    marginLeft = locationModel.x - dBlankPX;
                 }
-                ch = locationModel.y - PaperMargin;
+                marginTop = locationModel.y - PaperMargin;
                 
             }
             else if (locationModel.rotateAngle == 270)
             {
                 
-                cw = locationModel.x - dBlankPX - 5;
+                marginLeft = locationModel.x - dBlankPX - 5;
                 if (Global.printerInfoModel.supportHeatSensitive)
                 {
-                    ch = locationModel.y - PaperMargin;
+                    marginTop = locationModel.y - PaperMargin;
                 }
                 else
                 {
-                    ch = locationModel.y - PaperMargin;
+                    marginTop = locationModel.y - PaperMargin;
                 }
             }
             if (isHorizontal)
             {
-                contentControl_w.Margin = new Thickness(cw, ch, 0, -maxContrSize);
+                contentControl_w.Margin = new Thickness(marginLeft, marginTop, 0, -maxContrSize);
             }
             else
             {
-                contentControl_w.Margin = new Thickness(cw, ch, -maxContrSize, 0);
+                contentControl_w.Margin = new Thickness(marginLeft, marginTop, -maxContrSize, 0);
             }
 
             contentControl_w.ContextMenu = (ContextMenu)FindResource("ContextMenu");
@@ -373,11 +373,11 @@ namespace RenviRo
             var printGrid = GetPrintGrid();
             if (printGrid != null)
             {
-                double cwh = num_Blank.Value.Value;
+                double blankMm = num_Blank.Value.Value;
                 
                 //mm 转换PX 
                 DPI dpi = new DPI();
-                double dow = dpi.GetMmToPx(cwh);
+                double blankPx = dpi.GetMmToPx(blankMm);
 
                 string name = "cc_table" + DateTime.Now.ToString("yyyyMMddHHmmssffff");
                 while (printGrid.FindName(name) != null)
@@ -402,25 +402,25 @@ namespace RenviRo
                 contentControl_t.PreviewMouseRightButtonDown += ContentControl_PreviewMouseLeftButtonDown;
 
                 double labelWidth = Double.Parse(cb_lableWidth.SelectedValue.ToString().Split('m')[0]);
-                double uy = dpi.GetMmToPx(labelWidth);
+                double labelWidthPx = dpi.GetMmToPx(labelWidth);
                 
                 
-                double luwh = 0;
-                double uuwh = 0;
+                double bottomMargin = 0;
+                double rightMargin = 0;
                 if (isHorizontal)
                 {
                    
 
-                    luwh = -(tabControl_1.ActualHeight - uy) / 2;
+                    bottomMargin = -(tabControl_1.ActualHeight - labelWidthPx) / 2;
                     contentControl_t.Margin = new Thickness(locationModel.x - dBlankPX, locationModel.y - PaperMargin,
-                        PaperMargin, luwh);
+                        PaperMargin, bottomMargin);
                 }
                 else
                 {
    
 
-                    uuwh = -(tabControl_1.ActualWidth - uy) / 2;
-                    contentControl_t.Margin = new Thickness(locationModel.x - PaperMargin, locationModel.y - dBlankPX, uuwh, PaperMargin);
+                    rightMargin = -(tabControl_1.ActualWidth - labelWidthPx) / 2;
+                    contentControl_t.Margin = new Thickness(locationModel.x - PaperMargin, locationModel.y - dBlankPX, rightMargin, PaperMargin);
                 }
                 //table标签的边框
                 string guidStr2 = DateTime.Now.ToString("yyyyMMddHHmmssffff");
