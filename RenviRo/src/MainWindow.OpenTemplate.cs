@@ -54,10 +54,10 @@ namespace RenviRo
             _tabitem.TransfEvent += Item_TransfEvent;
 
 
-            string yarqs2 = System.DateTime.Now.ToString("yyyyMMddHHmmssffff");
+            string timeStamp = System.DateTime.Now.ToString("yyyyMMddHHmmssffff");
             UserControlDemo.UC_AddLable addLable = new UserControlDemo.UC_AddLable()
             {
-                Name = "addLable" + yarqs2,
+                Name = "addLable" + timeStamp,
                 Margin = new Thickness(-3),
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top
@@ -74,7 +74,7 @@ namespace RenviRo
 
             Grid gridContent = new Grid()
             {
-                Name = "printP" + yarqs2,
+                Name = "printP" + timeStamp,
                 Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#aaaab1"),
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 VerticalAlignment = VerticalAlignment.Stretch
@@ -207,7 +207,7 @@ namespace RenviRo
             //页面
             Grid gridPageSize = new Grid()
             {
-                Name = "printPreview" + yarqs2,
+                Name = "printPreview" + timeStamp,
                 Background = Brushes.White,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top,
@@ -219,7 +219,7 @@ namespace RenviRo
             //外部虚线框（热敏useless）
             var rec = new Rectangle()
             {
-                Name = "rec_" + yarqs2,
+                Name = "rec_" + timeStamp,
                 Margin = new System.Windows.Thickness(dBlankPX - 1, this.PaperMargin - 1, dBlankPX - 1, this.PaperMargin - 1),
                 Stroke = Brushes.Gray,
                 StrokeThickness = 1,
@@ -240,7 +240,7 @@ namespace RenviRo
             }
             Grid gridRec = new Grid()
             {
-                Name = "gridRec_" + yarqs2,
+                Name = "gridRec_" + timeStamp,
                 Margin = new System.Windows.Thickness(dBlankPX, PaperMargin, dBlankPX, PaperMargin),
                 Background = Brushes.White,
                 HorizontalAlignment = HorizontalAlignment.Left,
@@ -249,10 +249,10 @@ namespace RenviRo
             gridPageSize.Children.Add(gridRec);
             gridPageSize.RegisterName(gridRec.Name, gridRec);
             //页面
-            string yarqs = "grid_" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
+            string gridName = "grid_" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
             Grid grid = new Grid()
             {
-                Name = yarqs,
+                Name = gridName,
                 Background = Brushes.White,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top
