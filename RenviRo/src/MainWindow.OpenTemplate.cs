@@ -330,10 +330,9 @@ namespace RenviRo
                     Margin = new Thickness(1),
                     SnapsToDevicePixels = false
                 };
-                string ss1 = templateModel.backgroundImageBase64.Substring(templateModel.backgroundImageBase64.IndexOf(",") + 1);
+                string base64 = templateModel.backgroundImageBase64.Substring(templateModel.backgroundImageBase64.IndexOf(",") + 1);
                 try
                 {
-                    string base64 = ss1;
                     byte[] bytes = Convert.FromBase64String(base64);
                     img.Source = Tools.ImageHelper.BytesToBitmapImage(bytes, false, false);
                 }
