@@ -306,11 +306,10 @@ namespace RenviRo
             image.Stretch = Stretch.Fill;
             if (!string.IsNullOrEmpty(model.ImgCoding))
             {
-                string ic = model.ImgCoding.Substring(model.ImgCoding.IndexOf(",") + 1);
+                string base64 = model.ImgCoding.Substring(model.ImgCoding.IndexOf(",") + 1);
                 try
                 {
-                    string bz = ic;
-                    byte[] bytes = Convert.FromBase64String(bz);
+                    byte[] bytes = Convert.FromBase64String(base64);
                     image.Source = ImageHelper.BytesToBitmapImage(bytes);
                 }
                 catch (Exception)
@@ -333,11 +332,10 @@ namespace RenviRo
             }
             if (!string.IsNullOrEmpty(model.OriginImg))
             {
-                string oi = model.OriginImg.Substring(model.OriginImg.IndexOf(",") + 1);
+                string base64 = model.OriginImg.Substring(model.OriginImg.IndexOf(",") + 1);
                 try
                 {
-                    string bz = oi;
-                    byte[] bytes = Convert.FromBase64String(bz);
+                    byte[] bytes = Convert.FromBase64String(base64);
                     image.Source = ImageHelper.BytesToBitmapImage(bytes);
                 }
                 catch (Exception)
@@ -393,7 +391,7 @@ namespace RenviRo
                     InsertIconModel iimodel = item.Tag as InsertIconModel;
                     if (iimodel != null)
                     {
-                        double scale = (double)item.Width / item.Height;
+                        double scale = item.Width / item.Height;
                         iimodel.Scale = scale;
                     }
                 }
@@ -548,8 +546,7 @@ namespace RenviRo
             System.Drawing.Bitmap img = null;
             try
             {
-                string bz = base64;
-                byte[] bytes = Convert.FromBase64String(bz);
+                byte[] bytes = Convert.FromBase64String(base64);
                 MemoryStream ms = new MemoryStream(bytes);
                 using (System.Drawing.Bitmap tmp = new System.Drawing.Bitmap(ms))
                 {
