@@ -314,8 +314,8 @@ namespace RenviRo
             {
                 cc.Margin = new Thickness(model.Left - PaperMargin, model.Top - dBlankPX, 0, 0);
             }
-            var border = (Style)this.FindResource("DesignerItemStyle");
-            cc.Style = border;
+            var style = (Style)this.FindResource("DesignerItemStyle");
+            cc.Style = style;
             cc.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(ContentControl_PreviewMouseLeftButtonDown);
             cc.PreviewMouseRightButtonDown += new MouseButtonEventHandler(ContentControl_PreviewMouseLeftButtonDown);
             LineModel lm = new LineModel();
@@ -397,8 +397,8 @@ namespace RenviRo
             {
                 cc.Margin = new Thickness(model.Left - PaperMargin, model.Top - dBlankPX, 0, 0);
             }
-            var border = (Style)this.FindResource("DesignerItemStyle");
-            cc.Style = border;
+            var style = (Style)this.FindResource("DesignerItemStyle");
+            cc.Style = style;
             cc.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(ContentControl_PreviewMouseLeftButtonDown);
             cc.PreviewMouseRightButtonDown += new MouseButtonEventHandler(ContentControl_PreviewMouseLeftButtonDown);
             ShapeModel sm = new ShapeModel();
@@ -432,7 +432,7 @@ namespace RenviRo
             //矩形或圆角矩形
             if (sm.ShapeType.Equals("0") || sm.ShapeType.Equals("1"))
             {
-                Border line2 = new Border()
+                Border border = new Border()
                 {
                     Name = "border" + ControlNameEnum.shape.ToString() + "_" + timeStr,
                     BorderThickness = new Thickness(lineWidth),
@@ -443,25 +443,25 @@ namespace RenviRo
                 };
                 if (sm.ShapeType.Equals("1"))
                 {
-                    line2.CornerRadius = new CornerRadius(5);
+                    border.CornerRadius = new CornerRadius(5);
                 }
                 if (sm.IsFill == true)
                 {
-                    line2.Background = System.Windows.Media.Brushes.Black;
+                    border.Background = System.Windows.Media.Brushes.Black;
                 }
                 if (lineWidth < 1)
                 {
-                    line2.BorderThickness = new Thickness(1);
+                    border.BorderThickness = new Thickness(1);
                 }
-                grid1.Children.Add(line2);
-                grid1.RegisterName(line2.Name, line2);
+                grid1.Children.Add(border);
+                grid1.RegisterName(border.Name, border);
 
             }
             //椭圆或半圆型
             else if (sm.ShapeType.Equals("2") || sm.ShapeType.Equals("3"))
             {
                 //椭圆
-                Ellipse line2 = new System.Windows.Shapes.Ellipse()
+                Ellipse ellipse = new System.Windows.Shapes.Ellipse()
                 {
                     Name = ControlNameEnum.shape.ToString() + "_" + timeStr,
                     Stroke = System.Windows.Media.Brushes.Black,
@@ -469,20 +469,20 @@ namespace RenviRo
                     Fill = System.Windows.Media.Brushes.Transparent,
                     Margin = new Thickness(0),
                 };
-                line2.ContextMenu = (System.Windows.Controls.ContextMenu)this.FindResource("ContextMenu");
-                grid1.Children.Add(line2);
-                grid1.RegisterName(line2.Name, line2);
+                ellipse.ContextMenu = (System.Windows.Controls.ContextMenu)this.FindResource("ContextMenu");
+                grid1.Children.Add(ellipse);
+                grid1.RegisterName(ellipse.Name, ellipse);
                 if ("3".Equals(sm.ShapeType))
                 {
                     cc.Height = cc.Width / 2;
                 }
                 if (sm.IsFill == true)
                 {
-                    line2.Fill = System.Windows.Media.Brushes.Black;
+                    ellipse.Fill = System.Windows.Media.Brushes.Black;
                 }
                 if (lineWidth < 1)
                 {
-                    line2.StrokeThickness = 1;
+                    ellipse.StrokeThickness = 1;
                 }
             }
             grid1.LayoutTransform = new RotateTransform(model.Rotate);
