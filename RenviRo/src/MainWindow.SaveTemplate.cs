@@ -85,83 +85,83 @@ namespace RenviRo {
                 templateModel.labelHeight = Global.printerInfoModel.PaperHeight;
                 if (!Global.printerInfoModel.supportHeatSensitive) {
                     string val = cb_lableWidth.SelectedValue.ToString();
-                    double lineWidth = double.Parse(val.Split('m')[0]);
-                    templateModel.labelWidth = lineWidth;
+                    double labelWidth = double.Parse(val.Split('m')[0]);
+                    templateModel.labelWidth = labelWidth;
                     templateModel.labelHeight = double.Parse(LableLenth.Value.ToString());
                 }
-                int padding = 0;
+                int printDirection = 0;
                 if (Global.printerInfoModel.PrintDirection == 0) {
-                    padding = 0;
+                    printDirection = 0;
                 } else if (Global.printerInfoModel.PrintDirection == 1) {
-                    padding = 270;
+                    printDirection = 270;
                 } else if (Global.printerInfoModel.PrintDirection == 2) {
-                    padding = 90;
+                    printDirection = 90;
                 } else if (Global.printerInfoModel.PrintDirection == 3) {
-                    padding = 180;
+                    printDirection = 180;
                 }
-                templateModel.printDirection = padding;
+                templateModel.printDirection = printDirection;
                 DPI dpi = new DPI();
                 QuinBackstageSelectHelper quinBackstageSelectHelper = new QuinBackstageSelectHelper();
                 //截取画面保存菜单图标
-                System.Drawing.Bitmap pic1 = ControlToImageConverter.CreateNotRanderElementScreenshot(grid, false, 1);
+                System.Drawing.Bitmap screenBitmap = ControlToImageConverter.CreateNotRanderElementScreenshot(grid, false, 1);
                 string PreviewImageUrl = "";
-                if (pic1 != null) {
+                if (screenBitmap != null) {
                     if (btn_Upload.IsFocused || btn_SaveJson.IsFocused || btn_FlowerUpload.IsFocused) {
-                        byte[] picArray = ControlToImageConverter.Bitmap2Byte(pic1);
+                        byte[] picArray = ControlToImageConverter.Bitmap2Byte(screenBitmap);
                         templateModel.previewImageBT = picArray;
                     }
                 }
                 string backgroundImageUrl = "";
-                byte[] Path2 = null;
+                byte[] backgroundImageByte = null;
                 foreach (UIElement item in grid.Children) {
                     if (item is Image) {
                         Image img = item as Image;
                         BitmapImage bitmapImage = img.Source as BitmapImage;
                         if (bitmapImage != null) {
-                            Path2 = ImageHelper.GetJPGFromImageControl(img.Source as BitmapImage);
+                            backgroundImageByte = ImageHelper.GetJPGFromImageControl(img.Source as BitmapImage);
                             if (btn_SaveAML.IsFocused) {
                                 using (MemoryStream stream = new MemoryStream()) {
-                                    System.Drawing.Bitmap bit3 = ImageHelper.ImageSourceToBitmap(img.Source);
+                                    System.Drawing.Bitmap bitmap = ImageHelper.ImageSourceToBitmap(img.Source);
                                     if (Global.printerInfoModel.PrintDirection == 1) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
                                     } else if (Global.printerInfoModel.PrintDirection == 2) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                                     } else if (Global.printerInfoModel.PrintDirection == 3) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
                                     }
-                                    Path2 = ImageHelper.BitmapToBytes(bit3);
+                                    backgroundImageByte = ImageHelper.BitmapToBytes(bitmap);
                                 }
                             }
-                            backgroundImageUrl = Convert.ToBase64String(Path2);
+                            backgroundImageUrl = Convert.ToBase64String(backgroundImageByte);
                         } else {
                             System.IO.MemoryStream m = new MemoryStream();
-                            var decoder = new PngBitmapEncoder();
-                            decoder.Frames.Add(BitmapFrame.Create((BitmapSource)img.Source));
-                            decoder.Save(m);
-                            Path2 = m.ToArray();
+                            var encoder = new PngBitmapEncoder();
+                            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)img.Source));
+                            encoder.Save(m);
+                            backgroundImageByte = m.ToArray();
                             if (btn_SaveAML.IsFocused) {
                                 using (MemoryStream stream = new MemoryStream()) {
-                                    System.Drawing.Bitmap bit3 = ImageHelper.ImageSourceToBitmap(img.Source);
+                                    System.Drawing.Bitmap bitmap = ImageHelper.ImageSourceToBitmap(img.Source);
                                     if (Global.printerInfoModel.PrintDirection == 1) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
                                     } else if (Global.printerInfoModel.PrintDirection == 2) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                                     } else if (Global.printerInfoModel.PrintDirection == 3) {
-                                        bit3.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
+                                        bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
                                     }
-                                    Path2 = ImageHelper.BitmapToBytes(bit3);
+                                    backgroundImageByte = ImageHelper.BitmapToBytes(bitmap);
                                 }
                             }
-                            backgroundImageUrl = Convert.ToBase64String(Path2);
+                            backgroundImageUrl = Convert.ToBase64String(backgroundImageByte);
                             m.Close();
                         }
                         backgroundImageUrl = "data:image/png;base64," + backgroundImageUrl;
                         break;
                     }
                 }
-                if (Path2 != null) {
+                if (backgroundImageByte != null) {
                     if (btn_Upload.IsFocused || btn_SaveJson.IsFocused || btn_FlowerUpload.IsFocused) {
-                        templateModel.backgroundImageBT = Path2;
+                        templateModel.backgroundImageBT = backgroundImageByte;
                     }
                 }
                 templateModel.backgroundImageUrl = "";
@@ -331,16 +331,16 @@ namespace RenviRo {
             }
         }
         private LocationModel GetEqualControl(List<ControlInfosModel> controlInfosList, string tempText, int x, int y) {
-            LocationModel locations = null;
+            LocationModel location = null;
             foreach (ControlInfosModel item in controlInfosList) {
                 if (item.type == ControlNameEnum.text.ToString()) {
                     if ((item.textInfo.text.Equals(tempText) || item.textInfo.placeholderText.Equals(tempText)) && (item.location.x != x || item.location.y != y)) {
-                        locations = item.location;
+                        location = item.location;
                         break;
                     }
                 }
             }
-            return locations;
+            return location;
         }
         #endregion
         private void btn_CyvezaText_Click(object sender, RoutedEventArgs e) {
