@@ -344,7 +344,7 @@ namespace RenviRo {
         }
         #endregion
         private void btn_CyvezaText_Click(object sender, RoutedEventArgs e) {
-            Grid GridPrint = (Grid)GetPrintGrid();
+            Grid GridPrint = GetPrintGrid();
             if (GridPrint == null) {
                 return;
             }
@@ -357,12 +357,12 @@ namespace RenviRo {
             double addLength = dpi.GetMmToPx(printWidthd);
             if (isHorizontal) {
                 margLeft = -maxContrSize;
-                if ((bool)LableLenth.IsEnabled) {
+                if (LableLenth.IsEnabled) {
                     margTop = maxContrSize;
                 }
             } else {
                 margTop = -maxContrSize;
-                if ((bool)LableLenth.IsEnabled)
+                if (LableLenth.IsEnabled)
                     margLeft = -maxContrSize;
             }
             InsertCyvezaLabel("", "", PLeft, PTop, true, margTop, margLeft);
@@ -467,7 +467,7 @@ namespace RenviRo {
                     designItem.Height = double.NaN;
                 }
                 designItem.Margin = new Thickness(left, top, -5, bottom);
-                if ((bool)LableLenth.IsEnabled) {
+                if (LableLenth.IsEnabled) {
                     designItem.Margin = new Thickness(left, top, bottom, bottom);
                 }
             } else {
@@ -481,7 +481,7 @@ namespace RenviRo {
                     designItem.Width = double.NaN;
                 }
                 designItem.Margin = new Thickness(left, top, -5, bottom);
-                if ((bool)LableLenth.IsEnabled) {
+                if (LableLenth.IsEnabled) {
                     designItem.Margin = new Thickness(left, top, bottom, bottom);
                 }
             }
