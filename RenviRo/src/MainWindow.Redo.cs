@@ -703,10 +703,10 @@ namespace RenviRo
             double translationHeight = double.Parse(commandInfo.Object[3].ToString());
             double angle = double.Parse(commandInfo.Object[4].ToString());
             double oldAngle = double.Parse(commandInfo.Object[5].ToString());
-            string style = commandInfo.Object[6].ToString();
+            string rowAction = commandInfo.Object[6].ToString();
             int row = Convert.ToInt32(commandInfo.Object[7]);
             int oldRow = Convert.ToInt32(commandInfo.Object[8]);
-            string col = commandInfo.Object[9].ToString();
+            string colAction = commandInfo.Object[9].ToString();
             int tbCol = Convert.ToInt32(commandInfo.Object[10]);
             int oldTbCol = Convert.ToInt32(commandInfo.Object[11]);
             int lineWidth = Convert.ToInt32(commandInfo.Object[12]);
@@ -725,43 +725,43 @@ namespace RenviRo
                 contentControl.LayoutTransform = transform;
 
 
-                if (!string.IsNullOrEmpty(style))
+                if (!string.IsNullOrEmpty(rowAction))
                 {
-                    Grid dataTable = gridTable as Grid;
-                    if (style.Equals("addRow"))
+                    Grid tableGrid = gridTable as Grid;
+                    if (rowAction.Equals("addRow"))
                     {
-                        SetDeleteTableRow(dataTable, oldRow, row);
-                        style = "deleteRow";
+                        SetDeleteTableRow(tableGrid, oldRow, row);
+                        rowAction = "deleteRow";
                     }
-                    else if (style.Equals("deleteRow"))
+                    else if (rowAction.Equals("deleteRow"))
                     {
-                        SetAddTableRow(dataTable, row, oldRow, 1, 4);
+                        SetAddTableRow(tableGrid, row, oldRow, 1, 4);
                         newRow = oldRow;
-                        style = "addRow";
+                        rowAction = "addRow";
                     }
                 }
-                if (!string.IsNullOrEmpty(col))
+                if (!string.IsNullOrEmpty(colAction))
                 {
-                    Grid dataTable = gridTable as Grid;
-                    if (col.Equals("addCol"))
+                    Grid tableGrid = gridTable as Grid;
+                    if (colAction.Equals("addCol"))
                     {
-                        SetDeleteTableCol(dataTable, oldTbCol, tbCol);
-                        col = "deleteCol";
+                        SetDeleteTableCol(tableGrid, oldTbCol, tbCol);
+                        colAction = "deleteCol";
                     }
-                    else if (col.Equals("deleteCol"))
+                    else if (colAction.Equals("deleteCol"))
                     {
-                        SetAddTableCol(dataTable, tbCol, oldTbCol, 1, 4);
+                        SetAddTableCol(tableGrid, tbCol, oldTbCol, 1, 4);
                         newCol = oldTbCol;
-                        col = "addCol";
+                        colAction = "addCol";
                     }
                 }
                 if (lineWidth != oldLineWidth)
                 {
-                    Grid dataTable = gridTable as Grid;
-                    SetTableLineStyle(dataTable, oldLineWidth);
+                    Grid tableGrid = gridTable as Grid;
+                    SetTableLineStyle(tableGrid, oldLineWidth);
                 }
                 CommandStack.AddUndoTable(frameworkElement, gridTable, CommandTypes.EditTableProperty,
-                    translationX, translationY, translationWidth, translationHeight, oldAngle, angle, style, row, oldRow, col, tbCol, oldTbCol, lineWidth, oldLineWidth);
+                    translationX, translationY, translationWidth, translationHeight, oldAngle, angle, rowAction, row, oldRow, colAction, tbCol, oldTbCol, lineWidth, oldLineWidth);
             }
         }
 
