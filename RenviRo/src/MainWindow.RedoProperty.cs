@@ -48,8 +48,8 @@ namespace RenviRo
                             contentControl.Width = contentControl.ActualHeight;
                         }
                     }
-                    RotateTransform r1 = new RotateTransform(R1);
-                    grid_Main.LayoutTransform = r1;
+                    RotateTransform rotateTransform = new RotateTransform(R1);
+                    grid_Main.LayoutTransform = rotateTransform;
 
                     if (codeModel1 != null)
                     {
@@ -125,11 +125,11 @@ namespace RenviRo
                                         else if (frameworkElement.Name.Contains(ControlNameEnum.barCode.ToString()) || frameworkElement.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                                         {
                                             TextBlock textBlock = null;
-                                            foreach (var item2 in grid_model.Children)
+                                            foreach (var child in grid_model.Children)
                                             {
-                                                if (item2 is TextBlock)
+                                                if (child is TextBlock)
                                                 {
-                                                    textBlock = item2 as TextBlock;
+                                                    textBlock = child as TextBlock;
                                                 }
                                             }
 
@@ -218,15 +218,15 @@ namespace RenviRo
                                     {
                                         TextBlock textBlock = null;
                                         Image image = null;
-                                        foreach (var item2 in grid_model.Children)
+                                        foreach (var child in grid_model.Children)
                                         {
-                                            if (item2 is TextBlock)
+                                            if (child is TextBlock)
                                             {
-                                                textBlock = item2 as TextBlock;
+                                                textBlock = child as TextBlock;
                                             }
-                                            if (item2 is Image)
+                                            if (child is Image)
                                             {
-                                                image = item2 as Image;
+                                                image = child as Image;
                                             }
                                         }
 
@@ -250,11 +250,11 @@ namespace RenviRo
                                         if (_model != null)
                                         {
                                             Image image = null;
-                                            foreach (var item2 in grid_model.Children)
+                                            foreach (var child in grid_model.Children)
                                             {
-                                                if (item2 is Image)
+                                                if (child is Image)
                                                 {
-                                                    image = item2 as Image;
+                                                    image = child as Image;
                                                 }
                                             }
 
@@ -423,11 +423,11 @@ namespace RenviRo
                                     else if (control.Name.Contains(ControlNameEnum.barCode.ToString()) || control.Name.Contains(ControlNameEnum.timeStamp.ToString()))
                                     {
                                         TextBlock textBlock = null;
-                                        foreach (var item2 in grid_model.Children)
+                                        foreach (var child in grid_model.Children)
                                         {
-                                            if (item2 is TextBlock)
+                                            if (child is TextBlock)
                                             {
-                                                textBlock = item2 as TextBlock;
+                                                textBlock = child as TextBlock;
                                             }
                                         }
                                         if (textBlock != null)
@@ -535,15 +535,15 @@ namespace RenviRo
                                 {
                                     TextBlock textBlock = null;
                                     Image image = null;
-                                    foreach (var item2 in grid_model.Children)
+                                    foreach (var child in grid_model.Children)
                                     {
-                                        if (item2 is TextBlock)
+                                        if (child is TextBlock)
                                         {
-                                            textBlock = item2 as TextBlock;
+                                            textBlock = child as TextBlock;
                                         }
-                                        if (item2 is Image)
+                                        if (child is Image)
                                         {
-                                            image = item2 as Image;
+                                            image = child as Image;
                                         }
                                     }
                                     if (textBlock != null)
@@ -612,15 +612,15 @@ namespace RenviRo
                                 {
                                     TextBlock textBlock = null;
                                     Image image = null;
-                                    foreach (var item2 in grid_model.Children)
+                                    foreach (var child in grid_model.Children)
                                     {
-                                        if (item2 is TextBlock)
+                                        if (child is TextBlock)
                                         {
-                                            textBlock = item2 as TextBlock;
+                                            textBlock = child as TextBlock;
                                         }
-                                        if (item2 is Image)
+                                        if (child is Image)
                                         {
-                                            image = item2 as Image;
+                                            image = child as Image;
                                         }
                                     }
                                     if (textBlock != null)
@@ -689,15 +689,15 @@ namespace RenviRo
                                 {
                                     TextBlock textBlock = null;
                                     Image image = null;
-                                    foreach (var item2 in grid_model.Children)
+                                    foreach (var child in grid_model.Children)
                                     {
-                                        if (item2 is TextBlock)
+                                        if (child is TextBlock)
                                         {
-                                            textBlock = item2 as TextBlock;
+                                            textBlock = child as TextBlock;
                                         }
-                                        if (item2 is Image)
+                                        if (child is Image)
                                         {
-                                            image = item2 as Image;
+                                            image = child as Image;
                                         }
                                     }
                                     if (textBlock != null)
