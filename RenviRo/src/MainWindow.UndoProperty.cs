@@ -38,54 +38,54 @@ namespace RenviRo
 					RedoCommandInfoModel undoItemInfo = new RedoCommandInfoModel();
 					if (frameworkElement is RenviRo.UserControlDemo.QuinTextBox)
 					{
-						RenviRo.UserControlDemo.QuinTextBox frameworkElement1 = frameworkElement as RenviRo.UserControlDemo.QuinTextBox;
-						if (frameworkElement1 != null)
+						RenviRo.UserControlDemo.QuinTextBox quinTextBox = frameworkElement as RenviRo.UserControlDemo.QuinTextBox;
+						if (quinTextBox != null)
 						{
-							System.Windows.Controls.Grid.SetRowSpan(frameworkElement1, itemInfo.OldCellAccountRows);
-							System.Windows.Controls.Grid.SetColumnSpan(frameworkElement1, itemInfo.OldCellAccountColumns);
+							System.Windows.Controls.Grid.SetRowSpan(quinTextBox, itemInfo.OldCellAccountRows);
+							System.Windows.Controls.Grid.SetColumnSpan(quinTextBox, itemInfo.OldCellAccountColumns);
 							if (itemInfo.OldCellAccountRows > itemInfo.NewCellAccountRows
 								|| itemInfo.OldCellAccountColumns > itemInfo.NewCellAccountColumns)
 							{
-								System.Windows.Controls.Panel.SetZIndex(frameworkElement1, 100);
+								System.Windows.Controls.Panel.SetZIndex(quinTextBox, 100);
 							}
 							else if (itemInfo.OldCellAccountRows < itemInfo.NewCellAccountRows
 								&& itemInfo.OldCellAccountColumns < itemInfo.NewCellAccountColumns)
 							{
-								System.Windows.Controls.Panel.SetZIndex(frameworkElement1, 1);
+								System.Windows.Controls.Panel.SetZIndex(quinTextBox, 1);
 							}
 							undoItemInfo.OldCellAccountColumns = itemInfo.NewCellAccountColumns;
 							undoItemInfo.OldCellAccountRows = itemInfo.NewCellAccountRows;
 							undoItemInfo.NewCellAccountColumns = itemInfo.OldCellAccountColumns;
 							undoItemInfo.NewCellAccountRows = itemInfo.OldCellAccountRows;
-							undoItemInfo.CheckCellName = frameworkElement1.Name;
+							undoItemInfo.CheckCellName = quinTextBox.Name;
 						}
 
 					}
 					else if (frameworkElement is System.Windows.Controls.ContentControl)
 					{
-						System.Windows.Controls.ContentControl frameworkElement1 = frameworkElement as System.Windows.Controls.ContentControl;
-						if (frameworkElement1 != null)
+						System.Windows.Controls.ContentControl contentControl = frameworkElement as System.Windows.Controls.ContentControl;
+						if (contentControl != null)
 						{
 							//文本的移动偏移
-							frameworkElement1.Margin = new System.Windows.Thickness(
-								(frameworkElement1.Margin.Left - itemInfo.OldPointX),
-								(frameworkElement1.Margin.Top - itemInfo.OldPointY),
-								(frameworkElement1.Margin.Right),
-								(frameworkElement1.Margin.Bottom));
+							contentControl.Margin = new System.Windows.Thickness(
+								(contentControl.Margin.Left - itemInfo.OldPointX),
+								(contentControl.Margin.Top - itemInfo.OldPointY),
+								(contentControl.Margin.Right),
+								(contentControl.Margin.Bottom));
 							
-							frameworkElement1.Width = frameworkElement1.Width - itemInfo.OldControlWidth;
-							frameworkElement1.Height = frameworkElement1.Height - itemInfo.OldControlHeight;
+							contentControl.Width = contentControl.Width - itemInfo.OldControlWidth;
+							contentControl.Height = contentControl.Height - itemInfo.OldControlHeight;
 							undoItemInfo.OldPointX = itemInfo.OldPointX;
 							undoItemInfo.OldPointY = itemInfo.OldPointY;
 							undoItemInfo.OldControlWidth = itemInfo.OldControlWidth;
 							undoItemInfo.OldControlHeight = itemInfo.OldControlHeight;
 
-							System.Windows.Controls.Grid grid = frameworkElement1.Content as System.Windows.Controls.Grid;
+							System.Windows.Controls.Grid grid = contentControl.Content as System.Windows.Controls.Grid;
 							if (grid != null)
 							{
 								//旋转方向
 								RotateTransform trans = new RotateTransform(itemInfo.OldRotate);
-								frameworkElement1.LayoutTransform = trans;
+								contentControl.LayoutTransform = trans;
 								undoItemInfo.OldRotate = itemInfo.NewRotate;
 								undoItemInfo.NewRotate = itemInfo.OldRotate;
 								Grid grid1SetTable = null;
@@ -182,17 +182,17 @@ namespace RenviRo
 				System.Windows.Controls.Grid getGrid = frameworkElement as System.Windows.Controls.Grid;
 				if (getGrid != null)
 				{
-					System.Windows.Controls.ContentControl temp = getGrid.Parent as System.Windows.Controls.ContentControl;
-					if (temp != null)
+					System.Windows.Controls.ContentControl contentControl = getGrid.Parent as System.Windows.Controls.ContentControl;
+					if (contentControl != null)
 					{
-						temp.Margin = new System.Windows.Thickness(temp.Margin.Left - oldX, temp.Margin.Top - oldY, temp.Margin.Right, temp.Margin.Bottom);
-						temp.Width = temp.Width + oldWidth;
-						temp.Height = temp.Height + oldHeight;
+						contentControl.Margin = new System.Windows.Thickness(contentControl.Margin.Left - oldX, contentControl.Margin.Top - oldY, contentControl.Margin.Right, contentControl.Margin.Bottom);
+						contentControl.Width = contentControl.Width + oldWidth;
+						contentControl.Height = contentControl.Height + oldHeight;
 						int degree = (int)Math.Abs((oldNewAngle - oldAngle));
 						if (degree != 180 && degree != 0)
 						{
-							temp.Height = temp.ActualWidth;
-							temp.Width = temp.ActualHeight;
+							contentControl.Height = contentControl.ActualWidth;
+							contentControl.Width = contentControl.ActualHeight;
 						}
 					}
 					//取得旋转的角度
@@ -200,9 +200,9 @@ namespace RenviRo
 					getGrid.LayoutTransform = rotateTransform;
 
 					BarCodeModel tempModel = null;
-					if (temp.Tag != null)
+					if (contentControl.Tag != null)
 					{
-						tempModel = temp.Tag as BarCodeModel;
+						tempModel = contentControl.Tag as BarCodeModel;
 					}
 					if (oldBarModel != null)
 					{
@@ -216,7 +216,7 @@ namespace RenviRo
 						{
 							img.Source = source;
 						}
-						temp.Tag = oldBarModel;
+						contentControl.Tag = oldBarModel;
 					}
 					//新增回退操作
 					CommandStack.AddRedo(frameworkElement, CommandTypes.EditBarCodeProperty, new object[] { oldX, oldY, oldWidth, oldHeight, oldNewAngle, oldAngle, neawMulLine, oldMulLine, newName, oldName, newBarModel, oldBarModel });
@@ -284,11 +284,11 @@ namespace RenviRo
                                             frameworkElement.Name.Contains(ControlNameEnum.timeStamp.ToString()))
 										{
 											TextBlock tbl = null;
-											foreach (var item1 in baseGrid.Children)
+											foreach (var child in baseGrid.Children)
 											{
-												if (item1 is TextBlock)
+												if (child is TextBlock)
 												{
-													tbl = item1 as TextBlock;
+													tbl = child as TextBlock;
 												}
 											}
 											if (tbl != null)
@@ -375,15 +375,15 @@ namespace RenviRo
 									{
 										TextBlock tbl = null;
 										Image image = null;
-										foreach (var item1 in baseGrid.Children)
+										foreach (var child in baseGrid.Children)
 										{
-											if (item1 is TextBlock)
+											if (child is TextBlock)
 											{
-												tbl = item1 as TextBlock;
+												tbl = child as TextBlock;
 											}
-											if (item1 is Image)
+											if (child is Image)
 											{
-												image = item1 as Image;
+												image = child as Image;
 											}
 										}
 										if (tbl != null)
@@ -413,11 +413,11 @@ namespace RenviRo
 										if (tempModel != null)
 										{
 											Image img = null;
-											foreach (var item1 in baseGrid.Children)
+											foreach (var child in baseGrid.Children)
 											{
-												if (item1 is Image)
+												if (child is Image)
 												{
-													img = item1 as Image;
+													img = child as Image;
 												}
 											}
 											tempModel.fontSize = float.Parse(item.OldFontSize.ToString());
@@ -595,11 +595,11 @@ namespace RenviRo
 									else if (cc.Name.Contains(ControlNameEnum.barCode.ToString()) || cc.Name.Contains(ControlNameEnum.timeStamp.ToString()))
 									{
 										TextBlock tbn = null;
-										foreach (var item1 in TempGrid.Children)
+										foreach (var child in TempGrid.Children)
 										{
-											if (item1 is TextBlock)
+											if (child is TextBlock)
 											{
-												tbn = item1 as TextBlock;
+												tbn = child as TextBlock;
 											}
 										}
 										if (tbn != null)
@@ -707,15 +707,15 @@ namespace RenviRo
 								{
 									TextBlock tbn = null;
 									Image im = null;
-									foreach (var item1 in TempGrid.Children)
+									foreach (var child in TempGrid.Children)
 									{
-										if (item1 is TextBlock)
+										if (child is TextBlock)
 										{
-											tbn = item1 as TextBlock;
+											tbn = child as TextBlock;
 										}
-										if (item1 is Image)
+										if (child is Image)
 										{
-											im = item1 as Image;
+											im = child as Image;
 										}
 									}
 									if (tbn != null)
@@ -730,11 +730,11 @@ namespace RenviRo
 										}
 									}
 								}
-								RedoCommandInfoModel undoItemList = new RedoCommandInfoModel();
-								undoItemList.ControlName = cc.Name;
-								undoItemList.OldBold = item.NewBold;
-								undoItemList.NewBold = item.OldBold;
-								undoList.Add(undoItemList);
+								RedoCommandInfoModel redoItem = new RedoCommandInfoModel();
+								redoItem.ControlName = cc.Name;
+								redoItem.OldBold = item.NewBold;
+								redoItem.NewBold = item.OldBold;
+								undoList.Add(redoItem);
 							}
 						}
 					}
@@ -783,15 +783,15 @@ namespace RenviRo
 								{
 									TextBlock tbn = null;
 									Image im = null;
-									foreach (var item1 in TempGrid.Children)
+									foreach (var child in TempGrid.Children)
 									{
-										if (item1 is TextBlock)
+										if (child is TextBlock)
 										{
-											tbn = item1 as TextBlock;
+											tbn = child as TextBlock;
 										}
-										if (item1 is Image)
+										if (child is Image)
 										{
-											im = item1 as Image;
+											im = child as Image;
 										}
 									}
 									if (tbn != null)
@@ -806,11 +806,11 @@ namespace RenviRo
 									}
 								}
 							}
-							RedoCommandInfoModel undoItemList = new RedoCommandInfoModel();
-							undoItemList.ControlName = cc.Name;
-							undoItemList.OldItalic = item.NewItalic;
-							undoItemList.NewItalic = item.OldItalic;
-							undoList.Add(undoItemList);
+							RedoCommandInfoModel redoItem = new RedoCommandInfoModel();
+							redoItem.ControlName = cc.Name;
+							redoItem.OldItalic = item.NewItalic;
+							redoItem.NewItalic = item.OldItalic;
+							undoList.Add(redoItem);
 						}
 					}
 					CommandStack.AddRedo(null, CommandTypes.FontItalic, new object[] { undoList });
