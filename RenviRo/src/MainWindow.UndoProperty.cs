@@ -68,10 +68,10 @@ namespace RenviRo
 						{
 							//文本的移动偏移
 							contentControl.Margin = new System.Windows.Thickness(
-								(contentControl.Margin.Left - itemInfo.OldPointX),
-								(contentControl.Margin.Top - itemInfo.OldPointY),
-								(contentControl.Margin.Right),
-								(contentControl.Margin.Bottom));
+								contentControl.Margin.Left - itemInfo.OldPointX,
+								contentControl.Margin.Top - itemInfo.OldPointY,
+								contentControl.Margin.Right,
+								contentControl.Margin.Bottom);
 							
 							contentControl.Width = contentControl.Width - itemInfo.OldControlWidth;
 							contentControl.Height = contentControl.Height - itemInfo.OldControlHeight;
@@ -175,8 +175,8 @@ namespace RenviRo
 			Boolean neawMulLine = (Boolean)commandInfo.Object[7];
 			String oldName = commandInfo.Object[8].ToString();
 			String newName = commandInfo.Object[9].ToString();
-			BarCodeModel oldBarModel = (commandInfo.Object[10] as BarCodeModel);
-			BarCodeModel newBarModel = (commandInfo.Object[11] as BarCodeModel);
+			BarCodeModel oldBarModel = commandInfo.Object[10] as BarCodeModel;
+			BarCodeModel newBarModel = commandInfo.Object[11] as BarCodeModel;
 			if (frameworkElement is System.Windows.Controls.Grid)
 			{
 				System.Windows.Controls.Grid getGrid = frameworkElement as System.Windows.Controls.Grid;
@@ -188,7 +188,7 @@ namespace RenviRo
 						contentControl.Margin = new System.Windows.Thickness(contentControl.Margin.Left - oldX, contentControl.Margin.Top - oldY, contentControl.Margin.Right, contentControl.Margin.Bottom);
 						contentControl.Width = contentControl.Width + oldWidth;
 						contentControl.Height = contentControl.Height + oldHeight;
-						int degree = (int)Math.Abs((oldNewAngle - oldAngle));
+						int degree = (int)Math.Abs(oldNewAngle - oldAngle);
 						if (degree != 180 && degree != 0)
 						{
 							contentControl.Height = contentControl.ActualWidth;
@@ -563,7 +563,7 @@ namespace RenviRo
 							ContentControl cc = grid.FindName(item.ControlName) as ContentControl;
 							if (cc != null)
 							{
-								ContentControl TempCC = cc as ContentControl;
+								ContentControl TempCC = cc;
 								Grid TempGrid = null;
 								if (TempCC != null)
 								{
