@@ -150,13 +150,13 @@ namespace RenviRo
                         {
                             ContentControl Element = null;
                             Grid g = null;
-                            TextBlock QuinTextBox = null;
+                            TextBlock textBlock = null;
                             if (item is TextBlock)
                             {
-                                QuinTextBox = item as TextBlock;
-                                if (QuinTextBox != null)
+                                textBlock = item as TextBlock;
+                                if (textBlock != null)
                                 {
-                                    g = QuinTextBox.Parent as Grid;
+                                    g = textBlock.Parent as Grid;
                                 }
                             }
                             else if (item is Grid)
@@ -172,7 +172,7 @@ namespace RenviRo
                             if (g != null)
                             {
                                 Element = g.Parent as ContentControl;
-                                QuinTextBox = g.Children[0] as TextBlock;
+                                textBlock = g.Children[0] as TextBlock;
                             }
                             if (Element != null)
                             {
@@ -193,7 +193,7 @@ namespace RenviRo
                                     }
                                 }
                             }
-                            RotateTransform renderTransform = QuinTextBox.LayoutTransform as RotateTransform;
+                            RotateTransform renderTransform = textBlock.LayoutTransform as RotateTransform;
                             if (renderTransform != null)
                             {
                                 oldRotate = renderTransform.Angle;
@@ -201,7 +201,7 @@ namespace RenviRo
                                     continue;
                             }
                             RotateTransform rotateTransform = new RotateTransform(cRotate);
-                            QuinTextBox.LayoutTransform = rotateTransform;
+                            textBlock.LayoutTransform = rotateTransform;
 
                             RedoCommandInfoModel Rotateinfo = new RedoCommandInfoModel();
                             Rotateinfo.ControlName = Element.Name;
@@ -555,10 +555,10 @@ namespace RenviRo
             if (element is QuinTextBox)
             {
                 bool isDelete = true;//failed to cut text, continue to delete the label
-                QuinTextBox element1 = element as QuinTextBox;
-                if (element1 != null)
+                QuinTextBox quinTextBox = element as QuinTextBox;
+                if (quinTextBox != null)
                 {
-                    TextBox rtb = element1.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
+                    TextBox rtb = quinTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
                     if (rtb != null && rtb.IsFocused)
                     {
                         isDelete = false;
@@ -589,9 +589,9 @@ namespace RenviRo
             UIElement element = ((((e.Source as MenuItem).Parent) as ContextMenu).PlacementTarget) as UIElement;
             if (element is QuinTextBox)
             {
-                QuinTextBox element1 = element as QuinTextBox;
-                TextBox rtb = element1.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
-                if (element1 != null)
+                QuinTextBox quinTextBox = element as QuinTextBox;
+                TextBox rtb = quinTextBox.FindName(CustomNameEnum.CustomTextBox.ToString()) as TextBox;
+                if (quinTextBox != null)
                 {
                     bool isCut = false;
                     MenuItem menuItem = e.Source as MenuItem;
@@ -610,7 +610,7 @@ namespace RenviRo
                             }
                         }
                     }
-                    if (checkRichTextBoxName == element1.Name && rtb.IsFocused)
+                    if (checkRichTextBoxName == quinTextBox.Name && rtb.IsFocused)
                     {
                         if (isCut)
                             rtb.Cut();
@@ -619,16 +619,16 @@ namespace RenviRo
                         return;
                     }
                 }
-                Grid g = element1.Parent as Grid;
+                Grid g = quinTextBox.Parent as Grid;
                 if (g != null)
                 {
                     Grid g1 = g.Parent as Grid;
                     if (g1 != null)
                     {
-                        ContentControl globjContr = g1.Parent as ContentControl;
-                        if (globjContr != null)
+                        ContentControl contentControl = g1.Parent as ContentControl;
+                        if (contentControl != null)
                         {
-                            GetCopy(globjContr, false, true);
+                            GetCopy(contentControl, false, true);
                         }
                     }
                 }
@@ -638,10 +638,10 @@ namespace RenviRo
                 Grid elementGrid = element as Grid;
                 if (elementGrid != null)
                 {
-                    ContentControl globjContr = elementGrid.Parent as ContentControl;
-                    if (globjContr != null)
+                    ContentControl contentControl = elementGrid.Parent as ContentControl;
+                    if (contentControl != null)
                     {
-                        GetCopy(globjContr, false, true);
+                        GetCopy(contentControl, false, true);
                     }
                 }
             }
@@ -706,7 +706,7 @@ namespace RenviRo
         /// <returns>jsonstring</returns>
         public string GetTableControlToJson(UIElement item, int zIndex, Point point, double rotate)
         {
-            StringBuilder sject = new StringBuilder();
+            StringBuilder json = new StringBuilder();
             if (item is ContentControl)
             {
                 ContentControl tableContrl = (ContentControl)item;
@@ -731,28 +731,28 @@ namespace RenviRo
                     {
                         Contrwidth = tableContrl.Width;
                     }
-                    sject.Append("{");
-                    sject.Append("\"location\": {");
-                    sject.AppendFormat(CultureInfo.InvariantCulture, "\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}", point.X, Contrheight, 0, 1, Contrwidth, 0, 0, rotate, point.Y);
-                    sject.Append("},");
-                    sject.Append("\"metaData\": { ");
+                    json.Append("{");
+                    json.Append("\"location\": {");
+                    json.AppendFormat(CultureInfo.InvariantCulture, "\"x\": {0},\"height\": {1},\"centerY\": {2},\"alpha\": {3},\"width\": {4},\"scale\": {5},\"centerX\": {6},\"rotate\": {7},\"y\": {8}", point.X, Contrheight, 0, 1, Contrwidth, 0, 0, rotate, point.Y);
+                    json.Append("},");
+                    json.Append("\"metaData\": { ");
                     Grid myGrid = (Grid)tableContrl.Content;
 
                     if (myGrid != null)
                     {
-                        foreach (object item12 in myGrid.Children)
+                        foreach (object child in myGrid.Children)
                         {
-                            if (item12 is Grid)
+                            if (child is Grid)
                             {
-                                sject.Append("\"type\": \"table\", \"table\": [");
-                                Grid contGrid = (Grid)item12;
+                                json.Append("\"type\": \"table\", \"table\": [");
+                                Grid contGrid = (Grid)child;
                                 if (contGrid != null)
                                 {
-                                    foreach (object child2 in contGrid.Children)
+                                    foreach (object cell in contGrid.Children)
                                     {
-                                        if (child2 is RichTextBox)
+                                        if (cell is RichTextBox)
                                         {
-                                            RichTextBox rtb = child2 as RichTextBox;
+                                            RichTextBox rtb = cell as RichTextBox;
                                             TextRange rang = new TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
                                             string rtbContent = "";
                                             rtbContent = rang.Text.ToString().Replace(Environment.NewLine, "<br/>");
@@ -817,35 +817,35 @@ namespace RenviRo
                                                 fontSize = rtb.FontSize;
                                             }
 
-                                            sject.Append("{");
-                                            sject.AppendFormat(CultureInfo.InvariantCulture, "\"row\": {0},\"col\": {1},\"height\": {2},\"width\": {3},\"colSpan\": {4},\"rowSpan\": {5},", row, col, rtb.ActualHeight, rtb.ActualWidth, colSpan, rowSpan);
-                                            sject.Append("\"textInfo\":{");
-                                            sject.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"isWhiteOnBlack\": {12}", EscapeJsonText(rtbContent), fontSize, "", rtb.FontFamily.ToString(), "http://fonts.example/upload_file/common/typeface/2558473750708288.ttf", textAlignment, isBold, isItalic, isUnderLine, 0, 1, "true", isWhiteOnBlack);
-                                            sject.Append("}");
-                                            sject.Append("},");
+                                            json.Append("{");
+                                            json.AppendFormat(CultureInfo.InvariantCulture, "\"row\": {0},\"col\": {1},\"height\": {2},\"width\": {3},\"colSpan\": {4},\"rowSpan\": {5},", row, col, rtb.ActualHeight, rtb.ActualWidth, colSpan, rowSpan);
+                                            json.Append("\"textInfo\":{");
+                                            json.AppendFormat("\"textContent\": \"{0}\",\"fontSize\" : \"{1}\",\"fontId\":\"{2}\",\"fontName\": \"{3}\",\"fontUrl\": \"{4}\",\"fontAli\": \"{5}\",\"isBold\": {6},\"isItalic\": {7},\"isUnderLine\": {8},\"fontSpacing\":{9},\"lineSpacing\":{10},\"autoWrap\":{11},\"isWhiteOnBlack\": {12}", EscapeJsonText(rtbContent), fontSize, "", rtb.FontFamily.ToString(), "http://fonts.example/upload_file/common/typeface/2558473750708288.ttf", textAlignment, isBold, isItalic, isUnderLine, 0, 1, "true", isWhiteOnBlack);
+                                            json.Append("}");
+                                            json.Append("},");
                                         }
                                     }
-                                    sject.Remove(sject.Length - 1, 1);
+                                    json.Remove(json.Length - 1, 1);
 
                                 }
-                                sject.Append("],");
+                                json.Append("],");
                                 if (tableContrl.Tag == null)
                                 {
                                     tableContrl.Tag = "1";
                                 }
-                                sject.Append("\"style\": {");
-                                sject.AppendFormat("\"wireStyle\": \"{0}\",\"wireThickness\": \"{1}\",\"formFrameStyle\": \"{2}\",\"formFrameThickness\": \"{3}\" ", tableContrl.Tag.ToString(), "1", "", "1");
-                                sject.Append("}");
+                                json.Append("\"style\": {");
+                                json.AppendFormat("\"wireStyle\": \"{0}\",\"wireThickness\": \"{1}\",\"formFrameStyle\": \"{2}\",\"formFrameThickness\": \"{3}\" ", tableContrl.Tag.ToString(), "1", "", "1");
+                                json.Append("}");
                                 break;
                             }
                         }
                     }
-                    sject.Append("},");
-                    sject.AppendFormat("\"index\":{0}", zIndex);
-                    sject.Append("}");
+                    json.Append("},");
+                    json.AppendFormat("\"index\":{0}", zIndex);
+                    json.Append("}");
                 }
             }
-            return sject.ToString();
+            return json.ToString();
         }
         /// <summary>
         /// Paste
