@@ -487,8 +487,7 @@ namespace RenviRo
                             {
                                 if (PrintGrid1 != null)
                                 {
-                                    Grid PrintGrid_Left = PrintGrid1;
-                                    foreach (UIElement child in PrintGrid_Left.Children)
+                                    foreach (UIElement child in PrintGrid1.Children)
                                     {
                                         if (child != null && child is Grid)
                                         {
@@ -497,8 +496,7 @@ namespace RenviRo
                                             {
                                                 if (child1 != null && child1 is Grid)
                                                 {
-                                                    Grid PrintGrid = (Grid)child1;
-                                                    return PrintGrid;
+                                                    return (Grid)child1;
                                                 }
                                             }
                                         }
@@ -536,8 +534,7 @@ namespace RenviRo
                             {
                                 if (PrintGrid1 != null)
                                 {
-                                    Grid PrintGrid = PrintGrid1;
-                                    return PrintGrid;
+                                    return PrintGrid1;
                                 }
                             }
                         }
@@ -551,7 +548,7 @@ namespace RenviRo
         /// </summary>
         private void tab_Cut_Click(object sender, RoutedEventArgs e)
         {
-            UIElement element = ((((e.Source as MenuItem).Parent) as ContextMenu).PlacementTarget) as UIElement;
+            UIElement element = ((e.Source as MenuItem).Parent as ContextMenu).PlacementTarget;
             if (element is QuinTextBox)
             {
                 bool isDelete = true;//failed to cut text, continue to delete the label
@@ -586,7 +583,7 @@ namespace RenviRo
         private void tab_Copy_Click(object sender, RoutedEventArgs e)
         {
             isDragDropInEffect = false;
-            UIElement element = ((((e.Source as MenuItem).Parent) as ContextMenu).PlacementTarget) as UIElement;
+            UIElement element = ((e.Source as MenuItem).Parent as ContextMenu).PlacementTarget;
             if (element is QuinTextBox)
             {
                 QuinTextBox quinTextBox = element as QuinTextBox;
@@ -600,7 +597,7 @@ namespace RenviRo
                         ContextMenu contextMenu = menuItem.Parent as ContextMenu;
                         if (contextMenu != null)
                         {
-                            if (menuItem.Header.ToString().Equals((Application.Current.FindResource("str_Cut").ToString())))
+                            if (menuItem.Header.ToString().Equals(Application.Current.FindResource("str_Cut").ToString()))
                             {
                                 isCut = true;
                             }
