@@ -69,15 +69,15 @@ namespace RenviRo
                 int Multiple = 1;// 最初倍数
                 int MinMultiple = 1; // 最小倍数
                 // 比较条码和文字
-                if (barCodeWidth <= isource.Width * (FontSizeScale))
+                if (barCodeWidth <= isource.Width * FontSizeScale)
                 {
-                    itemWidth = isource.Width * (FontSizeScale);
+                    itemWidth = isource.Width * FontSizeScale;
                     MinMultiple = Multiple = 1;
                 }
                 else
                 {
-                    MinMultiple = Multiple = Convert.ToInt32(Math.Ceiling(barCodeWidth / (isource.Width * (FontSizeScale))));
-                    itemWidth = isource.Width * (FontSizeScale) * Multiple;
+                    MinMultiple = Multiple = Convert.ToInt32(Math.Ceiling(barCodeWidth / (isource.Width * FontSizeScale)));
+                    itemWidth = isource.Width * FontSizeScale * Multiple;
                 }
                 // 新增
                 if (!barCodeModel.IsAgain)
@@ -379,11 +379,11 @@ namespace RenviRo
                                 // 右边滑块距离 大于条码宽度
                                 if (barCodeModel.Elength > itemWidth)
                                 {
-                                    int mu = Convert.ToInt32(Math.Round(barCodeModel.Elength / (double)((double)itemWidth / (double)MinMultiple)));
+                                    int mu = Convert.ToInt32(Math.Round(barCodeModel.Elength / (itemWidth / (double)MinMultiple)));
                                     // height
-                                    MJHheightValue = (mu * ((double)itemWidth / (double)MinMultiple)) - cotCtrEdit.Height;
+                                    MJHheightValue = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Height;
                                     // 设置宽度
-                                    cotCtrEdit.Height = mu * ((double)itemWidth / (double)MinMultiple);
+                                    cotCtrEdit.Height = mu * (itemWidth / (double)MinMultiple);
                                 }
                                 else
                                 {
@@ -402,11 +402,11 @@ namespace RenviRo
                                 // 右边滑块距离 大于条码宽度
                                 if (barCodeModel.Wlength > itemWidth)
                                 {
-                                    int mu = Convert.ToInt32(Math.Round(barCodeModel.Wlength / (double)((double)itemWidth / (double)MinMultiple)));
+                                    int mu = Convert.ToInt32(Math.Round(barCodeModel.Wlength / (itemWidth / (double)MinMultiple)));
                                     // width
-                                    MJHwidthValue = (mu * ((double)itemWidth / (double)MinMultiple)) - cotCtrEdit.Width;
+                                    MJHwidthValue = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Width;
                                     // 设置宽度
-                                    cotCtrEdit.Width = mu * ((double)itemWidth / (double)MinMultiple);
+                                    cotCtrEdit.Width = mu * (itemWidth / (double)MinMultiple);
                                 }
                                 else
                                 {
@@ -510,7 +510,7 @@ namespace RenviRo
                 double MJHwidthValue = 0;
                 double MJHheightValue = 0;
                 double beforeRotate = 0;
-                MinMultiple = (int)barCodeModel.MinMultiple;
+                MinMultiple = barCodeModel.MinMultiple;
                 itemWidth = isource.Width;
                 // 编辑状态
                 if (barCodeModel.IsAgain)
@@ -686,7 +686,7 @@ namespace RenviRo
                                 cotCtrEdit.Height = barCodeModel.Elength;
                             }
                             // 放大倍数 * 之前文字宽 / 倍数 = 现在文字宽
-                            barCodeModel.PointWidth = barCodeModel.MinMultiple * ((double)isource.Width / (double)barCodeModel.Multiple);
+                            barCodeModel.PointWidth = barCodeModel.MinMultiple * (isource.Width / (double)barCodeModel.Multiple);
                             cotCtrEdit.Tag = barCodeModel;
                             // 适应纵向显示
                             if (fg != 180 && fg != 0)
