@@ -250,13 +250,13 @@ namespace RenviRo
                         // 操作前值
                         double hLength = 0;
                         double vLength = 0;
-                        double MJHwidthValue = 0;
-                        double MJHheightValue = 0;
+                        double changeWidth = 0;
+                        double changeHeight = 0;
                         double beforeRotate = 0;
                         ContentControl cotCtrEdit = printGrid.FindName(barCodeModel.ControlName) as ContentControl;
                         if (cotCtrEdit != null)
                         {
-                            bool isSD = true;
+                            bool isTextVisible = true;
                             string position = "0";
                             Grid g = cotCtrEdit.Content as Grid;
                             Image image = null;
@@ -280,7 +280,7 @@ namespace RenviRo
                             {
                                 beforeRotate = before.Angle;
                             }
-                            int fg = (int)Math.Abs(beforeRotate - barCodeModel.Rotate);
+                            int diffAngle = (int)Math.Abs(beforeRotate - barCodeModel.Rotate);
                             if (image != null)
                             {
                                 image.Source = isource;
@@ -295,11 +295,11 @@ namespace RenviRo
                                 textfont.Text = text;
                                 if (textfont.Visibility == Visibility.Visible)
                                 {
-                                    isSD = true;
+                                    isTextVisible = true;
                                 }
                                 else
                                 {
-                                    isSD = false;
+                                    isTextVisible = false;
                                 }
                                 if (textfont.TextAlignment == TextAlignment.Left)
                                 {
@@ -381,19 +381,19 @@ namespace RenviRo
                                 {
                                     int mu = Convert.ToInt32(Math.Round(barCodeModel.Elength / (itemWidth / (double)MinMultiple)));
                                     // height
-                                    MJHheightValue = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Height;
+                                    changeHeight = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Height;
                                     // 设置宽度
                                     cotCtrEdit.Height = mu * (itemWidth / (double)MinMultiple);
                                 }
                                 else
                                 {
                                     // height
-                                    MJHheightValue = itemWidth - cotCtrEdit.Height;
+                                    changeHeight = itemWidth - cotCtrEdit.Height;
                                     // 设置宽度
                                     cotCtrEdit.Height = itemWidth;
                                 }
                                 // width
-                                MJHwidthValue = barCodeModel.Wlength - cotCtrEdit.Width;
+                                changeWidth = barCodeModel.Wlength - cotCtrEdit.Width;
                                 // 设置高度
                                 cotCtrEdit.Width = barCodeModel.Wlength;
                             }
@@ -404,19 +404,19 @@ namespace RenviRo
                                 {
                                     int mu = Convert.ToInt32(Math.Round(barCodeModel.Wlength / (itemWidth / (double)MinMultiple)));
                                     // width
-                                    MJHwidthValue = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Width;
+                                    changeWidth = (mu * (itemWidth / (double)MinMultiple)) - cotCtrEdit.Width;
                                     // 设置宽度
                                     cotCtrEdit.Width = mu * (itemWidth / (double)MinMultiple);
                                 }
                                 else
                                 {
                                     // width
-                                    MJHwidthValue = itemWidth - cotCtrEdit.Width;
+                                    changeWidth = itemWidth - cotCtrEdit.Width;
                                     // 设置宽度
                                     cotCtrEdit.Width = itemWidth;
                                 }
                                 // height
-                                MJHheightValue = barCodeModel.Elength - cotCtrEdit.Height;
+                                changeHeight = barCodeModel.Elength - cotCtrEdit.Height;
                                 // 设置高度
                                 cotCtrEdit.Height = barCodeModel.Elength;
                             }
@@ -426,15 +426,15 @@ namespace RenviRo
                             barCodeModel.MinMultiple = Multiple;
                             cotCtrEdit.Tag = barCodeModel;
                             // 适应纵向显示
-                            if (fg != 180 && fg != 0)
+                            if (diffAngle != 180 && diffAngle != 0)
                             {
                                 cotCtrEdit.Height = cotCtrEdit.ActualWidth;
                                 cotCtrEdit.Width = cotCtrEdit.ActualHeight;
                             }
                             if (!isUndo)
                             {
-                                CommandStack.AddUndo(g, CommandTypes.EditBarCodeProperty, hLength, vLength, MJHwidthValue, MJHheightValue, beforeRotate,
-                                    barCodeModel.Rotate, isSD, barCodeModel.DisplayText, position, barCodeModel.textAlign);
+                                CommandStack.AddUndo(g, CommandTypes.EditBarCodeProperty, hLength, vLength, changeWidth, changeHeight, beforeRotate,
+                                    barCodeModel.Rotate, isTextVisible, barCodeModel.DisplayText, position, barCodeModel.textAlign);
                             }
                         }
 
@@ -507,8 +507,8 @@ namespace RenviRo
                 // 操作前值
                 double hLength = 0;
                 double vLength = 0;
-                double MJHwidthValue = 0;
-                double MJHheightValue = 0;
+                double changeWidth = 0;
+                double changeHeight = 0;
                 double beforeRotate = 0;
                 MinMultiple = barCodeModel.MinMultiple;
                 itemWidth = isource.Width;
@@ -520,7 +520,7 @@ namespace RenviRo
                         ContentControl cotCtrEdit = printGrid.FindName(barCodeModel.ControlName) as ContentControl;
                         if (cotCtrEdit != null)
                         {
-                            bool isSD = true;
+                            bool isTextVisible = true;
                             string position = "0";
                             Grid g = cotCtrEdit.Content as Grid;
                             Image image = null;
@@ -545,7 +545,7 @@ namespace RenviRo
                             {
                                 beforeRotate = before.Angle;
                             }
-                            int fg = (int)Math.Abs(beforeRotate - barCodeModel.Rotate);
+                            int diffAngle = (int)Math.Abs(beforeRotate - barCodeModel.Rotate);
                             if (image != null)
                             {
                                 image.Source = isource;
@@ -560,11 +560,11 @@ namespace RenviRo
                                 textfont.Text = text;
                                 if (textfont.Visibility == Visibility.Visible)
                                 {
-                                    isSD = true;
+                                    isTextVisible = true;
                                 }
                                 else
                                 {
-                                    isSD = false;
+                                    isTextVisible = false;
                                 }
                                 if (textfont.TextAlignment == TextAlignment.Left)
                                 {
@@ -646,19 +646,19 @@ namespace RenviRo
                                 {
                                     int mu = Convert.ToInt32(Math.Round(barCodeModel.Elength / (itemWidth / MinMultiple)));
                                     // height
-                                    MJHheightValue = (mu * (itemWidth / MinMultiple)) - cotCtrEdit.Height;
+                                    changeHeight = (mu * (itemWidth / MinMultiple)) - cotCtrEdit.Height;
                                     // 设置宽度
                                     cotCtrEdit.Height = mu * (itemWidth / MinMultiple);
                                 }
                                 else
                                 {
                                     // height
-                                    MJHheightValue = itemWidth - cotCtrEdit.Height;
+                                    changeHeight = itemWidth - cotCtrEdit.Height;
                                     // 设置宽度
                                     cotCtrEdit.Height = itemWidth;
                                 }
                                 // width
-                                MJHwidthValue = barCodeModel.Wlength - cotCtrEdit.Width;
+                                changeWidth = barCodeModel.Wlength - cotCtrEdit.Width;
                                 // 设置高度
                                 cotCtrEdit.Width = barCodeModel.Wlength;
                             }
@@ -669,19 +669,19 @@ namespace RenviRo
                                 {
                                     int mu = Convert.ToInt32(Math.Round(barCodeModel.Wlength / (itemWidth / MinMultiple)));
                                     // width
-                                    MJHwidthValue = (mu * (itemWidth / MinMultiple)) - cotCtrEdit.Width;
+                                    changeWidth = (mu * (itemWidth / MinMultiple)) - cotCtrEdit.Width;
                                     // 设置宽度
                                     cotCtrEdit.Width = mu * (itemWidth / MinMultiple);
                                 }
                                 else
                                 {
                                     // width
-                                    MJHwidthValue = itemWidth - cotCtrEdit.Width;
+                                    changeWidth = itemWidth - cotCtrEdit.Width;
                                     // 设置宽度
                                     cotCtrEdit.Width = itemWidth;
                                 }
                                 // height
-                                MJHheightValue = barCodeModel.Elength - cotCtrEdit.Height;
+                                changeHeight = barCodeModel.Elength - cotCtrEdit.Height;
                                 // 设置高度
                                 cotCtrEdit.Height = barCodeModel.Elength;
                             }
@@ -689,15 +689,15 @@ namespace RenviRo
                             barCodeModel.PointWidth = barCodeModel.MinMultiple * (isource.Width / (double)barCodeModel.Multiple);
                             cotCtrEdit.Tag = barCodeModel;
                             // 适应纵向显示
-                            if (fg != 180 && fg != 0)
+                            if (diffAngle != 180 && diffAngle != 0)
                             {
                                 cotCtrEdit.Height = cotCtrEdit.ActualWidth;
                                 cotCtrEdit.Width = cotCtrEdit.ActualHeight;
                             }
                             if (!isUndo)
                             {
-                                CommandStack.AddUndo(g, CommandTypes.EditBarCodeProperty, hLength, vLength, MJHwidthValue, MJHheightValue, beforeRotate, 
-                                    barCodeModel.Rotate, isSD, barCodeModel.DisplayText, position, barCodeModel.textAlign);
+                                CommandStack.AddUndo(g, CommandTypes.EditBarCodeProperty, hLength, vLength, changeWidth, changeHeight, beforeRotate, 
+                                    barCodeModel.Rotate, isTextVisible, barCodeModel.DisplayText, position, barCodeModel.textAlign);
                             }
                         }
                     }
