@@ -102,7 +102,7 @@ namespace RenviRo
                         if (cc != null)
                         {
                             bool bb = true;
-                            string qrRowCol = "0";
+                            string position = "0";
                             BarCodeModel oldBarCodeModel = cc.Tag as BarCodeModel;
                             Grid grid = cc.Content as Grid;
                             Image image = null;
@@ -131,7 +131,7 @@ namespace RenviRo
                             {
                                 dRotate = rto.Angle;
                             }
-                            int ir = (int)Math.Abs(dRotate - barCodeModel.Rotate);
+                            int diffAngle = (int)Math.Abs(dRotate - barCodeModel.Rotate);
                             if(image!=null)
                             {
                                 image.Source = drawingImage;
@@ -174,14 +174,14 @@ namespace RenviRo
                             }
                               
                             cc.Tag = barCodeModel;
-                            if (ir != 180 && ir != 0)
+                            if (diffAngle != 180 && diffAngle != 0)
                             {
                                 cc.Height = cc.ActualWidth;
                                 cc.Width = cc.ActualHeight;
                             }
                             if (!isUndo)
                             {
-                                CommandStack.AddUndo(grid, CommandTypes.EditBarCodeProperty, dLeft, dTop, dW, dH, dRotate, barCodeModel.Rotate, bb, barCodeModel.DisplayText, qrRowCol, barCodeModel.textAlign, oldBarCodeModel, barCodeModel);
+                                CommandStack.AddUndo(grid, CommandTypes.EditBarCodeProperty, dLeft, dTop, dW, dH, dRotate, barCodeModel.Rotate, bb, barCodeModel.DisplayText, position, barCodeModel.textAlign, oldBarCodeModel, barCodeModel);
                             }
                         }
                     }
@@ -806,25 +806,25 @@ namespace RenviRo
                 if (checkAllList != null && checkAllList.Count > 0)
                 {
                     List<RedoCommandInfoModel> listRedoCIM = new List<RedoCommandInfoModel>();
-                    double xx = 0;
-                    double yy = 0;
+                    double moveX = 0;
+                    double moveY = 0;
                     FrameworkElement fe = sender as FrameworkElement;
                     if (fe != null)
                     {
-                        xx = fe.Margin.Left - undoLeft;
-                        yy = fe.Margin.Top - undoTop;
+                        moveX = fe.Margin.Left - undoLeft;
+                        moveY = fe.Margin.Top - undoTop;
                         if (!checkAllList.Contains(fe.Name)&&checkAllList.Count>1)
                         {
-                            double d1 = Convert.ToInt32(fe.Margin.Left);
-                            double d2 = Convert.ToInt32(fe.Margin.Top);
-                            fe.Margin = new Thickness(d1, d2, fe.Margin.Right, fe.Margin.Bottom);
+                            double left = Convert.ToInt32(fe.Margin.Left);
+                            double top = Convert.ToInt32(fe.Margin.Top);
+                            fe.Margin = new Thickness(left, top, fe.Margin.Right, fe.Margin.Bottom);
 
                             RedoCommandInfoModel redoCommandInfoModel = new RedoCommandInfoModel();
                             redoCommandInfoModel.ControlName = fe.Name;
-                            redoCommandInfoModel.BeforeMoveX = fe.Margin.Left - xx;
-                            redoCommandInfoModel.BeforeMoveY = fe.Margin.Top - yy;
+                            redoCommandInfoModel.BeforeMoveX = fe.Margin.Left - moveX;
+                            redoCommandInfoModel.BeforeMoveY = fe.Margin.Top - moveY;
                             listRedoCIM.Add(redoCommandInfoModel);
-                            if (yy != 0 && xx != 0)
+                            if (moveY != 0 && moveX != 0)
                             {
                                 CommandStack.AddUndo(null, CommandTypes.ControlAlign, listRedoCIM);
                             }
@@ -834,22 +834,22 @@ namespace RenviRo
                     Grid tGrid = GetPrintGrid();
                     foreach (string controlName in checkAllList)
                     {
-                        FrameworkElement fe1 = (tGrid.FindName(controlName) as FrameworkElement);
-                        if (fe1 != null)
+                        FrameworkElement selectedElement = (tGrid.FindName(controlName) as FrameworkElement);
+                        if (selectedElement != null)
                         {
-                            double d1 = Convert.ToInt32(fe1.Margin.Left);
-                            double d2 = Convert.ToInt32(fe1.Margin.Top);
-                            fe1.Margin = new Thickness(d1, d2, fe1.Margin.Right, fe1.Margin.Bottom);
+                            double left = Convert.ToInt32(selectedElement.Margin.Left);
+                            double top = Convert.ToInt32(selectedElement.Margin.Top);
+                            selectedElement.Margin = new Thickness(left, top, selectedElement.Margin.Right, selectedElement.Margin.Bottom);
 
                             RedoCommandInfoModel redoCommandInfoModel = new RedoCommandInfoModel();
-                            redoCommandInfoModel.ControlName = fe1.Name;
-                            redoCommandInfoModel.BeforeMoveX = fe1.Margin.Left - xx;
-                            redoCommandInfoModel.BeforeMoveY = fe1.Margin.Top - yy;
+                            redoCommandInfoModel.ControlName = selectedElement.Name;
+                            redoCommandInfoModel.BeforeMoveX = selectedElement.Margin.Left - moveX;
+                            redoCommandInfoModel.BeforeMoveY = selectedElement.Margin.Top - moveY;
                             listRedoCIM.Add(redoCommandInfoModel);
-                            fe1.ReleaseMouseCapture();
+                            selectedElement.ReleaseMouseCapture();
                         }
                     }
-                    if (xx != 0 || yy != 0)
+                    if (moveX != 0 || moveY != 0)
                     {
                          CommandStack.AddUndo(null, CommandTypes.ControlAlign, listRedoCIM);
                     }
@@ -859,9 +859,9 @@ namespace RenviRo
                     FrameworkElement fe = sender as FrameworkElement;
                     if (fe != null)
                     {
-                        double d1 = Convert.ToInt32(fe.Margin.Left);
-                        double d2 = Convert.ToInt32(fe.Margin.Top);
-                        fe.Margin = new Thickness(d1, d2, fe.Margin.Right, fe.Margin.Bottom);
+                        double left = Convert.ToInt32(fe.Margin.Left);
+                        double top = Convert.ToInt32(fe.Margin.Top);
+                        fe.Margin = new Thickness(left, top, fe.Margin.Right, fe.Margin.Bottom);
                     }
                     if (fe.Margin.Left - undoLeft != 0 || fe.Margin.Top - undoTop != 0)
                     {
