@@ -310,8 +310,7 @@ namespace RenviRo
                 fontSize,
                 System.Windows.Media.Brushes.Black);
 
-            var g2 = new Size(formattedText.Width, formattedText.Height);
-            return g2;
+            return new Size(formattedText.Width, formattedText.Height);
 
         }
 
@@ -760,7 +759,7 @@ namespace RenviRo
                     Grid tGrid = GetPrintGrid();
                     foreach (string controlName in checkAllList)
                     {
-                        FrameworkElement fe = (tGrid.FindName(controlName) as FrameworkElement);
+                        FrameworkElement fe = tGrid.FindName(controlName) as FrameworkElement;
                         if (fe != null && !fe.Name.Equals(fElement.Name))
                         {
                             if (isHorizontal)
@@ -834,7 +833,7 @@ namespace RenviRo
                     Grid tGrid = GetPrintGrid();
                     foreach (string controlName in checkAllList)
                     {
-                        FrameworkElement selectedElement = (tGrid.FindName(controlName) as FrameworkElement);
+                        FrameworkElement selectedElement = tGrid.FindName(controlName) as FrameworkElement;
                         if (selectedElement != null)
                         {
                             double left = Convert.ToInt32(selectedElement.Margin.Left);
