@@ -207,10 +207,10 @@ namespace RenviRo
                 {
                     if (textBlock == null || image == null)
                     {
-                        foreach (var obji in grid.Children)
+                        foreach (var child in grid.Children)
                         {
-                            if (obji is TextBlock) textBlock = obji as TextBlock;
-                            if (obji is Image) image = obji as Image;
+                            if (child is TextBlock) textBlock = child as TextBlock;
+                            if (child is Image) image = child as Image;
                         }
                     }
                     ccTag = grid.Parent as ContentControl;
@@ -367,12 +367,12 @@ namespace RenviRo
             }
             else if (item is Image)//图片，二维码载入图片，背景图片
             {
-                Image item2 = item as Image;
-                if (item2 != null)
+                Image image = item as Image;
+                if (image != null)
                 {
-                    string controlimagename = item2.Name;
-                    ContentControl cc = item2.Parent as ContentControl;
-                    var transform = item2.LayoutTransform as RotateTransform;
+                    string controlimagename = image.Name;
+                    ContentControl cc = image.Parent as ContentControl;
+                    var transform = image.LayoutTransform as RotateTransform;
                     if (transform != null)
                     {
                         angle = transform.Angle;
@@ -389,7 +389,7 @@ namespace RenviRo
                                 PreImageName = controlimagename,
                                 ControlName = cc.Name,
                                 Content = QRmodel.Content,
-                                FilePath = item2.Tag.ToString(),
+                                FilePath = image.Tag.ToString(),
                                 Hlength = point.X,
                                 Vlength = point.Y,
                                 Wlength = cc.ActualWidth,
@@ -424,8 +424,8 @@ namespace RenviRo
                         var insertImageModel = new InsertIconModel()
                         {
                             ControlName = cc.Name,
-                            ImageName = item2.Name,
-                            ImageBase = item2,
+                            ImageName = image.Name,
+                            ImageBase = image,
                             ClassA = classA,
                             ClassB = classB,
                             isAgin = true,
@@ -452,7 +452,7 @@ namespace RenviRo
                         double light = 100;
                         double Contrast = 100;
                         BitmapSource source = null;
-                        source = (BitmapSource)item2.Source;
+                        source = (BitmapSource)image.Source;
                         double Scale = 1;
                         var photoModel = cc.Tag as InsertImageModel;
                         if (photoModel != null)
@@ -464,8 +464,8 @@ namespace RenviRo
                         var infoEntity = new InsertImageModel()
                         {
                             ControlCName = cc.Name,
-                            ControlImageName = item2.Name,
-                            ImagePath = item2.Tag.ToString(),
+                            ControlImageName = image.Name,
+                            ImagePath = image.Tag.ToString(),
                             Light = light,
                             ImageBase = photoModel?.ImageBase,
                             ImageSource = source,
@@ -502,14 +502,14 @@ namespace RenviRo
 
                             IsSaveSize = true,
                             Rotate = angle,
-                            FilePath = item2.Tag.ToString(),
+                            FilePath = image.Tag.ToString(),
                             dBlank = dBlankPX,
                             paperMargin = PaperMargin,
                             isHorizontal = isHorizontal,
                         };
-                        if (item2.Tag.ToString().Contains("Office"))
+                        if (image.Tag.ToString().Contains("Office"))
                         {
-                            var outterDirPath = System.IO.Path.GetDirectoryName(item2.Tag.ToString());
+                            var outterDirPath = System.IO.Path.GetDirectoryName(image.Tag.ToString());
                             if (outterDirPath.Contains("file:\\"))
                             {
                                 outterDirPath = outterDirPath.Replace("file:\\", "");
