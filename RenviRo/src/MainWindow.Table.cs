@@ -59,7 +59,7 @@ namespace RenviRo
                         newCol = tabMainGrid.ColumnDefinitions.Count;
                         for (int i = 0; i < tabMainGrid.Children.Count; i++)
                         {
-                            int childrenCol = Grid.GetColumn((UIElement)tabMainGrid.Children[i]);
+                            int childrenCol = Grid.GetColumn(tabMainGrid.Children[i]);
 
                             if (col >= 0 && col < newCol + 1)
                             {
@@ -127,7 +127,7 @@ namespace RenviRo
                         }
                         for (int i = 0; i < tabMainGrid.Children.Count; i++)
                         {
-                            int childrenCol = Grid.GetColumn((UIElement)tabMainGrid.Children[i]);
+                            int childrenCol = Grid.GetColumn(tabMainGrid.Children[i]);
                             if (childrenCol > col)
                             {
                                 int colN = childrenCol - 2;
@@ -223,7 +223,7 @@ namespace RenviRo
         /// <param name="e"></param>
         private void tab_mergr_Click(object sender, RoutedEventArgs e)
         {
-            var cm = ((e.Source as MenuItem).Parent as ContextMenu);
+            var cm = (e.Source as MenuItem).Parent as ContextMenu;
             FrameworkElement fe = cm.PlacementTarget as FrameworkElement;
             if (fe is UserControlDemo.QuinTextBox)
             {
@@ -233,7 +233,7 @@ namespace RenviRo
                     Grid tabMainGrid = rtb.Parent as Grid;
                     if (tabMainGrid != null)
                     {
-                        string nameStr = "a_" + (this.px1) + "_" + (this.py1) + "_" + tabMainGrid.Name;//控制显示rtb
+                        string nameStr = "a_" + this.px1 + "_" + this.py1 + "_" + tabMainGrid.Name;//控制显示rtb
                         if (!string.IsNullOrEmpty(this.isFirstPoint))
                         {
                             ClearCheck(tabMainGrid);
@@ -419,7 +419,7 @@ namespace RenviRo
                     Grid tabMainGrid = rtb.Parent as Grid;
                     if (tabMainGrid != null)
                     {
-                        string nameStr = "a_" + (this.px1) + "_" + (this.py1) + "_" + tabMainGrid.Name;//控制显示rtb
+                        string nameStr = "a_" + this.px1 + "_" + this.py1 + "_" + tabMainGrid.Name;//控制显示rtb
                         if (!string.IsNullOrEmpty(this.isFirstPoint))
                         {
                             ClearCheck(tabMainGrid);
