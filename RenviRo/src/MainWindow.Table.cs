@@ -528,9 +528,9 @@ namespace RenviRo
                         {
                             for (int i = 0; i < rtbMainGrid.RowDefinitions.Count; i++)
                             {
-                                RowDefinition row1 = rtbMainGrid.RowDefinitions[i];
+                                RowDefinition rowDefinition = rtbMainGrid.RowDefinitions[i];
                                 if (i % 2 == 0)
-                                    row1.Height = new GridLength(rtbMainGrid.RowDefinitions[i].ActualHeight, GridUnitType.Star);
+                                    rowDefinition.Height = new GridLength(rtbMainGrid.RowDefinitions[i].ActualHeight, GridUnitType.Star);
                             }
                             RowDefinition rowDef = rtbMainGrid.RowDefinitions[row];
                             rowDef.Height = new GridLength(setTableCellSizeModel.CellSize, GridUnitType.Star);
@@ -541,10 +541,10 @@ namespace RenviRo
                         {
                             for (int i = 0; i < rtbMainGrid.ColumnDefinitions.Count; i++)
                             {
-                                ColumnDefinition col1  = rtbMainGrid.ColumnDefinitions[i];
+                                ColumnDefinition columnDefinition  = rtbMainGrid.ColumnDefinitions[i];
                                 if (i % 2 == 0)
                                 {
-                                    col1.Width = new GridLength(rtbMainGrid.ColumnDefinitions[i].ActualWidth, GridUnitType.Star);
+                                    columnDefinition.Width = new GridLength(rtbMainGrid.ColumnDefinitions[i].ActualWidth, GridUnitType.Star);
                                 }
                                     
                             }
@@ -569,8 +569,8 @@ namespace RenviRo
             string[] rtbNameSplit = setTableCellSizeModel.RichTextBoxName.Split('_');
             for (var i = 0; i < newCol; i++)
             {
-                bool logic = Convert.ToBoolean(i & 1);
-                if (logic == false)
+                bool isOdd = Convert.ToBoolean(i & 1);
+                if (isOdd == false)
                 {
                     string checkRtbName = rtbNameSplit[0] + "_" + rtbNameSplit[1] + "_" + i + "_" + rtbNameSplit[3];
                     UserControlDemo.QuinTextBox checkRtb = printGrid.FindName(checkRtbName) as UserControlDemo.QuinTextBox;
