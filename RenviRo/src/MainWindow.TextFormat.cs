@@ -30,14 +30,14 @@ namespace RenviRo
         /// 删除控件
         /// </summary>
         /// <param name="printGrid"></param>
-        /// <param name="crruUi"></param>
-        private void SetDeleteControl(Grid printGrid, UIElement crruUi)
+        /// <param name="element"></param>
+        private void SetDeleteControl(Grid printGrid, UIElement element)
         {
-            if (crruUi != null)
+            if (element != null)
             {
-                if (crruUi is ContentControl)
+                if (element is ContentControl)
                 {
-                    ContentControl contentControl = (ContentControl)crruUi;
+                    ContentControl contentControl = (ContentControl)element;
                     if (contentControl != null)
                     {
                         if (contentControl.Name.Contains(ControlNameEnum.table.ToString()))
@@ -177,9 +177,9 @@ namespace RenviRo
                     }
 
                 }
-                else if ((crruUi is DockPanel) && checkControlName.Contains("dp"))
+                else if ((element is DockPanel) && checkControlName.Contains("dp"))
                 {
-                    DockPanel dockPanel = crruUi as DockPanel;
+                    DockPanel dockPanel = element as DockPanel;
                     RichTextBox richTextBox = dockPanel.Children[0] as RichTextBox;
                     if (richTextBox != null&&dtSource!=null)
                     {
@@ -233,7 +233,7 @@ namespace RenviRo
                         CommandStack.AddSerializeUndo(richTextBox, CommandTypes.AddSerialize, cloneDt, dtSource, new object[] { richTextBox.Name,name });
                     }
                 }
-                printGrid.Children.Remove(crruUi);
+                printGrid.Children.Remove(element);
                 printGrid.UnregisterName(checkControlName);
                 checkControlName = "";
             }
@@ -526,8 +526,8 @@ namespace RenviRo
         {
             if (cb_FontFamily.SelectedItem != null && cb_FontFamily.IsMouseOver)
             {
-                string fontStyle = cb_FontFamily.SelectedItem.ToString();
-                SetFont("1", fontStyle, 0.0);
+                string fontFamily = cb_FontFamily.SelectedItem.ToString();
+                SetFont("1", fontFamily, 0.0);
             }
         }
 
