@@ -600,15 +600,15 @@ namespace RenviRo
                 double mWidthPx = dPI.GetMmToPx(mWidth);
                 if (isHorizontal)
                 {
-                    double aaa = (tabControl_1.ActualHeight - mWidthPx) / 2;
-                    double bRight = -aaa;
-                    item.Margin = new Thickness(model.Left - dBlankPX, model.Top - PaperMargin, pageMargins, bRight);
+                    double halfSpace = (tabControl_1.ActualHeight - mWidthPx) / 2;
+                    double bottomMargin = -halfSpace;
+                    item.Margin = new Thickness(model.Left - dBlankPX, model.Top - PaperMargin, pageMargins, bottomMargin);
                 }
                 else
                 {
-                    double aaa = (tabControl_1.ActualWidth - mWidthPx) / 2;
-                    double bLeft = -aaa;
-                    item.Margin = new Thickness(model.Left - PaperMargin, model.Top - dBlankPX, bLeft, pageMargins);
+                    double halfSpace = (tabControl_1.ActualWidth - mWidthPx) / 2;
+                    double rightMargin = -halfSpace;
+                    item.Margin = new Thickness(model.Left - PaperMargin, model.Top - dBlankPX, rightMargin, pageMargins);
                 }
 
                 string cStamp = DateTime.Now.ToString("yyyyMMddHHmmssffff");
