@@ -20,7 +20,7 @@ namespace RenviRo.Tools
         SerialPort serialPort;
         string serialPortName = "";
         bool isGet = false;
-        List<byte> rslist = new List<byte>();
+        List<byte> receivedBytes = new List<byte>();
         /// <summary>
         /// 获取产品编号
         /// </summary>
@@ -56,7 +56,7 @@ namespace RenviRo.Tools
                     if (serialPort.IsOpen)
                     {
                         byte[] swcontrol = new byte[3] { 0x1f, 0x11, 0x09 };
-                        rslist.Clear();
+                        receivedBytes.Clear();
                         for (int j = 0; j < 3; j++)
                         {
                             try
@@ -68,19 +68,19 @@ namespace RenviRo.Tools
                                 string message = ExceptionClass.GetExceptionMsg(ex, "串口读写超时" + Environment.NewLine);
                                 ExceptionClass.WriteException(message);
                             }
-                            int timeas = 0;
-                            while (rslist.Count < 17)
+                            int waitCount = 0;
+                            while (receivedBytes.Count < 17)
                             {
-                                timeas++;
+                                waitCount++;
                                 Thread.Sleep(100);
-                                if (timeas >= 5)
+                                if (waitCount >= 5)
                                 {
                                     break;
                                 }
                             }
                             Thread.Sleep(50);
-                            timeas = 0;
-                            var data = System.Text.Encoding.Default.GetString(rslist.ToArray());
+                            waitCount = 0;
+                            var data = System.Text.Encoding.Default.GetString(receivedBytes.ToArray());
                             Console.WriteLine(data);
                             if (data.Length >= 17)
                             {
@@ -133,7 +133,7 @@ namespace RenviRo.Tools
                     {
                         byte[] swcontrol = new byte[3] { 0x1f, 0x11, 0x09 };
                         bool isok = false;
-                        rslist.Clear();
+                        receivedBytes.Clear();
                         //执行3次
                         for (int j = 0; j < 3; j++)
                         {
@@ -146,30 +146,30 @@ namespace RenviRo.Tools
                                 string message = ExceptionClass.GetExceptionMsg(ex, "串口读写超时" + Environment.NewLine);
                                 ExceptionClass.WriteException(message);
                             }
-                            int timeas = 0;
-                            while (rslist.Count < 17)
+                            int waitCount = 0;
+                            while (receivedBytes.Count < 17)
                             {
-                                timeas++;
+                                waitCount++;
                                 Thread.Sleep(100);
-                                if (timeas >= time)
+                                if (waitCount >= time)
                                 {
                                     break;
                                 }
                             }
                             Thread.Sleep(50);
-                            timeas = 0;
-                            var data = System.Text.Encoding.Default.GetString(rslist.ToArray());
+                            waitCount = 0;
+                            var data = System.Text.Encoding.Default.GetString(receivedBytes.ToArray());
                             Console.WriteLine(data);
                             if (!string.IsNullOrWhiteSpace(data) && data.Length > 6)
                             {
-                                string Snqz = data.Substring(2, 4);
+                                string snPrefix = data.Substring(2, 4);
                                 //筛选打印机
                                 if (Global.printerDataModel != null && Global.printerDataModel.list != null)
                                 {
                                     var ls = Global.printerDataModel.list.FindAll(o => o.series == printerName || o.type == printerName);
                                     if (ls != null)
                                     {
-                                        var productCode = ls.Find(o => o.sn == Snqz);
+                                        var productCode = ls.Find(o => o.sn == snPrefix);
                                         if (productCode != null)
                                         {
                                             //打印机机型符合
@@ -228,7 +228,7 @@ namespace RenviRo.Tools
                 Thread.Sleep(50);
                 byte[] receivedBuf = new byte[serialPort.BytesToRead];
                 serialPort.Read(receivedBuf, 0, receivedBuf.Length);
-                rslist.AddRange(receivedBuf);
+                receivedBytes.AddRange(receivedBuf);
                 string data = System.Text.Encoding.Default.GetString(receivedBuf);
                 strPortDataReceived = data.ToString();
                 serialPortName = serialPort.PortName;
@@ -276,18 +276,18 @@ namespace RenviRo.Tools
                 {
                     time = 1000;
                 }
-                int sss = 0;
+                int waitCount = 0;
                 while (serialPort.BytesToRead == 0)
                 {
-                    sss++;
+                    waitCount++;
                     Thread.Sleep(1);
-                    if (sss >= time)
+                    if (waitCount >= time)
                     {
                         break;
                     }
                 }
                 Thread.Sleep(50);
-                sss = 0;
+                waitCount = 0;
                 byte[] receivedBuf = new byte[serialPort.BytesToRead];
                 serialPort.Read(receivedBuf, 0, receivedBuf.Length);
                 string data = System.Text.Encoding.Default.GetString(receivedBuf);
@@ -324,18 +324,18 @@ namespace RenviRo.Tools
                     string message = ExceptionClass.GetExceptionMsg(ex, "串口读写超时" + Environment.NewLine);
                     ExceptionClass.WriteException(message);
                 }
-                int sss = 0;
+                int waitCount = 0;
                 while (serialPort.BytesToRead == 0)
                 {
-                    sss++;
+                    waitCount++;
                     Thread.Sleep(1);
-                    if (sss >= 1000)
+                    if (waitCount >= 1000)
                     {
                         break;
                     }
                 }
                 Thread.Sleep(50);
-                sss = 0;
+                waitCount = 0;
                 byte[] receivedBuf = new byte[serialPort.BytesToRead];
                 serialPort.Read(receivedBuf, 0, receivedBuf.Length);
 
@@ -397,18 +397,18 @@ namespace RenviRo.Tools
                             string message = ExceptionClass.GetExceptionMsg(ex, "串口读写超时" + Environment.NewLine);
                             ExceptionClass.WriteException(message);
                         }
-                        int sss = 0;
+                        int waitCount = 0;
                         while (serialPort.BytesToRead == 0)
                         {
-                            sss++;
+                            waitCount++;
                             Thread.Sleep(1);
-                            if (sss >= 1000)
+                            if (waitCount >= 1000)
                             {
                                 break;
                             }
                         }
                         Thread.Sleep(50);
-                        sss = 0;
+                        waitCount = 0;
                         byte[] receivedBuf = new byte[serialPort.BytesToRead];
                         serialPort.Read(receivedBuf, 0, receivedBuf.Length);
                         var data = System.Text.Encoding.Default.GetString(receivedBuf);
@@ -421,15 +421,15 @@ namespace RenviRo.Tools
                                 serialPort.Write(swData, 0, swData.Length);
                                 while (serialPort.BytesToRead == 0)
                                 {
-                                    sss++;
+                                    waitCount++;
                                     Thread.Sleep(1);
-                                    if (sss >= 1000)
+                                    if (waitCount >= 1000)
                                     {
                                         break;
                                     }
                                 }
                                 Thread.Sleep(50);
-                                sss = 0;
+                                waitCount = 0;
                                 byte[] receive = new byte[serialPort.BytesToRead];
                                 serialPort.Read(receive, 0, receive.Length);
                                 var rece = System.Text.Encoding.Default.GetString(receive);
@@ -501,18 +501,18 @@ namespace RenviRo.Tools
                         string message = ExceptionClass.GetExceptionMsg(ex, "串口读写超时" + Environment.NewLine);
                         ExceptionClass.WriteException(message);
                     }
-                    int sss = 0;
+                    int waitCount = 0;
                     while (serialPort.BytesToRead == 0)
                     {
-                        sss++;
+                        waitCount++;
                         Thread.Sleep(1);
-                        if (sss >= 1000)
+                        if (waitCount >= 1000)
                         {
                             break;
                         }
                     }
                     Thread.Sleep(50);
-                    sss = 0;
+                    waitCount = 0;
                     byte[] receivedBuf = new byte[serialPort.BytesToRead];
                     serialPort.Read(receivedBuf, 0, receivedBuf.Length);
                     var data = System.Text.Encoding.Default.GetString(receivedBuf);
