@@ -68,11 +68,11 @@ namespace RenviRo.Tools
             List<PrinterDeviceInfo> rs = printDevices.GetConnectedPrinters();
 
 
-            foreach (PrinterDeviceInfo var in rs)
+            foreach (PrinterDeviceInfo device in rs)
             {
-                if (var.Name.Contains(printerName))
+                if (device.Name.Contains(printerName))
                 {
-                    PrintQueue printQueue = GetPrintQueue(var);
+                    PrintQueue printQueue = GetPrintQueue(device);
 
 
                     if (printQueue != null)
