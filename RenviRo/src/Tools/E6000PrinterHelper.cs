@@ -79,16 +79,16 @@ namespace RenviRo.Tools
                     {
                         pDialog.PrintQueue = printQueue;
                         string _customPageSizeName = "CyvezaPaper";
-                        int una = 0;
-                        int unb = 0;
+                        int marginLeft = 0;
+                        int marginTop = 0;
                         if (Global.printerInfoModel.PrintDirection == 1 || Global.printerInfoModel.PrintDirection == 2)
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height + 2, una, unb, printerModel != null ? printerModel.CopyNumber : 1);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height + 2, marginLeft, marginTop, printerModel != null ? printerModel.CopyNumber : 1);
 
                         }
                         else
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height + 2, width, una, unb, printerModel != null ? printerModel.CopyNumber : 1);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height + 2, width, marginLeft, marginTop, printerModel != null ? printerModel.CopyNumber : 1);
 
                         }
 

@@ -80,16 +80,16 @@ namespace RenviRo.Tools
                     {
                         pDialog.PrintQueue = printQueue;
                         string _customPageSizeName = "CyvezaPaper";
-                        int una = 0;
-                        int unb = 0;
+                        int marginLeft = 0;
+                        int marginTop = 0;
                         if (Global.printerInfoModel.PrintDirection == 1 || Global.printerInfoModel.PrintDirection == 2)
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, marginLeft, marginTop, printerModel.CopyNumber);
 
                         }
                         else
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, marginLeft, marginTop, printerModel.CopyNumber);
 
                         }
 
