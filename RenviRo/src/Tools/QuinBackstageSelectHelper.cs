@@ -402,8 +402,8 @@ namespace RenviRo.Tools
             {
                 return false;
             }
-            string netType = Global.QuinNetAddress + "/pc/endPoint/connecting";
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            string url = Global.QuinNetAddress + "/pc/endPoint/connecting";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             request.Headers.Add("ua", "");         //访客标识，可为空
@@ -472,8 +472,8 @@ namespace RenviRo.Tools
             try
             {
                 GC.Collect();
-                string netType = Global.QuinNetAddress + "/pc/material/uploadImg";
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+                string url = Global.QuinNetAddress + "/pc/material/uploadImg";
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Timeout = 50000;
                 request.KeepAlive = false;
                 MsMultiPartFormData multi = new MsMultiPartFormData();
@@ -845,7 +845,7 @@ namespace RenviRo.Tools
         public List<WebLableTemplateModel> GetSelectTextModel(string keyword, string productNum)
         {
             //返回JSON
-            string strSN = Global.QuinNetAddress + "/pc/material/pcSearch";
+            string url = Global.QuinNetAddress + "/pc/material/pcSearch";
             Dictionary<string, string> dicPost = new Dictionary<string, string>();
             dicPost.Add("ua", ComputerInfomationHelper.Instance().MacAddress);////访客标识，可为空
             dicPost.Add("device", "PC");
@@ -856,7 +856,7 @@ namespace RenviRo.Tools
             dicPost.Add("valueIdsStr", "");
             dicPost.Add("pageNum", "1");
             dicPost.Add("pageSize", "100");
-            string result = HttpPostRequestHelper.HttpPostRequest(strSN, dicPost);
+            string result = HttpPostRequestHelper.HttpPostRequest(url, dicPost);
 
             try
             {
@@ -921,17 +921,17 @@ namespace RenviRo.Tools
             try
             {
                 GC.Collect();
-                string netType;
+                string url;
                 if (bLabelMaster)
                 {
-                    netType = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplateFile";
+                    url = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplateFile";
                 }
                 else
                 {
-                    netType = Global.QuinNetAddress + "/pc/material/uploadTemplateFile";
+                    url = Global.QuinNetAddress + "/pc/material/uploadTemplateFile";
                 }
                 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Timeout = 50000;
                 request.KeepAlive = false;
                 
@@ -1038,17 +1038,17 @@ namespace RenviRo.Tools
             //productIdStr   string  非必须    产品id(多个产品使用","拼接)
             //templateName   string  必须    模板名称
             //content       file  必须    模板文件
-            string netType;
+            string url;
             if (bLabelMaster)
             {
-                netType = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplate";
+                url = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplate";
             }
             else
             {
-                netType = Global.QuinNetAddress + "/pc/material/uploadTemplate";
+                url = Global.QuinNetAddress + "/pc/material/uploadTemplate";
             }
             
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             if (string.IsNullOrWhiteSpace(language))
@@ -1172,8 +1172,8 @@ namespace RenviRo.Tools
             //templateName   string  必须    模板名称
             //content       file  必须    模板文件
             //templateType  string 非必须 模板类型
-            string netType = Global.QuinNetAddress + "/api/material/common/uploadTemplate";
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            string url = Global.QuinNetAddress + "/api/material/common/uploadTemplate";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             if (string.IsNullOrWhiteSpace(language))
