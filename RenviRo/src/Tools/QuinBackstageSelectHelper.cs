@@ -58,8 +58,7 @@ namespace RenviRo.Tools
         public async Task<ProductRootModel> GetProductList_new()
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/product/queryProductWithSn");
-            var list = await HttpClientHelper.GetObjectAsync<ProductRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<ProductRootModel>(url);
         }
 
         public List<LableTemplateModel> GetWebLable(string productNum)
@@ -112,15 +111,13 @@ namespace RenviRo.Tools
                 }
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         public async Task<TemplateGrounpRootModel> GetWebLable_new(string productNum)
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/material/queryAllTemplateSubGroup?sn={0}", productNum);
-            var list = await HttpClientHelper.GetObjectAsync<TemplateGrounpRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<TemplateGrounpRootModel>(url);
         }
         /// <summary>
         /// 获取模板分类
@@ -173,8 +170,7 @@ namespace RenviRo.Tools
                 ExceptionClass.WriteException(DebugMsg);
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         /// <summary>
@@ -251,8 +247,7 @@ namespace RenviRo.Tools
         public async Task<TemplateRootModel> GetWebLableDetail_new(string materialGroupId, string productNum)
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/material/queryTemplateByGroupId?materialGroupId={0}&sn={1}", materialGroupId, productNum);
-            var list = await HttpClientHelper.GetObjectAsync<TemplateRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<TemplateRootModel>(url);
         }
 
         /// <summary>
@@ -621,8 +616,7 @@ namespace RenviRo.Tools
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("versionCode", "v" + Assembly.GetExecutingAssembly().GetName().Version.ToString());
             dic.Add("device", "PC");
-            var list = await HttpClientHelper.GetObjectAsync<AppInfosRootModel>(url, dic);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<AppInfosRootModel>(url, dic);
         }
 
         /// <summary>
@@ -1157,8 +1151,7 @@ namespace RenviRo.Tools
                 ExceptionClass.WriteException(DebugMsg);
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         /// <summary>
