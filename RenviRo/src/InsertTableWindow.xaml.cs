@@ -101,7 +101,7 @@ namespace RenviRo
             insertTableModel.Col = num_col.Value.Value;
 
             //边框线宽
-            insertTableModel.LineWidth = (double)num_LineWidth.Value.Value;
+            insertTableModel.LineWidth = num_LineWidth.Value.Value;
 
             //设置角度
             if (rb_0.IsChecked == true)
@@ -115,27 +115,27 @@ namespace RenviRo
             DPI dPI = new DPI();
 
             //高度
-            insertTableModel.Elength = Convert.ToInt32((double)wz_height.Value.Value * Global.dpiPara);
+            insertTableModel.Elength = Convert.ToInt32(wz_height.Value.Value * Global.dpiPara);
 
             //长度
-            insertTableModel.Wlength = Convert.ToInt32((double)wz_width.Value.Value * Global.dpiPara);
+            insertTableModel.Wlength = Convert.ToInt32(wz_width.Value.Value * Global.dpiPara);
 
             //设置横纵向
             if (insertTableModel.isHorizontal)//横印
             {
                 //横向
-                insertTableModel.Hlength = Convert.ToInt32((double)wz_horizontal.Value.Value * Global.dpiPara) - insertTableModel.dBlank;
+                insertTableModel.Hlength = Convert.ToInt32(wz_horizontal.Value.Value * Global.dpiPara) - insertTableModel.dBlank;
 
                 //纵向
-                insertTableModel.Vlength = Convert.ToInt32((double)wz_vertical.Value.Value * Global.dpiPara) - insertTableModel.paperMargin;
+                insertTableModel.Vlength = Convert.ToInt32(wz_vertical.Value.Value * Global.dpiPara) - insertTableModel.paperMargin;
             }
             else
             {
                 //横向
-                insertTableModel.Hlength = Convert.ToInt32((double)wz_horizontal.Value.Value * Global.dpiPara) - insertTableModel.paperMargin;
+                insertTableModel.Hlength = Convert.ToInt32(wz_horizontal.Value.Value * Global.dpiPara) - insertTableModel.paperMargin;
 
                 //纵向
-                insertTableModel.Vlength = Convert.ToInt32((double)wz_vertical.Value.Value * Global.dpiPara) - insertTableModel.dBlank;
+                insertTableModel.Vlength = Convert.ToInt32(wz_vertical.Value.Value * Global.dpiPara) - insertTableModel.dBlank;
             }
             insertTableModel.LineStyle = lineStyle;
 

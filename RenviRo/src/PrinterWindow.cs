@@ -110,7 +110,7 @@ namespace RenviRo
 			this.printerModel.OutputType = Convert.ToString(this.cb_Output.SelectedValue);
 			this.printerModel.CopyNumber = this.num_CopyNum.Value;
 			this.printerModel.PageSize = this.cb_pageSize.SelectedValue.ToString();
-			this.printerModel.LableLength = (double)this.num_labelLength.Value.Value;
+			this.printerModel.LableLength = this.num_labelLength.Value.Value;
 			this.printerModel.PageMargins = this.num_pageMargin.Value.Value;
 			bool? isChecked = this.cb_AutoLength.IsChecked;
 			bool flag2 = isChecked.GetValueOrDefault() == true & isChecked != null;
@@ -164,7 +164,7 @@ namespace RenviRo
 			this.printerModel.isNonCutPrint = (isChecked.GetValueOrDefault() == true & isChecked != null);
 			this.printerModel.CopyNumber = this.num_CopyNum.Value;
 			this.printerModel.PageSize = this.cb_pageSize.SelectedValue.ToString();
-			this.printerModel.LableLength = (double)this.num_labelLength.Value.Value;
+			this.printerModel.LableLength = this.num_labelLength.Value.Value;
 			this.printerModel.PageMargins = this.num_pageMargin.Value.Value;
 			isChecked = this.cb_AutoLength.IsChecked;
 			this.printerModel.IsAutoLenth = (isChecked.GetValueOrDefault() == true & isChecked != null);

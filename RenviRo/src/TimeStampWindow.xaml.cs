@@ -497,13 +497,13 @@ namespace RenviRo
                 timeStampModel.Rotate = 270;
             if (timeStampModel.isHorizontal)
             {
-                timeStampModel.Hlength = (double)wz_horizontal.Value.Value * Global.dpiPara - timeStampModel.dBlank;
-                timeStampModel.Vlength = (double)wz_Vertical.Value.Value * Global.dpiPara - timeStampModel.paperMargin;
+                timeStampModel.Hlength = wz_horizontal.Value.Value * Global.dpiPara - timeStampModel.dBlank;
+                timeStampModel.Vlength = wz_Vertical.Value.Value * Global.dpiPara - timeStampModel.paperMargin;
             }
             else
             {
-                timeStampModel.Hlength = (double)wz_horizontal.Value.Value * Global.dpiPara - timeStampModel.paperMargin;
-                timeStampModel.Vlength = (double)wz_Vertical.Value.Value * Global.dpiPara - timeStampModel.dBlank;
+                timeStampModel.Hlength = wz_horizontal.Value.Value * Global.dpiPara - timeStampModel.paperMargin;
+                timeStampModel.Vlength = wz_Vertical.Value.Value * Global.dpiPara - timeStampModel.dBlank;
             }
             TransfEvent.Invoke(timeStampModel);
             this.Close();
