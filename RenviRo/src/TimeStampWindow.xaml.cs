@@ -20,11 +20,11 @@ namespace RenviRo
         #endregion
 
         #region 私有字段
-        private bool isLoading = true;
-        private bool isLoading2 = true;
-        private bool isLoading3 = true;
-        private bool isLoading4 = true;
-        private bool isLoading5 = true;
+        private bool isYearLoading = true;
+        private bool isMonthLoading = true;
+        private bool isDayLoading = true;
+        private bool isHourLoading = true;
+        private bool isMinuteLoading = true;
         private List<ListBoxModel> lbList = null;
         private Dictionary<int, string> timeDic = null;
         private DateTime dtNow;
@@ -189,8 +189,8 @@ namespace RenviRo
             lbList.Add(new ListBoxModel() { Key = "6", Value = strtime2 });
             string strtime3 = String.Format("{0:hh:mm tt}", dtNow); ;
             lbList.Add(new ListBoxModel() { Key = "7", Value = strtime3 });
-            var strDate2 = new DateTimeHelper();
-            string strdt = strDate2.dateToUpper(dtNow);
+            var dateTimeHelper = new DateTimeHelper();
+            string strdt = dateTimeHelper.dateToUpper(dtNow);
             lbList.Add(new ListBoxModel() { Key = "8", Value = strdt });
             lbList.Add(new ListBoxModel() { Key = "9", Value = strdt + dtNow.ToString("dddd") });
             string[] str_month = strdt.Split('月');
@@ -301,7 +301,7 @@ namespace RenviRo
         private string GetPreview(int index, DateTime dateTime)
         {
             //获取大写时间
-            var strDate = new DateTimeHelper();
+            var dateTimeHelper = new DateTimeHelper();
             string t_date = "";
             switch (index)
             {
@@ -330,13 +330,13 @@ namespace RenviRo
                     t_date = String.Format("{0:hh:mm tt}", dateTime);
                     break;
                 case 8:
-                    t_date = strDate.dateToUpper(dateTime);
+                    t_date = dateTimeHelper.dateToUpper(dateTime);
                     break;
                 case 9:
-                    t_date = strDate.dateToUpper(dateTime) + dateTime.ToString("dddd");
+                    t_date = dateTimeHelper.dateToUpper(dateTime) + dateTime.ToString("dddd");
                     break;
                 case 10:
-                    string[] str_month = strDate.dateToUpper(dateTime).Split('月');
+                    string[] str_month = dateTimeHelper.dateToUpper(dateTime).Split('月');
                     t_date = str_month[0]+"月";
                     break;
                 case 11:
@@ -406,9 +406,9 @@ namespace RenviRo
         /// <param name="e"></param>
         private void num_month_ValueChanged(object sender, RoutedEventArgs e)
         {
-            if (isLoading2)
+            if (isMonthLoading)
             {
-                isLoading2 = false;
+                isMonthLoading = false;
                 return;
             }
             if (num_month.Value == 2)
@@ -449,9 +449,9 @@ namespace RenviRo
         /// <param name="e"></param>
         private void num_year_ValueChanged(object sender, RoutedEventArgs e)
         {
-            if (isLoading)
+            if (isYearLoading)
             {
-                isLoading = false;
+                isYearLoading = false;
                 return;
             }
             if (CheckLeapYear(num_year.Value.Value) && (num_month.Value == 2))
@@ -535,9 +535,9 @@ namespace RenviRo
 
         private void num_day_ValueChanged(object sender, RoutedEventArgs e)
         {
-            if (isLoading3)
+            if (isDayLoading)
             {
-                isLoading3 = false;
+                isDayLoading = false;
                 return;
             }
             DateTime dt = GetDate();
@@ -546,9 +546,9 @@ namespace RenviRo
 
         private void num_hour_ValueChanged(object sender, RoutedEventArgs e)
         {
-            if (isLoading4)
+            if (isHourLoading)
             {
-                isLoading4 = false;
+                isHourLoading = false;
                 return;
             }
             DateTime dt = GetDate();
@@ -557,9 +557,9 @@ namespace RenviRo
 
         private void num_Minute_ValueChanged(object sender, RoutedEventArgs e)
         {
-            if (isLoading5)
+            if (isMinuteLoading)
             {
-                isLoading5 = false;
+                isMinuteLoading = false;
                 return;
             }
             DateTime dt = GetDate();
