@@ -92,8 +92,7 @@ namespace RenviRo
 				"高分辨率"
 			};
 			this.cb_Output.ItemsSource = source;
-			bool flag = this.cb_Output.Items.Count > 0;
-			if (flag)
+			if (this.cb_Output.Items.Count > 0)
 			{
 				this.cb_Output.SelectedIndex = 0;
 			}
@@ -101,8 +100,7 @@ namespace RenviRo
 
 		private void btn_submit_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.printerModel == null;
-			if (flag)
+			if (this.printerModel == null)
 			{
 				this.printerModel = new PrinterModel();
 			}
@@ -113,17 +111,14 @@ namespace RenviRo
 			this.printerModel.LableLength = this.num_labelLength.Value.Value;
 			this.printerModel.PageMargins = this.num_pageMargin.Value.Value;
 			bool? isChecked = this.cb_AutoLength.IsChecked;
-			bool flag2 = isChecked.GetValueOrDefault() == true & isChecked != null;
-			this.printerModel.IsAutoLenth = flag2;
+			this.printerModel.IsAutoLenth = (isChecked.GetValueOrDefault() == true & isChecked != null);
 			this.printerModel.PageMargins = this.num_pageMargin.Value.Value;
 			isChecked = this.rb_Horizontal.IsChecked;
-			flag2 = (isChecked.GetValueOrDefault() == true & isChecked != null);
-			this.printerModel.LabelHorizontal = flag2;
+			this.printerModel.LabelHorizontal = (isChecked.GetValueOrDefault() == true & isChecked != null);
 			this.printerModel.ImageLight = this.tb_light.Text;
 			this.printerModel.ImageTrans = this.tb_contrast.Text;
 			isChecked = this.rb_Scope.IsChecked;
-			bool value = isChecked.Value;
-			if (value)
+			if (isChecked.Value)
 			{
 				this.printerModel.PrinterRange = this.txt_begin.Text + "_" + this.txt_end.Text;
 			}
@@ -145,8 +140,7 @@ namespace RenviRo
 
 		private void btn_print_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.printerModel == null;
-			if (flag)
+			if (this.printerModel == null)
 			{
 				this.printerModel = new PrinterModel();
 			}
@@ -174,24 +168,21 @@ namespace RenviRo
 			this.printerModel.ImageLight = this.tb_light.Text;
 			this.printerModel.ImageTrans = this.tb_contrast.Text;
 			isChecked = this.rb_Scope.IsChecked;
-			bool value = isChecked.Value;
-			if (value)
+			if (isChecked.Value)
 			{
 				this.printerModel.PrinterRange = this.txt_begin.Text + "_" + this.txt_end.Text;
 			}
 			else
 			{
 				isChecked = this.rb_CheckAll.IsChecked;
-				bool value2 = isChecked.Value;
-				if (value2)
+				if (isChecked.Value)
 				{
 					this.printerModel.PrinterRange = "all";
 				}
 				else
 				{
 					isChecked = this.rb_Current.IsChecked;
-					bool value3 = isChecked.Value;
-					if (value3)
+					if (isChecked.Value)
 					{
 						this.printerModel.PrinterRange = "current";
 					}
@@ -208,15 +199,13 @@ namespace RenviRo
 			this.SetLableWidth();
 			this.lbl_lableWidth.Content = this.printerModel.PageSize;
 			this.num_labelLength.Value = new double?(this.printerModel.LableLength);
-			bool isAutoLenth = this.printerModel.IsAutoLenth;
-			if (isAutoLenth)
+			if (this.printerModel.IsAutoLenth)
 			{
 				this.cb_AutoLength.IsChecked = new bool?(true);
 				this.num_labelLength.IsEnabled = false;
 			}
 			this.num_pageMargin.Value = new int?(this.printerModel.PageMargins);
-			bool labelHorizontal = this.printerModel.LabelHorizontal;
-			if (labelHorizontal)
+			if (this.printerModel.LabelHorizontal)
 			{
 				this.rb_Horizontal.IsChecked = new bool?(true);
 			}
@@ -224,22 +213,19 @@ namespace RenviRo
 			{
 				this.rb_Vertical.IsChecked = new bool?(true);
 			}
-			bool flag = !this.printerModel.IsBulkPrint;
-			if (flag)
+			if (!this.printerModel.IsBulkPrint)
 			{
 				this.grid_1.Visibility = Visibility.Hidden;
 				this.grid_PrintRange.Visibility = Visibility.Hidden;
 			}
-			bool flag2 = string.IsNullOrWhiteSpace(this.printerModel.PrinterName);
-			if (!flag2)
+			if (!string.IsNullOrWhiteSpace(this.printerModel.PrinterName))
 			{
 				List<int> printerOptionList = null;
 				List<int> printerOutputList = null;
 				string printerName = this.printerModel.PrinterName;
-				string text = printerName;
-				if (!(text == "P1000"))
+				if (!(printerName == "P1000"))
 				{
-					if (text == "P3000")
+					if (printerName == "P3000")
 					{
 						PrinterP3000 printerP = new PrinterP3000();
 						printerOptionList = printerP.PrinterOption;
@@ -258,19 +244,15 @@ namespace RenviRo
 
 		private void SetPrinterProperty(List<int> printerOptionList, List<int> printerOutputList)
 		{
-			bool flag = printerOptionList != null;
-			if (flag)
+			if (printerOptionList != null)
 			{
 				for (int i = 0; i < printerOptionList.Count; i++)
 				{
-					int num = printerOptionList[i];
-					int num2 = num;
-					switch (num2)
+					switch (printerOptionList[i])
 					{
 					case 1:
 						this.cb_AutoCut.Visibility = Visibility.Visible;
-						bool flag2 = this.printerModel.PrinterName.Contains("P3000");
-						if (flag2)
+						if (this.printerModel.PrinterName.Contains("P3000"))
 						{
 							this.cb_AutoCut.IsChecked = new bool?(true);
 						}
@@ -290,8 +272,7 @@ namespace RenviRo
 					}
 				}
 			}
-			bool flag3 = printerOutputList != null;
-			if (flag3)
+			if (printerOutputList != null)
 			{
 				Dictionary<int, string> dictionary = new Dictionary<int, string>();
 				for (int j = 0; j < printerOutputList.Count; j++)
@@ -325,12 +306,10 @@ namespace RenviRo
 
 		private void cb_pageSize_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			bool flag = this.cb_pageSize.SelectedValue == null;
-			if (!flag)
+			if (this.cb_pageSize.SelectedValue != null)
 			{
 				string text = this.cb_pageSize.SelectedValue.ToString();
-				bool flag2 = !string.IsNullOrEmpty(text) && text.Contains("m");
-				if (flag2)
+				if (!string.IsNullOrEmpty(text) && text.Contains("m"))
 				{
 					string[] array = text.Split(new char[]
 					{
@@ -344,8 +323,7 @@ namespace RenviRo
 		private void cb_AutoLength_Click(object sender, RoutedEventArgs e)
 		{
 			bool? isChecked = this.cb_AutoLength.IsChecked;
-			bool flag = isChecked.GetValueOrDefault() == true & isChecked != null;
-			if (flag)
+			if (isChecked.GetValueOrDefault() == true & isChecked != null)
 			{
 				this.num_labelLength.IsEnabled = false;
 			}
@@ -368,22 +346,18 @@ namespace RenviRo
 		private void slider_1_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
 			double num = this.slider_1.Value;
-			bool flag = this.sliderDic != null;
-			if (flag)
+			if (this.sliderDic != null)
 			{
-				int num2 = this.sliderDic[Convert.ToInt32(num)];
-				this.tb_light.Text = num2.ToString();
+				this.tb_light.Text = this.sliderDic[Convert.ToInt32(num)].ToString();
 			}
 		}
 
 		private void slider_2_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
 			double num = this.slider_2.Value;
-			bool flag = this.sliderDic != null;
-			if (flag)
+			if (this.sliderDic != null)
 			{
-				int num2 = this.sliderDic[Convert.ToInt32(num)];
-				this.tb_contrast.Text = num2.ToString();
+				this.tb_contrast.Text = this.sliderDic[Convert.ToInt32(num)].ToString();
 			}
 		}
 
@@ -403,14 +377,12 @@ namespace RenviRo
 
 		private void rb_CheckAll_Checked(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.printerModel == null;
-			if (flag)
+			if (this.printerModel == null)
 			{
 				this.printerModel = new PrinterModel();
 			}
 			this.printerModel.PrinterRange = "all";
-			bool flag2 = this.txt_begin != null && this.txt_end != null;
-			if (flag2)
+			if (this.txt_begin != null && this.txt_end != null)
 			{
 				this.txt_begin.IsReadOnly = true;
 				this.txt_end.IsReadOnly = true;
@@ -419,14 +391,12 @@ namespace RenviRo
 
 		private void rb_Current_Checked(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.printerModel == null;
-			if (flag)
+			if (this.printerModel == null)
 			{
 				this.printerModel = new PrinterModel();
 			}
 			this.printerModel.PrinterRange = "current";
-			bool flag2 = this.txt_begin != null && this.txt_end != null;
-			if (flag2)
+			if (this.txt_begin != null && this.txt_end != null)
 			{
 				this.txt_begin.IsReadOnly = true;
 				this.txt_end.IsReadOnly = true;
@@ -435,13 +405,11 @@ namespace RenviRo
 
 		private void rb_Scope_Checked(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.printerModel == null;
-			if (flag)
+			if (this.printerModel == null)
 			{
 				this.printerModel = new PrinterModel();
 			}
-			bool value = this.rb_Scope.IsChecked.Value;
-			if (value)
+			if (this.rb_Scope.IsChecked.Value)
 			{
 				this.txt_begin.IsReadOnly = false;
 				this.txt_end.IsReadOnly = false;
@@ -453,13 +421,11 @@ namespace RenviRo
 
 		private void txt_begin_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
-			bool flag = this.txt_end != null;
-			if (flag)
+			if (this.txt_end != null)
 			{
 				int? value = this.txt_begin.Value;
 				int? value2 = this.txt_end.Value;
-				bool flag2 = (value.GetValueOrDefault() > value2.GetValueOrDefault() & (value != null & value2 != null));
-				if (flag2)
+				if (value.GetValueOrDefault() > value2.GetValueOrDefault() & (value != null & value2 != null))
 				{
 					this.txt_begin.Value = this.txt_end.Value;
 				}
@@ -468,13 +434,11 @@ namespace RenviRo
 
 		private void txt_end_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
-			bool flag = this.txt_begin != null;
-			if (flag)
+			if (this.txt_begin != null)
 			{
 				int? value = this.txt_end.Value;
 				int? value2 = this.txt_begin.Value;
-				bool flag2 = (value.GetValueOrDefault() < value2.GetValueOrDefault() & (value != null & value2 != null));
-				if (flag2)
+				if (value.GetValueOrDefault() < value2.GetValueOrDefault() & (value != null & value2 != null))
 				{
 					this.txt_end.Value = this.txt_begin.Value;
 				}
@@ -484,11 +448,9 @@ namespace RenviRo
 		private void DoubleUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
 			DoubleUpDown doubleUpDown = sender as DoubleUpDown;
-			bool flag = doubleUpDown != null;
-			if (flag)
+			if (doubleUpDown != null)
 			{
-				bool flag2 = doubleUpDown.Value == null;
-				if (flag2)
+				if (doubleUpDown.Value == null)
 				{
 					doubleUpDown.Value = new double?((double)e.OldValue);
 				}
