@@ -423,9 +423,9 @@ namespace RenviRo
 		{
 			if (this.txt_end != null)
 			{
-				int? value = this.txt_begin.Value;
-				int? value2 = this.txt_end.Value;
-				if (value.GetValueOrDefault() > value2.GetValueOrDefault() & (value != null & value2 != null))
+				int? begin = this.txt_begin.Value;
+				int? end = this.txt_end.Value;
+				if (begin.GetValueOrDefault() > end.GetValueOrDefault() & (begin != null & end != null))
 				{
 					this.txt_begin.Value = this.txt_end.Value;
 				}
@@ -436,9 +436,9 @@ namespace RenviRo
 		{
 			if (this.txt_begin != null)
 			{
-				int? value = this.txt_end.Value;
-				int? value2 = this.txt_begin.Value;
-				if (value.GetValueOrDefault() < value2.GetValueOrDefault() & (value != null & value2 != null))
+				int? end = this.txt_end.Value;
+				int? begin = this.txt_begin.Value;
+				if (end.GetValueOrDefault() < begin.GetValueOrDefault() & (end != null & begin != null))
 				{
 					this.txt_end.Value = this.txt_begin.Value;
 				}
