@@ -663,16 +663,16 @@ namespace RenviRo
             {
                 fontName = model.FontName;
             }
-            Size fontSize = GetFontSizeWidth(showText, new FontFamily(fontName), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, 18);
-            double textWidth = fontSize.Width;
+            Size textSize = GetFontSizeWidth(showText, new FontFamily(fontName), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, 18);
+            double textWidth = textSize.Width;
             double pointHeight = 10;
             if (!(model.FontSize == null))
             {
                 pointHeight = model.FontSize;
             }
             double pointWidth = 1;
-            int moulip = 1;
-            int minMoulip = 1;
+            int multiple = 1;
+            int minMultiple = 1;
             BarCodeModel barCodeModel = new BarCodeModel()
             {
                 BarType = Convert.ToInt32(model.QCodeType),
@@ -682,8 +682,8 @@ namespace RenviRo
                 textAlign = model.QCodeTextAlign,
                 StarCode = model.BarCodeStarOrEndCode,
                 PointWidth = pointWidth,
-                Multiple = moulip,
-                MinMultiple = minMoulip
+                Multiple = multiple,
+                MinMultiple = minMultiple
             };
 
             BarCodeHelper barCode = new BarCodeHelper();
