@@ -734,8 +734,7 @@ namespace RenviRo
         public Size GetFontSizeWidth(string text, FontFamily fontFamily, FontStyle fontStyle, FontWeight fontWeight, FontStretch fontStretch, double fontSize)
         {
             FormattedText formattedText = new FormattedText(text, System.Globalization.CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, new Typeface(fontFamily, fontStyle, fontWeight, fontStretch), fontSize, Brushes.Black);
-            Size size = new Size(formattedText.Width, formattedText.Height);
-            return size;
+            return new Size(formattedText.Width, formattedText.Height);
         }
         #endregion
 
@@ -793,9 +792,8 @@ namespace RenviRo
             System.Drawing.Bitmap bitmap = null;
             try
             {
-                string path = base64;
                 //将base64字符串转换为byte数组  
-                byte[] bytes = Convert.FromBase64String(path);
+                byte[] bytes = Convert.FromBase64String(base64);
                 //将byte数组转换为流
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(bytes);
                 //将流转换为image图像
