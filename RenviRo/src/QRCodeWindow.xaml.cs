@@ -187,23 +187,23 @@ namespace RenviRo
             qRCodeModel.BarType = cb_version.SelectedValue.ToString();
             qRCodeModel.CheckType = cb_check.SelectedValue.ToString();
 
-            bool? b2 = rb_0.IsChecked;
-            if (b2 == true)
+            bool? isChecked = rb_0.IsChecked;
+            if (isChecked == true)
                 qRCodeModel.Rotate = 0;
             else
             {
-                 b2 = rb_90.IsChecked;
-                if (b2 == true)
+                 isChecked = rb_90.IsChecked;
+                if (isChecked == true)
                     qRCodeModel.Rotate = 90;
                 else
                 {
-                     b2 = rb_180.IsChecked;
-                    if (b2 == true)
+                     isChecked = rb_180.IsChecked;
+                    if (isChecked == true)
                         qRCodeModel.Rotate = 180;
                     else
                     {
-                         b2 = rb_270.IsChecked;
-                        if (b2 == true)
+                         isChecked = rb_270.IsChecked;
+                        if (isChecked == true)
                             qRCodeModel.Rotate = 270;
                     }
                 }
@@ -297,13 +297,13 @@ namespace RenviRo
 
         private string GetEncodingString(string srcString, string sEncode)
         {
-            Encoding gb2312 = Encoding.GetEncoding("iso-8859-1");
+            Encoding iso88591 = Encoding.GetEncoding("iso-8859-1");
             Encoding u = Encoding.Unicode;
             Encoding endstring = Encoding.GetEncoding(sEncode);
             byte[] unicodeBytes = u.GetBytes(srcString);
             byte[] asciiBytes = Encoding.Convert(u, endstring, unicodeBytes);
-            char[] asciiChars = new char[gb2312.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
-            gb2312.GetChars(asciiBytes, 0, asciiBytes.Length, asciiChars, 0);
+            char[] asciiChars = new char[iso88591.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
+            iso88591.GetChars(asciiBytes, 0, asciiBytes.Length, asciiChars, 0);
             string result = new string(asciiChars);
             return result;
         }
