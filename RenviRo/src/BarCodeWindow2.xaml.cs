@@ -527,10 +527,10 @@ namespace RenviRo
             if (cb_type.SelectedValue.ToString().Equals("3"))
             {
                 int code_count = txt_content.Text.Length;
-                int sss = 100;
-                sss = Convert.ToInt32(dpi.GetMmToPx(((11 * code_count + 35) * 0.1639 * 25.4)));
+                int barCodeWidth = 100;
+                barCodeWidth = Convert.ToInt32(dpi.GetMmToPx(((11 * code_count + 35) * 0.1639 * 25.4)));
                 barModel.BarType = 3;
-                barModel.CreaterWidth = sss;
+                barModel.CreaterWidth = barCodeWidth;
 
             }
 
@@ -727,13 +727,13 @@ namespace RenviRo
                 {
                     barcodeWriter.Format = BarcodeFormat.CODE_128;
                 }
-                var barcode = "utf-8";
-                string codestring = GetEncodingString(text, barcode);
+                var encodingName = "utf-8";
+                string codestring = GetEncodingString(text, encodingName);
 
-                var bbbb = barcodeWriter.Write(codestring);
+                var bitmap = barcodeWriter.Write(codestring);
 
                 string barCodeFilePath2 = strBarCodeFilePath + "\\" + cb_type.SelectedValue.ToString() + "_" + barModel.BarWidth.ToString() + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".png";
-                bbbb.Save(barCodeFilePath2, System.Drawing.Imaging.ImageFormat.Png);
+                bitmap.Save(barCodeFilePath2, System.Drawing.Imaging.ImageFormat.Png);
 
                 return barCodeFilePath2;
             }
