@@ -459,7 +459,7 @@ namespace RenviRo
 
 
             strBarCodeFilePath = AppDomain.CurrentDomain.BaseDirectory + "BarCode";
-            if (!Directory.Exists((strBarCodeFilePath)))
+            if (!Directory.Exists(strBarCodeFilePath))
             {
                 Directory.CreateDirectory(strBarCodeFilePath);
             }
@@ -528,7 +528,7 @@ namespace RenviRo
             {
                 int code_count = txt_content.Text.Length;
                 int barCodeWidth = 100;
-                barCodeWidth = Convert.ToInt32(dpi.GetMmToPx(((11 * code_count + 35) * 0.1639 * 25.4)));
+                barCodeWidth = Convert.ToInt32(dpi.GetMmToPx((11 * code_count + 35) * 0.1639 * 25.4));
                 barModel.BarType = 3;
                 barModel.CreaterWidth = barCodeWidth;
 
