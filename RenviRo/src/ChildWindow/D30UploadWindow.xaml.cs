@@ -50,11 +50,11 @@ namespace RenviRo.ChildWindow
             SetProductType();
         }
         //模板类型提示
-        bool t1 = false;
+        bool isDemoTypeSet = false;
         //模板名称提示
-        bool t2 = false;
+        bool isDemoNameSet = false;
         //支持的产品提示
-        bool t3 = false;
+        bool isProductChecked = false;
         string demoJson = "";
         string templateType = "";
         TemplateModel templateModel = null;
@@ -122,7 +122,7 @@ namespace RenviRo.ChildWindow
             if (!(bool)checkBox.IsChecked)
             {
                 //支持的产品提示
-                t3 = false;
+                isProductChecked = false;
             }
         }
 
@@ -133,7 +133,7 @@ namespace RenviRo.ChildWindow
             {
                 tb_Tips3.Visibility = Visibility.Hidden;
                 //支持的产品提示
-                t3 = true;
+                isProductChecked = true;
             }
         }
 
@@ -161,7 +161,7 @@ namespace RenviRo.ChildWindow
         private void comb_DemoType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             tb_Tips1.Visibility = Visibility.Hidden;
-            t1 = true;
+            isDemoTypeSet = true;
         }
 
         /// <summary>
@@ -172,12 +172,12 @@ namespace RenviRo.ChildWindow
             if (!string.IsNullOrWhiteSpace(txt_DemoName.Text))
             {
                 tb_Tips2.Visibility = Visibility.Hidden;
-                t2 = true;
+                isDemoNameSet = true;
             }
             else
             {
                 tb_Tips2.Visibility = Visibility.Visible;
-                t2 = false;
+                isDemoNameSet = false;
             }
         }
 
@@ -186,7 +186,7 @@ namespace RenviRo.ChildWindow
         /// </summary>
         private void GetSubmitEnabled()
         {
-            if (t1 && t2 && t3)
+            if (isDemoTypeSet && isDemoNameSet && isProductChecked)
             {
                 btn_submit.IsEnabled = true;
             }

@@ -16,9 +16,9 @@ namespace RenviRo.ChildWindow
     /// </summary>
     public partial class UploadWindow : Window
     {
-        private bool t1 = false;
-        private bool t2 = false;
-        private bool t3 = false;
+        private bool isDemoTypeSet = false;
+        private bool isDemoNameSet = false;
+        private bool isProductChecked = false;
         private string demoJson = "";
         private TemplateModel templateModel = null;
 
@@ -103,7 +103,7 @@ namespace RenviRo.ChildWindow
             CheckBox cb = sender as CheckBox;
             if (!cb.IsChecked.Value)
             {
-                t3 = false;
+                isProductChecked = false;
             }
         }
 
@@ -118,7 +118,7 @@ namespace RenviRo.ChildWindow
             if (cb.IsChecked.Value)
             {
                 tb_Tips3.Visibility = Visibility.Collapsed;
-                t3 = true;
+                isProductChecked = true;
             }
         }
 
@@ -145,7 +145,7 @@ namespace RenviRo.ChildWindow
         private void comb_DemoType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             tb_Tips1.Visibility = System.Windows.Visibility.Collapsed;
-            t1 = true;
+            isDemoTypeSet = true;
         }
 
         private void txt_DemoName_TextChanged(object sender, TextChangedEventArgs e)
@@ -153,19 +153,19 @@ namespace RenviRo.ChildWindow
             if (!string.IsNullOrWhiteSpace(this.txt_DemoName.Text))
             {
                 tb_Tips2.Visibility = System.Windows.Visibility.Collapsed;
-                t2 = true;
+                isDemoNameSet = true;
             }
             else
             {
                 tb_Tips2.Text = "请填写模板名称";
                 tb_Tips2.Visibility = System.Windows.Visibility.Visible;
-                t2 = false;
+                isDemoNameSet = false;
             }
         }
 
         private void GetSubmitEnabled()
         {
-            if (t1 && t2 && t3)
+            if (isDemoTypeSet && isDemoNameSet && isProductChecked)
             {
                 btn_submit.IsEnabled = true;
             }
