@@ -53,12 +53,12 @@ namespace RenviRo.ChildWindow
         private void SetDemoType()
         {
             QuinBackstageSelectHelper qbsHelper = new QuinBackstageSelectHelper();
-            var rb_xiaobiaoValue = false;
+            var isLabelMaster = false;
             if (rb_labelMaster != null)
             {
-                rb_xiaobiaoValue = rb_labelMaster.IsChecked.Value;
+                isLabelMaster = rb_labelMaster.IsChecked.Value;
             }
-            List<TemplateGroupDataModel> list = qbsHelper.GetAllTemplateSubGroupNew(this.cb_Language.SelectedValue.ToString(), rb_xiaobiaoValue);
+            List<TemplateGroupDataModel> list = qbsHelper.GetAllTemplateSubGroupNew(this.cb_Language.SelectedValue.ToString(), isLabelMaster);
             if (list != null && list.Count > 0)
             {
                 this.comb_DemoType.ItemsSource = list;
