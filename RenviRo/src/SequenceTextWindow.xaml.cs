@@ -46,16 +46,16 @@ namespace RenviRo
                 {
                     tab_point.Visibility = Visibility.Collapsed;
                     //序列文本
-                    string temp = sequenceTextModel.SourceText;
-                    string goalTemp = "";
-                    int tag = 0;
+                    string sourceText = sequenceTextModel.SourceText;
+                    string goalText = "";
+                    int goalIndex = 0;
 
-                    for (int i = temp.Length - 1; i >= 0; i--)
+                    for (int i = sourceText.Length - 1; i >= 0; i--)
                     {
-                        if ((temp[i] >= 'A' && temp[i] <= 'Z') || (temp[i] >= 'a' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
+                        if ((sourceText[i] >= 'A' && sourceText[i] <= 'Z') || (sourceText[i] >= 'a' && sourceText[i] <= 'z') || (sourceText[i] >= '0' && sourceText[i] <= '9'))
                         {
-                            goalTemp = temp[i].ToString();
-                            tag = i;
+                            goalText = sourceText[i].ToString();
+                            goalIndex = i;
                             break;
                         }
                     }
@@ -63,7 +63,7 @@ namespace RenviRo
                     //单选按钮样式
                     Style myStyle = (Style)this.FindResource("BoxRadioButton");
 
-                    for (int i = 0; i < temp.Length; i++)
+                    for (int i = 0; i < sourceText.Length; i++)
                     {
                         double magin_left = i * 25;
                         RadioButton rb = new RadioButton()
@@ -80,7 +80,7 @@ namespace RenviRo
                             IsEnabled = false
                         };
 
-                        if ((temp[i] >= 'A' && temp[i] <= 'z') || (temp[i] >= '0' && temp[i] <= '9'))
+                        if ((sourceText[i] >= 'A' && sourceText[i] <= 'z') || (sourceText[i] >= '0' && sourceText[i] <= '9'))
                         {
                             //可编辑
                             rb.IsEnabled = true;
@@ -88,10 +88,10 @@ namespace RenviRo
                         }
 
 
-                        if (tag == i)
+                        if (goalIndex == i)
                         {
                             rb.IsChecked = true;
-                            tb_goal.Text = goalTemp;
+                            tb_goal.Text = goalText;
                         }
                         grid_goal.Children.Add(rb);
                     }
