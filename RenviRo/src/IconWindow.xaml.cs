@@ -32,10 +32,10 @@ namespace RenviRo
 
         private void SetListViewIitemsSource()
         {
-            string filePath = AppDomain.CurrentDomain.BaseDirectory + @"//Data//Image//2警告";
-            string[] jpgNames = Directory.GetFiles(filePath, "*.jpg", SearchOption.AllDirectories);
-            string[] pngNames = Directory.GetFiles(filePath, "*.png", SearchOption.AllDirectories);
-            string[] bmpNames = Directory.GetFiles(filePath, "*.bmp", SearchOption.AllDirectories);
+            string folderPath = AppDomain.CurrentDomain.BaseDirectory + @"//Data//Image//2警告";
+            string[] jpgNames = Directory.GetFiles(folderPath, "*.jpg", SearchOption.AllDirectories);
+            string[] pngNames = Directory.GetFiles(folderPath, "*.png", SearchOption.AllDirectories);
+            string[] bmpNames = Directory.GetFiles(folderPath, "*.bmp", SearchOption.AllDirectories);
             List<string> names = new List<string>();
             names.AddRange(jpgNames);
             names.AddRange(pngNames);
