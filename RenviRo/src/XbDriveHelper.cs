@@ -12,7 +12,7 @@ namespace RenviRo
     {
         public List<ProductModel> GetXbDriveInfo(List<ProductModel> localList)
         {
-            List<ProductModel> list2 = new List<ProductModel>();
+            List<ProductModel> newProducts = new List<ProductModel>();
             LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
             if (NetConnectionsHelper.IsConnectedInternet() && (LandevikPro == null || LandevikPro.data == null))
             {
@@ -27,9 +27,9 @@ namespace RenviRo
                 //遍历已连接小标盘的产品信息
                 foreach (PrinterDeviceInfo item in printlist)
                 {
-                    string adDress = item.HardwareID[1];
+                    string hardwareId = item.HardwareID[1];
                     //查询是否为已支持的硬件产品
-                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(hardwareId) || o.hardwareId == hardwareId);
                     if (labelDataItem != null)
                     {
                         Global.bDrive = true;
@@ -50,11 +50,11 @@ namespace RenviRo
                             {
                                 pro.productSn = "Q000";
                             }
-                            list2.Add(pro);
+                            newProducts.Add(pro);
                         }
                     }
                 }
-                localList.AddRange(list2);
+                localList.AddRange(newProducts);
             }
             return localList;
         }
@@ -63,7 +63,7 @@ namespace RenviRo
         public Boolean GetXbDriveInfo2(List<ProductModel> localList)
         {
             bool bisOk = false;
-            List<ProductModel> list2 = new List<ProductModel>();
+            List<ProductModel> newProducts = new List<ProductModel>();
             LandeVikNetRoot LandevikPro = Global.landeVikNetRoot;
             if (NetConnectionsHelper.IsConnectedInternet())
             {
@@ -81,9 +81,9 @@ namespace RenviRo
                 //遍历已连接小标盘的产品信息
                 foreach (PrinterDeviceInfo item in printlist)
                 {
-                    string adDress = item.HardwareID[1];
+                    string hardwareId = item.HardwareID[1];
                     //查询是否为已支持的硬件产品
-                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(hardwareId) || o.hardwareId == hardwareId);
                     if (labelDataItem != null)
                     {
                         Global.bDrive = true;
@@ -104,7 +104,7 @@ namespace RenviRo
                             {
                                 pro.productSn = "Q000";
                             }
-                            list2.Add(pro);
+                            newProducts.Add(pro);
                             bisOk = true;
                         }
                         else
@@ -113,7 +113,7 @@ namespace RenviRo
                         }
                     }
                 }
-                localList.AddRange(list2);
+                localList.AddRange(newProducts);
             }
             return bisOk;
         }
@@ -133,9 +133,9 @@ namespace RenviRo
                 //遍历已连接小标盘的产品信息
                 foreach (PrinterDeviceInfo item in printlist)
                 {
-                    string adDress = item.HardwareID[1];
+                    string hardwareId = item.HardwareID[1];
                     //查询是否为已支持的硬件产品
-                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(adDress) || o.hardwareId == adDress);
+                    LandeVikNetDataItem labelDataItem = LandevikPro.data.Find(o => o.hardwareIds.Contains(hardwareId) || o.hardwareId == hardwareId);
                     if (labelDataItem != null && labelDataItem.productName.ToUpper().Equals(printerName))
                     {
                         result = true;
