@@ -178,15 +178,15 @@ namespace RenviRo
 
                     if (GetImportFileSize(abspath) != "0")
                     {
-                        string[] temp = abspath.Split('.');
-                        string kzname = temp[temp.Length - 1].ToString();
+                        string[] parts = abspath.Split('.');
+                        string extension = parts[parts.Length - 1].ToString();
 
-                        if (kzname.ToLower() == "txt")
+                        if (extension.ToLower() == "txt")
                         {
 
                         }
 
-                        else if (kzname.ToLower() == "xls" || kzname.ToLower() == "xlsx")
+                        else if (extension.ToLower() == "xls" || extension.ToLower() == "xlsx")
                         {
                             ImportExcelFile(abspath);
                         }
