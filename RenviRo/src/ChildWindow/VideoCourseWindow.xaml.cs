@@ -338,10 +338,9 @@ namespace RenviRo.ChildWindow
                 jpm.Screenshot = demoJson1.Property("screenshot").Value.ToString().Trim('\"');
                 if (!string.IsNullOrEmpty(jpm.Screenshot))
                 {
-                    String hight = jpm.Screenshot.Substring(jpm.Screenshot.IndexOf(",") + 1);
+                    String base64 = jpm.Screenshot.Substring(jpm.Screenshot.IndexOf(",") + 1);
                     try
                     {
-                        String base64 = hight;
                         byte[] bytes = Convert.FromBase64String(base64);
 
                         BitmapImage image = null;
