@@ -66,14 +66,14 @@ namespace RenviRo
                 wz_horizontal.Value = (insertIconModel.Hlength + insertIconModel.paperMargin) / Global.dpiPara;
                 wz_Vertical.Value = (insertIconModel.Vlength + insertIconModel.dBlank) / Global.dpiPara;
             }
-            var Rotate = (int)insertIconModel.Rotate;
-            if (Rotate == 0)
+            var rotate = (int)insertIconModel.Rotate;
+            if (rotate == 0)
                 rb_0.IsChecked = true;
-            else if (Rotate == 90)
+            else if (rotate == 90)
                 rb_90.IsChecked = true;
-            else if (Rotate == 180)
+            else if (rotate == 180)
                 rb_180.IsChecked = true;
-            else if (Rotate == 270)
+            else if (rotate == 270)
                 rb_270.IsChecked = true;
 
             QuinBackstageSelectHelper obmetiaBackstageSelectHelper = new QuinBackstageSelectHelper();
@@ -95,15 +95,15 @@ namespace RenviRo
         {
             if (iconClassList != null && iconClassList.Count > 0)
             {
-                List<IconClassModel> A = iconClassList.FindAll(o => o.Level == 0);
-                comb_1.ItemsSource = A;
+                List<IconClassModel> topClasses = iconClassList.FindAll(o => o.Level == 0);
+                comb_1.ItemsSource = topClasses;
                 if (insertIconModel != null && insertIconModel.isAgin)
                 {
-                    if (A != null && A.Count > 0)
+                    if (topClasses != null && topClasses.Count > 0)
                     {
-                        for (int i = 0; i < A.Count; i++)
+                        for (int i = 0; i < topClasses.Count; i++)
                         {
-                            if (A[i].MaterialGroupId == insertIconModel.ClassA)
+                            if (topClasses[i].MaterialGroupId == insertIconModel.ClassA)
                             {
                                 comb_1.SelectedIndex = i;
                                 break;
@@ -292,15 +292,15 @@ namespace RenviRo
         {
             if (iconClassList != null && iconClassList.Count > 0)
             {
-                List<IconClassModel> B = iconClassList.FindAll(o => o.ParentId == parentId);
-                comb_2.ItemsSource = B;
+                List<IconClassModel> subClasses = iconClassList.FindAll(o => o.ParentId == parentId);
+                comb_2.ItemsSource = subClasses;
                 if (insertIconModel != null && insertIconModel.isAgin)
                 {
-                    if (B != null && B.Count > 0)
+                    if (subClasses != null && subClasses.Count > 0)
                     {
-                        for (int i = 0; i < B.Count; i++)
+                        for (int i = 0; i < subClasses.Count; i++)
                         {
-                            if (B[i].MaterialGroupId == insertIconModel.ClassB)
+                            if (subClasses[i].MaterialGroupId == insertIconModel.ClassB)
                             {
                                 comb_2.SelectedIndex = i;
                                 break;
