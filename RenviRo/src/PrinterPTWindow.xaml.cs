@@ -287,10 +287,10 @@ namespace RenviRo
         /// </summary>
         private void SetPrintDensity()
         {
-            List<string> comWidthSource = null;
+            List<string> densityItems = null;
             if ("M210".Equals(Global.printerInfoModel.checkPrinterName))
             {
-                comWidthSource = new List<string>()
+                densityItems = new List<string>()
                 {
                     System.Windows.Application.Current.FindResource("str_PrinterBased").ToString(),
                     System.Windows.Application.Current.FindResource("str_Normal").ToString(),
@@ -300,7 +300,7 @@ namespace RenviRo
             }
             else
             {
-                comWidthSource = new List<string>()
+                densityItems = new List<string>()
                 {
                     System.Windows.Application.Current.FindResource("str_PrinterBased").ToString(),
                     "1（" + System.Windows.Application.Current.FindResource("str_Lightest").ToString() + "）",
@@ -320,7 +320,7 @@ namespace RenviRo
                     "15（" + System.Windows.Application.Current.FindResource("str_Thickest").ToString() + "）"
                 };
             }
-            com_PrintDensity.ItemsSource = comWidthSource;
+            com_PrintDensity.ItemsSource = densityItems;
             com_PrintDensity.SelectedIndex = 0;
         }
 
@@ -329,10 +329,10 @@ namespace RenviRo
         /// </summary>
         private void SetPrintSpeed()
         {
-            List<string> comWidthSource = null;
+            List<string> speedItems = null;
             if ("M210".Equals(Global.printerInfoModel.checkPrinterName))
             {
-                comWidthSource = new List<string>()
+                speedItems = new List<string>()
                 {
                     System.Windows.Application.Current.FindResource("str_PrinterBased").ToString(),
                     "0",
@@ -348,7 +348,7 @@ namespace RenviRo
             }
             else
             {
-                comWidthSource = new List<string>()
+                speedItems = new List<string>()
                 {
                     System.Windows.Application.Current.FindResource("str_PrinterBased").ToString(),
                     "1",
@@ -358,7 +358,7 @@ namespace RenviRo
                     "5"
                 };
             }
-            com_PrintSpeed.ItemsSource = comWidthSource;
+            com_PrintSpeed.ItemsSource = speedItems;
             com_PrintSpeed.SelectedIndex = 0;
         }
 
