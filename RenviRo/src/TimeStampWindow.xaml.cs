@@ -77,8 +77,7 @@ namespace RenviRo
                 wz_horizontal.Value = (timeStampModel.Hlength + timeStampModel.paperMargin)  / Global.dpiPara;
                 wz_Vertical.Value = (timeStampModel.Vlength + timeStampModel.dBlank)  / Global.dpiPara;
             }
-            int num = (int)timeStampModel.Rotate;
-            switch (num)
+            switch ((int)timeStampModel.Rotate)
             {
                 case 0:
                     rb_0.IsChecked = true;
@@ -112,8 +111,7 @@ namespace RenviRo
         private DateTime ConvertTimestamp(double timestamp)
         {
             DateTime converted = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            DateTime newDateTime = converted.AddSeconds(timestamp);
-            return newDateTime;
+            return converted.AddSeconds(timestamp);
         }
         #endregion
 
@@ -288,8 +286,7 @@ namespace RenviRo
             string Second = DateTime.Now.Second < 10 ? "0" + DateTime.Now.Second : DateTime.Now.Second.ToString();
 
             string strdate = strYear + strMonth + strDay + strHour + strMin+ Second;
-            DateTime dt = DateTime.ParseExact(strdate, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
-            return dt;
+            return DateTime.ParseExact(strdate, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
         }
 
         /// <summary>
