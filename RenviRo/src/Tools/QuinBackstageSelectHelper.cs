@@ -58,8 +58,7 @@ namespace RenviRo.Tools
         public async Task<ProductRootModel> GetProductList_new()
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/product/queryProductWithSn");
-            var list = await HttpClientHelper.GetObjectAsync<ProductRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<ProductRootModel>(url);
         }
 
         public List<LableTemplateModel> GetWebLable(string productNum)
@@ -112,15 +111,13 @@ namespace RenviRo.Tools
                 }
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         public async Task<TemplateGrounpRootModel> GetWebLable_new(string productNum)
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/material/queryAllTemplateSubGroup?sn={0}", productNum);
-            var list = await HttpClientHelper.GetObjectAsync<TemplateGrounpRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<TemplateGrounpRootModel>(url);
         }
         /// <summary>
         /// 获取模板分类
@@ -173,8 +170,7 @@ namespace RenviRo.Tools
                 ExceptionClass.WriteException(DebugMsg);
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         /// <summary>
@@ -251,8 +247,7 @@ namespace RenviRo.Tools
         public async Task<TemplateRootModel> GetWebLableDetail_new(string materialGroupId, string productNum)
         {
             string url = string.Format(Global.QuinNetAddress + "/pc/material/queryTemplateByGroupId?materialGroupId={0}&sn={1}", materialGroupId, productNum);
-            var list = await HttpClientHelper.GetObjectAsync<TemplateRootModel>(url);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<TemplateRootModel>(url);
         }
 
         /// <summary>
@@ -402,8 +397,8 @@ namespace RenviRo.Tools
             {
                 return false;
             }
-            string netType = Global.QuinNetAddress + "/pc/endPoint/connecting";
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            string url = Global.QuinNetAddress + "/pc/endPoint/connecting";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             request.Headers.Add("ua", "");         //访客标识，可为空
@@ -472,8 +467,8 @@ namespace RenviRo.Tools
             try
             {
                 GC.Collect();
-                string netType = Global.QuinNetAddress + "/pc/material/uploadImg";
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+                string url = Global.QuinNetAddress + "/pc/material/uploadImg";
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Timeout = 50000;
                 request.KeepAlive = false;
                 MsMultiPartFormData multi = new MsMultiPartFormData();
@@ -621,8 +616,7 @@ namespace RenviRo.Tools
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("versionCode", "v" + Assembly.GetExecutingAssembly().GetName().Version.ToString());
             dic.Add("device", "PC");
-            var list = await HttpClientHelper.GetObjectAsync<AppInfosRootModel>(url, dic);
-            return list;
+            return await HttpClientHelper.GetObjectAsync<AppInfosRootModel>(url, dic);
         }
 
         /// <summary>
@@ -845,7 +839,7 @@ namespace RenviRo.Tools
         public List<WebLableTemplateModel> GetSelectTextModel(string keyword, string productNum)
         {
             //返回JSON
-            string strSN = Global.QuinNetAddress + "/pc/material/pcSearch";
+            string url = Global.QuinNetAddress + "/pc/material/pcSearch";
             Dictionary<string, string> dicPost = new Dictionary<string, string>();
             dicPost.Add("ua", ComputerInfomationHelper.Instance().MacAddress);////访客标识，可为空
             dicPost.Add("device", "PC");
@@ -856,7 +850,7 @@ namespace RenviRo.Tools
             dicPost.Add("valueIdsStr", "");
             dicPost.Add("pageNum", "1");
             dicPost.Add("pageSize", "100");
-            string result = HttpPostRequestHelper.HttpPostRequest(strSN, dicPost);
+            string result = HttpPostRequestHelper.HttpPostRequest(url, dicPost);
 
             try
             {
@@ -921,17 +915,17 @@ namespace RenviRo.Tools
             try
             {
                 GC.Collect();
-                string netType;
+                string url;
                 if (bLabelMaster)
                 {
-                    netType = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplateFile";
+                    url = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplateFile";
                 }
                 else
                 {
-                    netType = Global.QuinNetAddress + "/pc/material/uploadTemplateFile";
+                    url = Global.QuinNetAddress + "/pc/material/uploadTemplateFile";
                 }
                 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Timeout = 50000;
                 request.KeepAlive = false;
                 
@@ -1038,17 +1032,17 @@ namespace RenviRo.Tools
             //productIdStr   string  非必须    产品id(多个产品使用","拼接)
             //templateName   string  必须    模板名称
             //content       file  必须    模板文件
-            string netType;
+            string url;
             if (bLabelMaster)
             {
-                netType = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplate";
+                url = Global.tobaccoNetAddress + "/api/proxy/common/uploadTemplate";
             }
             else
             {
-                netType = Global.QuinNetAddress + "/pc/material/uploadTemplate";
+                url = Global.QuinNetAddress + "/pc/material/uploadTemplate";
             }
             
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             if (string.IsNullOrWhiteSpace(language))
@@ -1157,8 +1151,7 @@ namespace RenviRo.Tools
                 ExceptionClass.WriteException(DebugMsg);
             }
 
-            List<LableTemplateModel> lists = _lists.FindAll(o => o.Level == 0);
-            return lists;
+            return _lists.FindAll(o => o.Level == 0);
         }
 
         /// <summary>
@@ -1172,8 +1165,8 @@ namespace RenviRo.Tools
             //templateName   string  必须    模板名称
             //content       file  必须    模板文件
             //templateType  string 非必须 模板类型
-            string netType = Global.QuinNetAddress + "/api/material/common/uploadTemplate";
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(netType);
+            string url = Global.QuinNetAddress + "/api/material/common/uploadTemplate";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Timeout = 50000;
             request.KeepAlive = false;
             if (string.IsNullOrWhiteSpace(language))

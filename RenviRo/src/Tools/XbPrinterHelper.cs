@@ -69,27 +69,27 @@ namespace RenviRo.Tools
             List<PrinterDeviceInfo> rs = printDevices.GetConnectedPrinters();
 
 
-            foreach (PrinterDeviceInfo var in rs)
+            foreach (PrinterDeviceInfo device in rs)
             {
-                if (var.Name.Contains(printerName))
+                if (device.Name.Contains(printerName))
                 {
-                    PrintQueue printQueue = GetPrintQueue(var);
+                    PrintQueue printQueue = GetPrintQueue(device);
 
 
                     if (printQueue != null)
                     {
                         pDialog.PrintQueue = printQueue;
                         string _customPageSizeName = "CyvezaPaper";
-                        int una = 0;
-                        int unb = 0;
+                        int marginLeft = 0;
+                        int marginTop = 0;
                         if (Global.printerInfoModel.PrintDirection == 1 || Global.printerInfoModel.PrintDirection == 2)
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, marginLeft, marginTop, printerModel.CopyNumber);
 
                         }
                         else
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, una, unb, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, marginLeft, marginTop, printerModel.CopyNumber);
 
                         }
 
