@@ -26,13 +26,13 @@ namespace Cyveza.Printer.TicketHelper
         public PrintTicket Ticket { get { return _ticket; } }
 
        
-        public CyvezaTicket(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType _PaperType)
+        public CyvezaTicket(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType paperType)
         {
             try
             {
                 if (!string.IsNullOrEmpty(printerName))
                 {
-                    Init(printerName, pageOrientation, printSpeed, printDensity, _PaperType);
+                    Init(printerName, pageOrientation, printSpeed, printDensity, paperType);
                 }
             }
             catch (Exception ex)
@@ -40,7 +40,7 @@ namespace Cyveza.Printer.TicketHelper
             }
         }
 
-        private void Init(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType _PaperType)
+        private void Init(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType paperType)
         {
             _printerName = printerName;
             PrintQueue printQueue = GetPrintQueue(printerName);
@@ -73,7 +73,7 @@ namespace Cyveza.Printer.TicketHelper
                 Orientation = pageOrientation;
 
                 SetMaxResolution();
-                PaperType = _PaperType;
+                PaperType = paperType;
             }
         }
 
