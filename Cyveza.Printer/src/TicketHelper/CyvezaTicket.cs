@@ -282,20 +282,20 @@ namespace Cyveza.Printer.TicketHelper
         {
             get
             {
-                MediaType printDensity = MediaType.mtDefault;
-                XmlNode densityNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
-                if (densityNode != null)
+                MediaType mediaType = MediaType.mtDefault;
+                XmlNode mediaTypeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
+                if (mediaTypeNode != null)
                 {
-                    printDensity = XmlOptionToMediaType(densityNode.Attributes["name"].Value);
+                    mediaType = XmlOptionToMediaType(mediaTypeNode.Attributes["name"].Value);
                 }
-                return printDensity;
+                return mediaType;
             }
             set
             {
-                XmlNode densityNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
-                if (densityNode != null)
+                XmlNode mediaTypeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
+                if (mediaTypeNode != null)
                 {
-                    densityNode.Attributes["name"].Value = MediaTypeToXmlOption(value);
+                    mediaTypeNode.Attributes["name"].Value = MediaTypeToXmlOption(value);
                     UpdatePrintTicket();
                 }
             }
@@ -316,17 +316,17 @@ namespace Cyveza.Printer.TicketHelper
 
         private MediaType XmlOptionToMediaType(string value)
         {
-            MediaType printDensity = MediaType.mtDefault;
+            MediaType mediaType = MediaType.mtDefault;
             switch (value)
             {
                 case "ns0000:Option1":
-                    printDensity = MediaType.mtDefault;
+                    mediaType = MediaType.mtDefault;
                     break;
                 case "ns0000:Option2":
-                    printDensity = MediaType.mtDurable;
+                    mediaType = MediaType.mtDurable;
                     break;
             }
-            return printDensity;
+            return mediaType;
         }
 
 
