@@ -500,13 +500,13 @@ namespace Cyveza.Printer.TicketHelper
         {
             get
             {
-                PaperType printDensity = PaperType.DieCutLabel;
+                PaperType paperType = PaperType.DieCutLabel;
                 try
                 {
-                    XmlNode densityNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
-                    if (densityNode != null)
+                    XmlNode paperTypeNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
+                    if (paperTypeNode != null)
                     {
-                        printDensity = XmlOptionToPaperType(densityNode.Attributes["name"].Value);
+                        paperType = XmlOptionToPaperType(paperTypeNode.Attributes["name"].Value);
                     }
                 }
                 catch (Exception ex)
@@ -514,16 +514,16 @@ namespace Cyveza.Printer.TicketHelper
 
                 }
 
-                return printDensity;
+                return paperType;
             }
             set
             {
                 try
                 {
-                    XmlNode densityNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
-                    if (densityNode != null)
+                    XmlNode paperTypeNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
+                    if (paperTypeNode != null)
                     {
-                        densityNode.Attributes["name"].Value = PaperTypeToXmlOption(value);
+                        paperTypeNode.Attributes["name"].Value = PaperTypeToXmlOption(value);
                         UpdatePrintTicket();
                     }
                 }
