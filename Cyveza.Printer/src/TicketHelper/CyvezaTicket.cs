@@ -668,10 +668,10 @@ namespace Cyveza.Printer.TicketHelper
 
         private void UpdatePrintTicketXml()
         {
-            using (var dStrem = _ticket.GetXmlStream())
+            using (var ticketStream = _ticket.GetXmlStream())
             {
                 _printTicketXml = new XmlDocument();
-                _printTicketXml.Load(dStrem);
+                _printTicketXml.Load(ticketStream);
             }
         }
 
