@@ -105,61 +105,61 @@ namespace Cyveza.Printer.TicketHelper
 
         private PrintDensity SetPrintDensity(int value)
         {
-            PrintDensity p = PrintDensity.Option15;
+            PrintDensity printDensity = PrintDensity.Option15;
             switch (value)
             {
                 case 1:
-                    p = PrintDensity.Option1;
+                    printDensity = PrintDensity.Option1;
                     break;
                 case 2:
-                    p = PrintDensity.Option2;
+                    printDensity = PrintDensity.Option2;
                     break;
                 case 3:
-                    p = PrintDensity.Option3;
+                    printDensity = PrintDensity.Option3;
                     break;
                 case 4:
-                    p = PrintDensity.Option4;
+                    printDensity = PrintDensity.Option4;
                     break;
                 case 5:
-                    p = PrintDensity.Option5;
+                    printDensity = PrintDensity.Option5;
                     break;
                 case 6:
-                    p = PrintDensity.Option6;
+                    printDensity = PrintDensity.Option6;
                     break;
                 case 7:
-                    p = PrintDensity.Option7;
+                    printDensity = PrintDensity.Option7;
                     break;
                 case 8:
-                    p = PrintDensity.Option8;
+                    printDensity = PrintDensity.Option8;
                     break;
                 case 9:
-                    p = PrintDensity.Option9;
+                    printDensity = PrintDensity.Option9;
                     break;
                 case 10:
-                    p = PrintDensity.Option10;
+                    printDensity = PrintDensity.Option10;
                     break;
                 case 11:
-                    p = PrintDensity.Option11;
+                    printDensity = PrintDensity.Option11;
                     break;
                 case 12:
-                    p = PrintDensity.Option12;
+                    printDensity = PrintDensity.Option12;
                     break;
                 case 13:
-                    p = PrintDensity.Option13;
+                    printDensity = PrintDensity.Option13;
                     break;
                 case 14:
-                    p = PrintDensity.Option14;
+                    printDensity = PrintDensity.Option14;
                     break;
                 case 15:
-                    p = PrintDensity.Option15;
+                    printDensity = PrintDensity.Option15;
                     break;
                 default:
-                    p = PrintDensity.Option15;
+                    printDensity = PrintDensity.Option15;
                     break;
                     
 
             }
-            return p;
+            return printDensity;
         }
 
         internal PrintDensity PrintDensity
@@ -562,31 +562,31 @@ namespace Cyveza.Printer.TicketHelper
 
         internal PrintSpeed SetSpeed(int value)
         {
-            PrintSpeed p = PrintSpeed.Option5;
+            PrintSpeed printSpeed = PrintSpeed.Option5;
             switch (value)
             {
                 case 1:
-                    p = PrintSpeed.Option1;
+                    printSpeed = PrintSpeed.Option1;
                     break;
                 case 2:
-                    p = PrintSpeed.Option2;
+                    printSpeed = PrintSpeed.Option2;
                     break;
                 case 3:
-                    p = PrintSpeed.Option3;
+                    printSpeed = PrintSpeed.Option3;
                     break;
                 case 4:
-                    p = PrintSpeed.Option4;
+                    printSpeed = PrintSpeed.Option4;
                     break;
                 case 5:
-                    p = PrintSpeed.Option5;
+                    printSpeed = PrintSpeed.Option5;
                     break;
                 default:
-                    p = PrintSpeed.Option5;
+                    printSpeed = PrintSpeed.Option5;
                     break;
                     
 
             }
-            return p;
+            return printSpeed;
         }
         internal PrintSpeed PrintSpeed
         {
