@@ -482,14 +482,14 @@ namespace Cyveza.Printer.TicketHelper
             List<string> opts = new List<string> { "Porital180", "Porital", "Landspace180", "Landspace" };
             foreach (var opt in opts)
             {
-                XmlNode pn1 = orientationNode?.SelectSingleNode("psf:Option", _printTicketNs);
-                if (pn1 != null)
+                XmlNode optionNode = orientationNode?.SelectSingleNode("psf:Option", _printTicketNs);
+                if (optionNode != null)
                 {
-                    XmlNode p1 = pn1.SelectSingleNode("psf:Property[@name='psk:DisplayName']/psf:Value", _printCapabilitiesNs);
-                    if (p1 != null)
+                    XmlNode displayNameNode = optionNode.SelectSingleNode("psf:Property[@name='psk:DisplayName']/psf:Value", _printCapabilitiesNs);
+                    if (displayNameNode != null)
                     {
-                        pn1.Attributes["name"].Value = "ns0000:" + opt;
-                        p1.InnerText = opt;
+                        optionNode.Attributes["name"].Value = "ns0000:" + opt;
+                        displayNameNode.InnerText = opt;
                     }
                 }
             }
@@ -682,16 +682,16 @@ namespace Cyveza.Printer.TicketHelper
                 return;
             }
             XmlNode paperSizeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaSize']", _printTicketNs);
-            XmlNode pn1 = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
-            if (pn1 != null)
+            XmlNode optionNode = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
+            if (optionNode != null)
             {
-                XmlNode p1 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeWidth']/psf:Value", _printCapabilitiesNs);
-                XmlNode p2 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeHeight']/psf:Value", _printCapabilitiesNs);
-                if (p1 != null && p2 != null)
+                XmlNode widthNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeWidth']/psf:Value", _printCapabilitiesNs);
+                XmlNode heightNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeHeight']/psf:Value", _printCapabilitiesNs);
+                if (widthNode != null && heightNode != null)
                 {
-                    pn1.Attributes["name"].Value = optionName;
-                    p1.InnerText = width.ToString();
-                    p2.InnerText = height.ToString();
+                    optionNode.Attributes["name"].Value = optionName;
+                    widthNode.InnerText = width.ToString();
+                    heightNode.InnerText = height.ToString();
                 }
             }
             UpdatePrintTicket();
@@ -737,16 +737,16 @@ namespace Cyveza.Printer.TicketHelper
                 var orderByValue = resolutionList.OrderByDescending(x => x.X * x.Y);
 
                 XmlNode paperSizeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageResolution']", _printTicketNs);
-                XmlNode pn1 = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
-                if (pn1 != null)
+                XmlNode optionNode = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
+                if (optionNode != null)
                 {
-                    XmlNode p1 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
-                    XmlNode p2 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionY']/psf:Value", _printCapabilitiesNs);
-                    if (p1 != null && p2 != null)
+                    XmlNode resolutionXNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
+                    XmlNode resolutionYNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionY']/psf:Value", _printCapabilitiesNs);
+                    if (resolutionXNode != null && resolutionYNode != null)
                     {
-                        pn1.Attributes["name"].Value = orderByValue.ElementAt(0).Name;
-                        p1.InnerText = orderByValue.ElementAt(0).X.ToString();
-                        p2.InnerText = orderByValue.ElementAt(0).Y.ToString();
+                        optionNode.Attributes["name"].Value = orderByValue.ElementAt(0).Name;
+                        resolutionXNode.InnerText = orderByValue.ElementAt(0).X.ToString();
+                        resolutionYNode.InnerText = orderByValue.ElementAt(0).Y.ToString();
                     }
                 }
 
