@@ -705,10 +705,10 @@ namespace Cyveza.Printer.TicketHelper
             List<CyvezaPageResolution> resolutionList = new List<CyvezaPageResolution>();
 
             // x축, y축 해상도 지원여부 확인
-            XmlNode orientationNode = _printCapabilitiesXml.SelectSingleNode("psf:PrintCapabilities/psf:Feature[@name='psk:PageResolution']", _printCapabilitiesNs);
-            if (orientationNode != null)
+            XmlNode resolutionNode = _printCapabilitiesXml.SelectSingleNode("psf:PrintCapabilities/psf:Feature[@name='psk:PageResolution']", _printCapabilitiesNs);
+            if (resolutionNode != null)
             {
-                var options = orientationNode.SelectNodes("psf:Option", _printCapabilitiesNs);
+                var options = resolutionNode.SelectNodes("psf:Option", _printCapabilitiesNs);
                 foreach (XmlNode option in options)
                 {
                     XmlNode xres = option.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
@@ -736,8 +736,8 @@ namespace Cyveza.Printer.TicketHelper
 
                 var orderByValue = resolutionList.OrderByDescending(x => x.X * x.Y);
 
-                XmlNode paperSizeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageResolution']", _printTicketNs);
-                XmlNode optionNode = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
+                XmlNode resolutionNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageResolution']", _printTicketNs);
+                XmlNode optionNode = resolutionNode?.SelectSingleNode("psf:Option", _printTicketNs);
                 if (optionNode != null)
                 {
                     XmlNode resolutionXNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
