@@ -35,9 +35,9 @@ namespace TorveRex.WelmeTixRelevant
 			//指定的语言编码
 			XmlLanguage lang = XmlLanguage.GetLanguage("en-US");
 			//调用方法
-			string GetFontFamilyName;
-			if (new FontFamily(controlInfosModel.textInfo.fontName).FamilyNames.TryGetValue(lang, out GetFontFamilyName))
-				fontName = GetFontFamilyName;
+			string englishFamilyName;
+			if (new FontFamily(controlInfosModel.textInfo.fontName).FamilyNames.TryGetValue(lang, out englishFamilyName))
+				fontName = englishFamilyName;
 			isAutoSize = 0;
 			verDisplay = 0;
 			if (controlInfosModel.textInfo.text.Contains("\r\n"))
