@@ -62,37 +62,37 @@ namespace TorveRex.WelmeTixRelevant
 		/// <returns>true：显示日期，false：不显示日期</returns>
 		private bool GetShowDateFormat(int index)
 		{
-			Dictionary<int, bool> dcItemKeyToIndex = new Dictionary<int, bool>();
-			dcItemKeyToIndex.Add(0, true);
-			dcItemKeyToIndex.Add(1, true);
-			dcItemKeyToIndex.Add(2, true);
-			dcItemKeyToIndex.Add(3, true);
-			dcItemKeyToIndex.Add(4, true);
-			dcItemKeyToIndex.Add(5, false);
-			dcItemKeyToIndex.Add(6, false);
-			dcItemKeyToIndex.Add(7, false);
-			dcItemKeyToIndex.Add(8, true);
-			dcItemKeyToIndex.Add(9, true);
-			dcItemKeyToIndex.Add(10, true);
-			dcItemKeyToIndex.Add(11, true);
-			dcItemKeyToIndex.Add(12, true);
-			dcItemKeyToIndex.Add(13, true);
-			dcItemKeyToIndex.Add(14, true);
-			dcItemKeyToIndex.Add(15, true);
-			dcItemKeyToIndex.Add(16, true);
-			dcItemKeyToIndex.Add(17, true);
-			dcItemKeyToIndex.Add(18, true);
-			dcItemKeyToIndex.Add(19, true);
-			dcItemKeyToIndex.Add(20, true);
-			dcItemKeyToIndex.Add(21, true);
-			dcItemKeyToIndex.Add(22, true);
-			dcItemKeyToIndex.Add(23, true);
-			dcItemKeyToIndex.Add(24, false);
-			dcItemKeyToIndex.Add(25, false);
-			dcItemKeyToIndex.Add(26, false);
-			dcItemKeyToIndex.Add(27, false);
+			Dictionary<int, bool> showDateByIndex = new Dictionary<int, bool>();
+			showDateByIndex.Add(0, true);
+			showDateByIndex.Add(1, true);
+			showDateByIndex.Add(2, true);
+			showDateByIndex.Add(3, true);
+			showDateByIndex.Add(4, true);
+			showDateByIndex.Add(5, false);
+			showDateByIndex.Add(6, false);
+			showDateByIndex.Add(7, false);
+			showDateByIndex.Add(8, true);
+			showDateByIndex.Add(9, true);
+			showDateByIndex.Add(10, true);
+			showDateByIndex.Add(11, true);
+			showDateByIndex.Add(12, true);
+			showDateByIndex.Add(13, true);
+			showDateByIndex.Add(14, true);
+			showDateByIndex.Add(15, true);
+			showDateByIndex.Add(16, true);
+			showDateByIndex.Add(17, true);
+			showDateByIndex.Add(18, true);
+			showDateByIndex.Add(19, true);
+			showDateByIndex.Add(20, true);
+			showDateByIndex.Add(21, true);
+			showDateByIndex.Add(22, true);
+			showDateByIndex.Add(23, true);
+			showDateByIndex.Add(24, false);
+			showDateByIndex.Add(25, false);
+			showDateByIndex.Add(26, false);
+			showDateByIndex.Add(27, false);
 
-			return dcItemKeyToIndex[index];
+			return showDateByIndex[index];
 		}
 
 		/// <summary>
@@ -102,37 +102,37 @@ namespace TorveRex.WelmeTixRelevant
 		/// <returns>true：显示时间，false：不显示时间</returns>
 		private bool GetShowTimeFormat(int index)
 		{
-			Dictionary<int, bool> dcItemKeyToIndex = new Dictionary<int, bool>();
-			dcItemKeyToIndex.Add(0, false);
-			dcItemKeyToIndex.Add(1, false);
-			dcItemKeyToIndex.Add(2, false);
-			dcItemKeyToIndex.Add(3, false);
-			dcItemKeyToIndex.Add(4, false);
-			dcItemKeyToIndex.Add(5, true);
-			dcItemKeyToIndex.Add(6, true);
-			dcItemKeyToIndex.Add(7, true);
-			dcItemKeyToIndex.Add(8, false);
-			dcItemKeyToIndex.Add(9, false);
-			dcItemKeyToIndex.Add(10, false);
-			dcItemKeyToIndex.Add(11, false);
-			dcItemKeyToIndex.Add(12, false);
-			dcItemKeyToIndex.Add(13, false);
-			dcItemKeyToIndex.Add(14, false);
-			dcItemKeyToIndex.Add(15, false);
-			dcItemKeyToIndex.Add(16, false);
-			dcItemKeyToIndex.Add(17, false);
-			dcItemKeyToIndex.Add(18, false);
-			dcItemKeyToIndex.Add(19, false);
-			dcItemKeyToIndex.Add(20, false);
-			dcItemKeyToIndex.Add(21, false);
-			dcItemKeyToIndex.Add(22, true);
-			dcItemKeyToIndex.Add(23, true);
-			dcItemKeyToIndex.Add(24, true);
-			dcItemKeyToIndex.Add(25, true);
-			dcItemKeyToIndex.Add(26, true);
-			dcItemKeyToIndex.Add(27, true);
+			Dictionary<int, bool> showTimeByIndex = new Dictionary<int, bool>();
+			showTimeByIndex.Add(0, false);
+			showTimeByIndex.Add(1, false);
+			showTimeByIndex.Add(2, false);
+			showTimeByIndex.Add(3, false);
+			showTimeByIndex.Add(4, false);
+			showTimeByIndex.Add(5, true);
+			showTimeByIndex.Add(6, true);
+			showTimeByIndex.Add(7, true);
+			showTimeByIndex.Add(8, false);
+			showTimeByIndex.Add(9, false);
+			showTimeByIndex.Add(10, false);
+			showTimeByIndex.Add(11, false);
+			showTimeByIndex.Add(12, false);
+			showTimeByIndex.Add(13, false);
+			showTimeByIndex.Add(14, false);
+			showTimeByIndex.Add(15, false);
+			showTimeByIndex.Add(16, false);
+			showTimeByIndex.Add(17, false);
+			showTimeByIndex.Add(18, false);
+			showTimeByIndex.Add(19, false);
+			showTimeByIndex.Add(20, false);
+			showTimeByIndex.Add(21, false);
+			showTimeByIndex.Add(22, true);
+			showTimeByIndex.Add(23, true);
+			showTimeByIndex.Add(24, true);
+			showTimeByIndex.Add(25, true);
+			showTimeByIndex.Add(26, true);
+			showTimeByIndex.Add(27, true);
 
-			return dcItemKeyToIndex[index];
+			return showTimeByIndex[index];
 		}
 
 		#endregion
