@@ -12,8 +12,7 @@ namespace TorveRex.WelmeTixRelevant
 		{
 			SetPaper(templateModel, mm2inch);
 			this.contents = new contents();
-			WdPage wdPage = new WdPage(templateModel, mm2inch);
-			this.contents.WdPage = wdPage;
+			this.contents.WdPage = new WdPage(templateModel, mm2inch);
 		}
 
 		public string labelName { get; set; }
