@@ -26,13 +26,13 @@ namespace Cyveza.Printer.TicketHelper
         public PrintTicket Ticket { get { return _ticket; } }
 
        
-        public CyvezaTicket(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType _PaperType)
+        public CyvezaTicket(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType paperType)
         {
             try
             {
                 if (!string.IsNullOrEmpty(printerName))
                 {
-                    Init(printerName, pageOrientation, printSpeed, printDensity, _PaperType);
+                    Init(printerName, pageOrientation, printSpeed, printDensity, paperType);
                 }
             }
             catch (Exception ex)
@@ -40,7 +40,7 @@ namespace Cyveza.Printer.TicketHelper
             }
         }
 
-        private void Init(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType _PaperType)
+        private void Init(string printerName, PageOrientation pageOrientation, int printSpeed, int printDensity, PaperType paperType)
         {
             _printerName = printerName;
             PrintQueue printQueue = GetPrintQueue(printerName);
@@ -73,7 +73,7 @@ namespace Cyveza.Printer.TicketHelper
                 Orientation = pageOrientation;
 
                 SetMaxResolution();
-                PaperType = _PaperType;
+                PaperType = paperType;
             }
         }
 
@@ -105,61 +105,61 @@ namespace Cyveza.Printer.TicketHelper
 
         private PrintDensity SetPrintDensity(int value)
         {
-            PrintDensity p = PrintDensity.Option15;
+            PrintDensity printDensity = PrintDensity.Option15;
             switch (value)
             {
                 case 1:
-                    p = PrintDensity.Option1;
+                    printDensity = PrintDensity.Option1;
                     break;
                 case 2:
-                    p = PrintDensity.Option2;
+                    printDensity = PrintDensity.Option2;
                     break;
                 case 3:
-                    p = PrintDensity.Option3;
+                    printDensity = PrintDensity.Option3;
                     break;
                 case 4:
-                    p = PrintDensity.Option4;
+                    printDensity = PrintDensity.Option4;
                     break;
                 case 5:
-                    p = PrintDensity.Option5;
+                    printDensity = PrintDensity.Option5;
                     break;
                 case 6:
-                    p = PrintDensity.Option6;
+                    printDensity = PrintDensity.Option6;
                     break;
                 case 7:
-                    p = PrintDensity.Option7;
+                    printDensity = PrintDensity.Option7;
                     break;
                 case 8:
-                    p = PrintDensity.Option8;
+                    printDensity = PrintDensity.Option8;
                     break;
                 case 9:
-                    p = PrintDensity.Option9;
+                    printDensity = PrintDensity.Option9;
                     break;
                 case 10:
-                    p = PrintDensity.Option10;
+                    printDensity = PrintDensity.Option10;
                     break;
                 case 11:
-                    p = PrintDensity.Option11;
+                    printDensity = PrintDensity.Option11;
                     break;
                 case 12:
-                    p = PrintDensity.Option12;
+                    printDensity = PrintDensity.Option12;
                     break;
                 case 13:
-                    p = PrintDensity.Option13;
+                    printDensity = PrintDensity.Option13;
                     break;
                 case 14:
-                    p = PrintDensity.Option14;
+                    printDensity = PrintDensity.Option14;
                     break;
                 case 15:
-                    p = PrintDensity.Option15;
+                    printDensity = PrintDensity.Option15;
                     break;
                 default:
-                    p = PrintDensity.Option15;
+                    printDensity = PrintDensity.Option15;
                     break;
                     
 
             }
-            return p;
+            return printDensity;
         }
 
         internal PrintDensity PrintDensity
@@ -282,20 +282,20 @@ namespace Cyveza.Printer.TicketHelper
         {
             get
             {
-                MediaType printDensity = MediaType.mtDefault;
-                XmlNode densityNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
-                if (densityNode != null)
+                MediaType mediaType = MediaType.mtDefault;
+                XmlNode mediaTypeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
+                if (mediaTypeNode != null)
                 {
-                    printDensity = XmlOptionToMediaType(densityNode.Attributes["name"].Value);
+                    mediaType = XmlOptionToMediaType(mediaTypeNode.Attributes["name"].Value);
                 }
-                return printDensity;
+                return mediaType;
             }
             set
             {
-                XmlNode densityNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
-                if (densityNode != null)
+                XmlNode mediaTypeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaType']/psf:Option", _printTicketNs);
+                if (mediaTypeNode != null)
                 {
-                    densityNode.Attributes["name"].Value = MediaTypeToXmlOption(value);
+                    mediaTypeNode.Attributes["name"].Value = MediaTypeToXmlOption(value);
                     UpdatePrintTicket();
                 }
             }
@@ -316,17 +316,17 @@ namespace Cyveza.Printer.TicketHelper
 
         private MediaType XmlOptionToMediaType(string value)
         {
-            MediaType printDensity = MediaType.mtDefault;
+            MediaType mediaType = MediaType.mtDefault;
             switch (value)
             {
                 case "ns0000:Option1":
-                    printDensity = MediaType.mtDefault;
+                    mediaType = MediaType.mtDefault;
                     break;
                 case "ns0000:Option2":
-                    printDensity = MediaType.mtDurable;
+                    mediaType = MediaType.mtDurable;
                     break;
             }
-            return printDensity;
+            return mediaType;
         }
 
 
@@ -482,14 +482,14 @@ namespace Cyveza.Printer.TicketHelper
             List<string> opts = new List<string> { "Porital180", "Porital", "Landspace180", "Landspace" };
             foreach (var opt in opts)
             {
-                XmlNode pn1 = orientationNode?.SelectSingleNode("psf:Option", _printTicketNs);
-                if (pn1 != null)
+                XmlNode optionNode = orientationNode?.SelectSingleNode("psf:Option", _printTicketNs);
+                if (optionNode != null)
                 {
-                    XmlNode p1 = pn1.SelectSingleNode("psf:Property[@name='psk:DisplayName']/psf:Value", _printCapabilitiesNs);
-                    if (p1 != null)
+                    XmlNode displayNameNode = optionNode.SelectSingleNode("psf:Property[@name='psk:DisplayName']/psf:Value", _printCapabilitiesNs);
+                    if (displayNameNode != null)
                     {
-                        pn1.Attributes["name"].Value = "ns0000:" + opt;
-                        p1.InnerText = opt;
+                        optionNode.Attributes["name"].Value = "ns0000:" + opt;
+                        displayNameNode.InnerText = opt;
                     }
                 }
             }
@@ -500,13 +500,13 @@ namespace Cyveza.Printer.TicketHelper
         {
             get
             {
-                PaperType printDensity = PaperType.DieCutLabel;
+                PaperType paperType = PaperType.DieCutLabel;
                 try
                 {
-                    XmlNode densityNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
-                    if (densityNode != null)
+                    XmlNode paperTypeNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
+                    if (paperTypeNode != null)
                     {
-                        printDensity = XmlOptionToPaperType(densityNode.Attributes["name"].Value);
+                        paperType = XmlOptionToPaperType(paperTypeNode.Attributes["name"].Value);
                     }
                 }
                 catch (Exception ex)
@@ -514,16 +514,16 @@ namespace Cyveza.Printer.TicketHelper
 
                 }
 
-                return printDensity;
+                return paperType;
             }
             set
             {
                 try
                 {
-                    XmlNode densityNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
-                    if (densityNode != null)
+                    XmlNode paperTypeNode = _printTicketXml?.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='ns0000:DocumentOEMPaperType']/psf:Option", _printTicketNs);
+                    if (paperTypeNode != null)
                     {
-                        densityNode.Attributes["name"].Value = PaperTypeToXmlOption(value);
+                        paperTypeNode.Attributes["name"].Value = PaperTypeToXmlOption(value);
                         UpdatePrintTicket();
                     }
                 }
@@ -562,31 +562,31 @@ namespace Cyveza.Printer.TicketHelper
 
         internal PrintSpeed SetSpeed(int value)
         {
-            PrintSpeed p = PrintSpeed.Option5;
+            PrintSpeed printSpeed = PrintSpeed.Option5;
             switch (value)
             {
                 case 1:
-                    p = PrintSpeed.Option1;
+                    printSpeed = PrintSpeed.Option1;
                     break;
                 case 2:
-                    p = PrintSpeed.Option2;
+                    printSpeed = PrintSpeed.Option2;
                     break;
                 case 3:
-                    p = PrintSpeed.Option3;
+                    printSpeed = PrintSpeed.Option3;
                     break;
                 case 4:
-                    p = PrintSpeed.Option4;
+                    printSpeed = PrintSpeed.Option4;
                     break;
                 case 5:
-                    p = PrintSpeed.Option5;
+                    printSpeed = PrintSpeed.Option5;
                     break;
                 default:
-                    p = PrintSpeed.Option5;
+                    printSpeed = PrintSpeed.Option5;
                     break;
                     
 
             }
-            return p;
+            return printSpeed;
         }
         internal PrintSpeed PrintSpeed
         {
@@ -668,10 +668,10 @@ namespace Cyveza.Printer.TicketHelper
 
         private void UpdatePrintTicketXml()
         {
-            using (var dStrem = _ticket.GetXmlStream())
+            using (var ticketStream = _ticket.GetXmlStream())
             {
                 _printTicketXml = new XmlDocument();
-                _printTicketXml.Load(dStrem);
+                _printTicketXml.Load(ticketStream);
             }
         }
 
@@ -682,16 +682,16 @@ namespace Cyveza.Printer.TicketHelper
                 return;
             }
             XmlNode paperSizeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageMediaSize']", _printTicketNs);
-            XmlNode pn1 = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
-            if (pn1 != null)
+            XmlNode optionNode = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
+            if (optionNode != null)
             {
-                XmlNode p1 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeWidth']/psf:Value", _printCapabilitiesNs);
-                XmlNode p2 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeHeight']/psf:Value", _printCapabilitiesNs);
-                if (p1 != null && p2 != null)
+                XmlNode widthNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeWidth']/psf:Value", _printCapabilitiesNs);
+                XmlNode heightNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:MediaSizeHeight']/psf:Value", _printCapabilitiesNs);
+                if (widthNode != null && heightNode != null)
                 {
-                    pn1.Attributes["name"].Value = optionName;
-                    p1.InnerText = width.ToString();
-                    p2.InnerText = height.ToString();
+                    optionNode.Attributes["name"].Value = optionName;
+                    widthNode.InnerText = width.ToString();
+                    heightNode.InnerText = height.ToString();
                 }
             }
             UpdatePrintTicket();
@@ -705,10 +705,10 @@ namespace Cyveza.Printer.TicketHelper
             List<CyvezaPageResolution> resolutionList = new List<CyvezaPageResolution>();
 
             // x축, y축 해상도 지원여부 확인
-            XmlNode orientationNode = _printCapabilitiesXml.SelectSingleNode("psf:PrintCapabilities/psf:Feature[@name='psk:PageResolution']", _printCapabilitiesNs);
-            if (orientationNode != null)
+            XmlNode resolutionNode = _printCapabilitiesXml.SelectSingleNode("psf:PrintCapabilities/psf:Feature[@name='psk:PageResolution']", _printCapabilitiesNs);
+            if (resolutionNode != null)
             {
-                var options = orientationNode.SelectNodes("psf:Option", _printCapabilitiesNs);
+                var options = resolutionNode.SelectNodes("psf:Option", _printCapabilitiesNs);
                 foreach (XmlNode option in options)
                 {
                     XmlNode xres = option.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
@@ -736,17 +736,17 @@ namespace Cyveza.Printer.TicketHelper
 
                 var orderByValue = resolutionList.OrderByDescending(x => x.X * x.Y);
 
-                XmlNode paperSizeNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageResolution']", _printTicketNs);
-                XmlNode pn1 = paperSizeNode?.SelectSingleNode("psf:Option", _printTicketNs);
-                if (pn1 != null)
+                XmlNode resolutionNode = _printTicketXml.SelectSingleNode("psf:PrintTicket/psf:Feature[@name='psk:PageResolution']", _printTicketNs);
+                XmlNode optionNode = resolutionNode?.SelectSingleNode("psf:Option", _printTicketNs);
+                if (optionNode != null)
                 {
-                    XmlNode p1 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
-                    XmlNode p2 = pn1.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionY']/psf:Value", _printCapabilitiesNs);
-                    if (p1 != null && p2 != null)
+                    XmlNode resolutionXNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionX']/psf:Value", _printCapabilitiesNs);
+                    XmlNode resolutionYNode = optionNode.SelectSingleNode("psf:ScoredProperty[@name='psk:ResolutionY']/psf:Value", _printCapabilitiesNs);
+                    if (resolutionXNode != null && resolutionYNode != null)
                     {
-                        pn1.Attributes["name"].Value = orderByValue.ElementAt(0).Name;
-                        p1.InnerText = orderByValue.ElementAt(0).X.ToString();
-                        p2.InnerText = orderByValue.ElementAt(0).Y.ToString();
+                        optionNode.Attributes["name"].Value = orderByValue.ElementAt(0).Name;
+                        resolutionXNode.InnerText = orderByValue.ElementAt(0).X.ToString();
+                        resolutionYNode.InnerText = orderByValue.ElementAt(0).Y.ToString();
                     }
                 }
 
