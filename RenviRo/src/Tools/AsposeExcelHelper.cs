@@ -40,13 +40,7 @@ namespace RenviRo.Tools
                     for (int c = 0; c < colCount; c++)
                     {
                         //列名为空时DataTable自动命名为ColumnN
-                        string title = isFirstRowTitle ? GetCellText(sheet.GetRow(0), c, formatter, evaluator) : "";
-                        string name = title;
-                        for (int n = 2; name != "" && dt.Columns.Contains(name); n++)
-                        {
-                            name = title + n;
-                        }
-                        dt.Columns.Add(name);
+                        ReadFileHelper.AddTitleColumn(dt, isFirstRowTitle ? GetCellText(sheet.GetRow(0), c, formatter, evaluator) : "");
                     }
                     if (isFirstRowTitle)
                     {

@@ -29,13 +29,7 @@ namespace RenviRo.Tools
                     List<string> fields = SplitLine(strLine);
                     while (dt.Columns.Count < fields.Count)
                     {
-                        string title = isFirst && isFirstRowTitle ? fields[dt.Columns.Count] : "";
-                        string name = title;
-                        for (int n = 2; name != "" && dt.Columns.Contains(name); n++)
-                        {
-                            name = title + n;
-                        }
-                        dt.Columns.Add(name);
+                        AddTitleColumn(dt, isFirst && isFirstRowTitle ? fields[dt.Columns.Count] : "");
                     }
                     if (!(isFirst && isFirstRowTitle))
                     {
@@ -50,6 +44,19 @@ namespace RenviRo.Tools
                 }
             }
             return dt;
+        }
+
+        /// <summary>
+        /// 按标题加一列；标题重复时加序号（名称、名称2…），空标题由DataTable命名为ColumnN
+        /// </summary>
+        internal static void AddTitleColumn(DataTable dt, string title)
+        {
+            string name = title;
+            for (int n = 2; name != "" && dt.Columns.Contains(name); n++)
+            {
+                name = title + n;
+            }
+            dt.Columns.Add(name);
         }
 
         /// <summary>
