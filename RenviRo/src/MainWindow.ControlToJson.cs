@@ -521,26 +521,13 @@ namespace RenviRo
             return sbJson.ToString();
         }
 
+        /// <summary>
+        /// 文本转为JSON字符串内容（转义，不带两端引号）
+        /// </summary>
         private static string EscapeJsonText(string s)
         {
-            if (s == null) return "";
-            StringBuilder sb = new StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < 0x20) sb.AppendFormat("\\u{0:x4}", (int)c);
-                        else sb.Append(c);
-                        break;
-                }
-            }
-            return sb.ToString();
+            string json = Newtonsoft.Json.JsonConvert.ToString(s ?? "");
+            return json.Substring(1, json.Length - 2);
         }
         #endregion
     }
