@@ -3,15 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace RenviRo.Tools
 {
     public class P3100Helper
     {
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// 打印小标
@@ -120,8 +117,6 @@ namespace RenviRo.Tools
             try
             {
                 System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(bW, bH, bitmap.PixelFormat);
-                IntPtr newPtr = newBitmap.GetHbitmap(System.Drawing.Color.White);
-                DeleteObject(newPtr);
                 System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(newBitmap);
                 graph.FillRectangle(System.Drawing.Brushes.White, 0, 0, bW, bH);
                 graph.DrawImage(bitmap, 0, yP);
