@@ -246,9 +246,6 @@ namespace RenviRo
                                 else
                                 {
                                     dtSource.Columns.Add("C" + dtSource.Columns.Count.ToString());
-                                    int tempMaxRows = dtSource.Rows.Count;
-                                    if (dtSource.Rows.Count < fillTempData.Rows.Count)
-                                        tempMaxRows = fillTempData.Rows.Count;
                                     for (int y = 0; y < fillTempData.Rows.Count; y++)
                                     {
                                         if (y <= dtSource.Rows.Count - 1)

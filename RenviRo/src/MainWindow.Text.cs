@@ -255,7 +255,6 @@ namespace RenviRo
                 {
                     dtSource.Columns.Add("C" + dtSource.Columns.Count.ToString());
                     int mx = dataList.Rows.Count;
-                    if (dtSource.Rows.Count < dataList.Rows.Count) mx = dataList.Rows.Count;
                     for (int my = 0; my < mx; my++)
                     {
                         if (my <= dtSource.Rows.Count - 1)
@@ -549,7 +548,6 @@ namespace RenviRo
                 {
                     dtSource.Columns.Add("C" + dtSource.Columns.Count.ToString());
                     int mx = dataList.Rows.Count;
-                    if (dtSource.Rows.Count < dataList.Rows.Count) mx = dataList.Rows.Count;
                     for (int my = 0; my < mx; my++)
                     {
                         if (my <= dtSource.Rows.Count - 1)
