@@ -156,6 +156,23 @@ namespace RenviRo
                 //获取变量数据
                 sequenceTextModel.DtSource = GetVariableData();
             }
+            else
+            {
+                DPI _dpiModel = new DPI();
+                sequenceTextModel.Elength = _dpiModel.GetMmToPx(wz_height.Value.Value);
+                sequenceTextModel.Wlength = _dpiModel.GetMmToPx(wz_width.Value.Value);
+                sequenceTextModel.Hlength = _dpiModel.GetMmToPx(wz_horizontal.Value.Value);
+                sequenceTextModel.Vlength = _dpiModel.GetMmToPx(wz_Vertical.Value.Value);
+
+                if (rb_0.IsChecked == true)
+                    sequenceTextModel.Rotate = 0;
+                else if (rb_90.IsChecked == true)
+                    sequenceTextModel.Rotate = 90;
+                else if (rb_180.IsChecked == true)
+                    sequenceTextModel.Rotate = 180;
+                else if (rb_270.IsChecked == true)
+                    sequenceTextModel.Rotate = 270;
+            }
             TransfEvent.Invoke(sequenceTextModel);
             this.Close();
         }
