@@ -30,13 +30,13 @@ namespace RenviRo.Tools
             //标签尺寸（毫米）
             float width = (float)(element.ActualWidth / Global.dpiPara);
             float height = (float)(element.ActualHeight / Global.dpiPara);
-            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, "CyvezaPaper", width, height, 0, 0, printerModel.CopyNumber);
+            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, "CyvezaPaper", width, height, 0, 0, printerModel?.CopyNumber ?? 1);
 
             //像素换算为1/96英寸
             double scale = 96 / 25.4 / Global.dpiPara;
             Size size = new Size(element.ActualWidth * scale, element.ActualHeight * scale);
             pDialog.PrintTicket.PageMediaSize = new PageMediaSize(size.Width, size.Height);
-            pDialog.PrintTicket.CopyCount = printerModel.AutoPage ? 1 : printerModel.CopyNumber;
+            pDialog.PrintTicket.CopyCount = printerModel != null && !printerModel.AutoPage ? printerModel.CopyNumber : 1;
 
             element.LayoutTransform = new ScaleTransform(scale, scale);
             element.Measure(size);

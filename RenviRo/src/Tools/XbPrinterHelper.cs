@@ -28,7 +28,7 @@ namespace RenviRo.Tools
         public void PrintVisual(FrameworkElement element, TorveRex.PrinterModel printerModel = null, double MatrixTransform = 1)
         {
 
-            string printerName = printerModel.PrinterName;
+            string printerName = printerModel?.PrinterName ?? Global.printerInfoModel.checkPrinterName;
 
 
 
@@ -84,12 +84,12 @@ namespace RenviRo.Tools
                         int marginTop = 0;
                         if (Global.printerInfoModel.PrintDirection == 1 || Global.printerInfoModel.PrintDirection == 2)
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, marginLeft, marginTop, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, width, height, marginLeft, marginTop, printerModel?.CopyNumber ?? 1);
 
                         }
                         else
                         {
-                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, marginLeft, marginTop, printerModel.CopyNumber);
+                            CustomPrintForm.AddCustomPaperSize(printQueue.FullName, _customPageSizeName, height, width, marginLeft, marginTop, printerModel?.CopyNumber ?? 1);
 
                         }
 
