@@ -50,7 +50,7 @@ namespace RenviRo
                 {
                     char loopValue = Convert.ToChar(value + add);
                     value = loopValue;
-                    add_str = loopValue.ToString();
+                    add_str = loopValue + goalText.Substring(1);
                     dt_source.Rows.Add(new object[] { "L" + (i + 2), beginText + add_str + endText });
                 }
             }

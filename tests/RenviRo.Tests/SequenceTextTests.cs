@@ -30,6 +30,12 @@ namespace RenviRo.Tests
         }
 
         [Fact]
+        public void LetterGoalKeepsTheRestOfItsText()
+        {
+            Assert.Equal(new[] { "X-AB1", "X-BB1", "X-CB1" }, Rows("X-AB1", "AB", 1, 3));
+        }
+
+        [Fact]
         public void CountOfOneGivesOnlyTheSourceText()
         {
             Assert.Equal(new[] { "X9" }, Rows("X9", "9", 5, 1));
